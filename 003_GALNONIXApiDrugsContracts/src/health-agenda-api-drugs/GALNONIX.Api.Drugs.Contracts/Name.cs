@@ -1,0 +1,7 @@
+namespace GALNONIX.Api.Drugs.Contracts
+{
+    public class Name
+    {
+        public string DrugName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GALNONIX.Api.Members.Contracts
+{
+    public class MobileLogo
+    {
+        public string Logo { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GALNONIX.Api.Members.Contracts
+{
+    public enum PlatformType
+    {
+        Android = 0,
+        iOS = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace GALNONIX.Api.Members.Contracts.Spending
+{
+    public enum TierType
+    {
+        Tier1 = 1,
+        InNetwork = 2,
+        OutOfNetwork = 3
+    }
+}

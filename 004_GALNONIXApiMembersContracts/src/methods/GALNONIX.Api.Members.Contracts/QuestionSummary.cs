@@ -1,0 +1,17 @@
+using System;
+
+namespace GALNONIX.Api.Members.Contracts
+{
+    public class QuestionSummary
+    {
+        public int Id { get; set; }
+        public int UserId { get; set; }
+        public string UserName { get; set; }
+        public string Category { get; set; }
+        public string Department { get; set; }
+        public string Team { get; set; }
+        public DateTime LastMessageDate { get; set; }
+        public string Message { get; set; }
+        public bool IsRead { get; set; }
+    }
+}

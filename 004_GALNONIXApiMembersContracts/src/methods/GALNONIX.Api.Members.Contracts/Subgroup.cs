@@ -1,0 +1,11 @@
+using System;
+
+namespace GALNONIX.Api.Members.Contracts
+{
+    public class Subgroup
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public DateTime? LastBilledDate { get; set; }
+    }
+}

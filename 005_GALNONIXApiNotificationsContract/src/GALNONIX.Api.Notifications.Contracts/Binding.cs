@@ -1,0 +1,14 @@
+namespace GALNONIX.Api.Notifications.Contracts
+{
+    public class Binding
+    {
+        public string Address { get; set; }
+        public BindingType BindingType { get; set; }
+    }
+
+    public enum BindingType
+    {
+        Apn,
+        Fcm
+    }
+}

@@ -1,0 +1,14 @@
+namespace GALNONIX.Api.Notifications.Contracts
+{
+    public class MessageId
+    {
+        public int Id { get; set; }
+        public IdType IdType { get; set; }
+    }
+
+    public enum IdType
+    {
+        NotificationMessage,
+        ActionMessage
+    }
+}

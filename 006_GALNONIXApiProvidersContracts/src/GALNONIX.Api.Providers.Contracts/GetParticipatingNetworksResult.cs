@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GALNONIX.Api.Providers.Contracts
+{
+    public class GetParticipatingNetworksResult
+    {
+        public List<StateDirectory> StateDirectories { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace GALNONIX.Api.Providers.Contracts
+{
+    public enum CoverageType
+    {
+        Undefined,
+        EmployerGroup,
+        Individual,
+        Medicare,
+        All
+    }
+}

@@ -1,0 +1,8 @@
+namespace GALNONIX.Api.Providers.Contracts
+{
+    public enum Gender
+    {
+        Male,
+        Female
+    }
+}

@@ -1,0 +1,11 @@
+namespace GALNONIX.Api.Providers.Contracts
+{
+    public enum ParticipationType
+    {
+        ShowInDirectory,
+        ShowParticipatingOnly,
+        ShowSecondaryTertiary,
+        ShowTierOneOnly,
+        ShowAll
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using GALNONIX.Mobile.Shared;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+
+namespace GALNONIX.Mobile.TorbeMex.Views
+{
+    public class MelneRel : ContentPage
+    {
+        public bool HasAppearedBefore { get; private set; }
+
+        public event EventHandler FirstAppearing;
+
+        protected readonly UserAnalytics userAnalytics = DependencyService.Get<UserAnalytics>();
+
+        public MelneRel()
+        {
+            this.On<iOS>().SetUseSafeArea(true);
+            this.HasNavigationBar = false;
+
+            this.Appearing += (sender, args) =>
+            {
+                if (this.HasAppearedBefore)
+                {
+                    this.SubsequentAppearing?.Invoke(sender, args);
+                }
+                else
+                {
+                    this.HasAppearedBefore = true;
+
+                    this.userAnalytics.Track(AnalyticsEvent.Navigation, ("title", this.Title));
+                    this.FirstAppearing?.Invoke(sender, args);
+                }
+            };
+        }
+
+        public event EventHandler SubsequentAppearing;
+
+        public bool HasNavigationBar
+        {
+            set
+            {
+                NavigationPage.SetHasNavigationBar(this, value);
+            }
+        }
+    }
+}

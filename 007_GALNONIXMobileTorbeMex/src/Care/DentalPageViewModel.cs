@@ -1,0 +1,13 @@
+using GALNONIX.Mobile.Shared.Services;
+
+namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
+{
+    public class DentalPageViewModel : BaseNavBarViewModel
+    {
+        public DentalPageViewModel()
+        {
+            ShowBackIcon = true;
+            HeaderText = "Find Care";
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace GALNONIX.Mobile.TorbeMex.Views.Care
+{
+	using Xamarin.Forms.Xaml;
+
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class HospitalsPage : MelneRel
+	{
+		public HospitalsPage()
+		{
+			this.InitializeComponent();
+			this.viewModel.Navigation = this.Navigation;
+			this.FirstAppearing += async (s, e) => await this.viewModel.LoadAsync();
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+
+using GALNONIX.Api.Providers.Contracts;
+
+namespace GALNONIX.Mobile.TorbeMex
+{
+    public static class StringExtensions
+    {
+        public static Gender? ToGender(this string str)
+        {
+            switch (str?.ToLowerInvariant().Trim())
+            {
+                case "male":
+                case "m":
+                    return Gender.Male;
+
+                case "female":
+                case "f":
+                    return Gender.Female;
+
+                default:
+                    return null;
+            }
+        }
+
+        public static double? ToDistance(this string str)
+        {
+            switch (str?.ToLowerInvariant().Trim())
+            {
+                case "5 miles":
+                    return 5;
+                case "10 miles":
+                    return 10;
+                case "25 miles":
+                    return 25;
+                case "50 miles":
+                    return 50;
+                case "100 miles":
+                    return 100;
+
+                default:
+                    return null;
+            }
+        }
+
+        public static string ToMilesString(this double? value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            return value.Value.ToString("0.0") + "mi";
+        }
+
+        public static string ToLanguage(this string str)
+        {
+            switch (str?.ToLowerInvariant().Trim())
+            {
+                case "":
+                case null:
+                case "any":
+                    return null;
+
+                default:
+                    return str.Trim();
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.More
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MorePage : MelneRel
+    {
+        public MorePage()
+        {
+            InitializeComponent();
+
+            viewModel.Navigation = Navigation;
+
+            this.FirstAppearing += async (s, e) =>
+            {
+                await viewModel.LoadAsync();
+            };
+        }
+    }
+}

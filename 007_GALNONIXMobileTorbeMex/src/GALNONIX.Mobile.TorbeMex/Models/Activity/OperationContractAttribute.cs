@@ -1,0 +1,9 @@
+using System;
+
+namespace GALNONIX.Mobile.TorbeMex.Models
+{
+    [AttributeUsage(AttributeTargets.Interface | AttributeTargets.Method)]
+    internal class OperationContractAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GALNONIX.Mobile.TorbeMex.Models
+{
+    public class ResetPasswordResultModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GALNONIX.Mobile.TorbeMex.Models
+{
+    public class VerifyPasswordResetPinResultModel
+    {
+        public string Key { get; set; }
+    }
+}

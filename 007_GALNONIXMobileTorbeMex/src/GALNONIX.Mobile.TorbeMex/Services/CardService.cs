@@ -1,0 +1,38 @@
+namespace GALNONIX.Mobile.TorbeMex.Services {
+    using GALNONIX.Api.Members.Contracts;
+    using GALNONIX.Mobile.Shared;
+    using GALNONIX.Mobile.Shared.Models;
+    using GALNONIX.Mobile.Shared.Services;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Xamarin.Forms;
+    public interface ICardService {
+        Task<Errorable<Assets>> GetCardImagesAsync(string accessToken, string memberNumber);
+    }
+    public class CardService : ICardService {
+        private readonly RestService restService;
+        private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();
+
+        public CardService() {
+            this.restService = new RestService(this.appConfig.ApiUri);
+        }
+
+        public async Task<Errorable<Assets>> GetCardImagesAsync(string accessToken, string memberNumber) {
+            this.restService.AccessToken = accessToken;
+            var result = await this.restService.GetAsync<Assets>($"members/{memberNumber}/pngs/BenefitCard");
+            SetError(result);
+            return result;
+        }
+
+        public static void SetError(Errorable<Assets> assests) {
+            if (assests.Model == null || assests.Model.BenefitsIdCardImagesList == null || !assests.Model.BenefitsIdCardImagesList.Any()) {
+                assests.UserFriendlyError = "Card images were not found.";
+                return;
+            }
+
+            if (assests.Model.BenefitsIdCardImagesList[0] == null || assests.Model.BenefitsIdCardImagesList[0].Length == 0) {
+                assests.UserFriendlyError = "Front side card image was not found.";
+            }
+        }
+    }
+}

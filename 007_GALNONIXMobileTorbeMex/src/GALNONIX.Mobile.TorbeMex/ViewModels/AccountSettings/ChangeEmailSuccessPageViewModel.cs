@@ -1,0 +1,8 @@
+using GALNONIX.Mobile.Shared.ViewModels;
+
+namespace GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings
+{
+    public class ChangeEmailSuccessPageViewModel : BaseNavBarFormViewModel
+    {
+    }
+}

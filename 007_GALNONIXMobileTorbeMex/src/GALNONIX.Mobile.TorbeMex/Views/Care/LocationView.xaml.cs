@@ -1,0 +1,20 @@
+using GALNONIX.Mobile.TorbeMex.Models;
+using GALNONIX.Mobile.TorbeMex.ViewModels.Base;
+using GALNONIX.Mobile.Shared.Services.Interfaces;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.Care
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LocationView : ContentView
+    {
+        public LocationView(ProviderOfficeModel office)
+        {
+            InitializeComponent();
+
+            viewModel.Office = office;
+            viewModel.Translate();
+        }
+    }
+}

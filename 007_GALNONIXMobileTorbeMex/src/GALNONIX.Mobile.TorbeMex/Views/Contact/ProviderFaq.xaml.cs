@@ -1,0 +1,19 @@
+using GALNONIX.Mobile.TorbeMex.ViewModels.Contact;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.Contact
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TechSupportPage : MelneRel
+    {
+        public TechSupportPage()
+        {
+            InitializeComponent();
+            viewModel.Navigation = Navigation;
+            viewModel.HeaderText = Title;
+
+            Appearing += async (s, e) => { await viewModel.LoadAsync(); };
+
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views
+{
+	[XamlCompilation (XamlCompilationOptions.Compile)]
+	public partial class IntroPage : MelneRel
+	{
+		public IntroPage ()
+		{
+			this.InitializeComponent();
+
+			this.viewModel.Navigation = Navigation;
+			this.webViewImage.PreloadAssets(GALNONIX.Mobile.TorbeMex.ViewModels.IntroPageViewModel.WebViewImageAssets);
+		}
+	}
+}

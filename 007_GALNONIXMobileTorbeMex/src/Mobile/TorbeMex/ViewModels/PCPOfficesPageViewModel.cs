@@ -1,0 +1,9 @@
+namespace GALNONIX.Mobile.TorbeMex.ViewModels
+{
+    class PCPOfficesPageViewModel
+    {
+        public PCPOfficesPageViewModel()
+        {
+        }
+    }
+}

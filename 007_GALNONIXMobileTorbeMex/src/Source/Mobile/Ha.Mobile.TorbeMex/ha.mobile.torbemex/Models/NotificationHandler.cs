@@ -1,0 +1,4 @@
+namespace GALNONIX.Mobile.TorbeMex.Models
+{
+    public delegate void NotificationHandler(MessageActionModel notification);
+}

@@ -1,0 +1,18 @@
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AppUpdateRequiredPage : MelneRel
+    {
+        public AppUpdateRequiredPage()
+        {
+            InitializeComponent();
+            Appearing += async (s, e) =>
+            {
+                await viewModel.LoadAsync();
+            };
+        }
+
+    }
+}

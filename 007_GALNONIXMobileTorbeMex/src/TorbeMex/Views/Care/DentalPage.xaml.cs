@@ -1,0 +1,16 @@
+using System;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.Care
+{
+	[XamlCompilation (XamlCompilationOptions.Compile)]
+	public partial class DentalPage : MelneRel
+	{
+		public DentalPage ()
+		{
+			InitializeComponent ();
+			viewModel.Navigation = Navigation;
+			FirstAppearing += async (s, e) => await viewModel.LoadAsync ();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using GALNONIX.Mobile.TorbeMex.ViewModels.Login;
+using System.Diagnostics.CodeAnalysis;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.Login
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LogoutPage : MelneRel
+    {
+        public LogoutPage()
+        {
+            InitializeComponent();
+            Appearing += async (s, e) => await viewModel.LoadAsync();
+        }
+    }
+}

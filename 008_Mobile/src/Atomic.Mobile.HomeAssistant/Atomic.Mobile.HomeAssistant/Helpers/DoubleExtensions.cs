@@ -1,0 +1,12 @@
+using System;
+
+namespace GALNONIX.Mobile.Shared.Helpers
+{
+    public static class DoubleExtensions
+    {
+        public static double Clamp(this double self, double min, double max)
+        {
+            return Math.Min(max, Math.Max(self, min));
+        }
+    }
+}

@@ -1,0 +1,33 @@
+namespace GALNONIX.Mobile.Shared
+{
+	public enum AnalyticsEvent
+	{
+		SuccessfulLogin,
+		FailedLogin,
+		SuccessfulRegistration,
+		FailedRegistration,
+		SuccessfulPasswordResetRequest,
+		FailedPasswordResetRequest,
+		SuccessfulPasswordReset,
+		FailedPasswordReset,
+		ViewPage,
+		ViewDiagnosticPage,
+		ViewPdfPage,
+		LoggedOut,
+		SearchExtendedNetwork,
+		CallNurseLine,
+		Call911,
+		Exception,
+		HttpException,
+		SuccessfulEmailChange,
+		FailedEmailChange,
+		SuccessfulPasswordChange,
+		FailedPasswordChange,
+		SuccessfulRecoveryPhoneChange,
+		FailedRecoveryPhoneChange,
+		OnPushNotificationReceived,
+		LoginRedirect,
+		PushNotificationRegistration,
+		FailedPcpChange
+	}
+}

@@ -1,0 +1,11 @@
+namespace GALNONIX.Mobile.Shared
+{
+	public enum EnvironmentType
+	{
+		Mock,
+		Dev,
+		Qa,
+		Uat,
+		Prod
+	}
+}

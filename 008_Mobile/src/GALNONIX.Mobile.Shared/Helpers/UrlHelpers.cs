@@ -1,0 +1,63 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace GALNONIX.Mobile.Shared.Helpers
+{
+    public static class UrlHelpers
+    {
+
+        public static string ToQueryString(this object request,
+                        string prefix = "",
+                        string separator = ",")
+        {
+            if (request == null)
+                throw new ArgumentNullException("request");
+
+            // Get all properties on the object
+            Dictionary<string,object> d2 = request.GetType()
+                                .GetRuntimeProperties()
+                                .Where(x => x.CanRead)
+                                .Where(x => x.GetValue(request, null) != null)
+                                .ToDictionary(x => x.Name, x => x.GetValue(request, null));
+           
+            // Get names for all IEnumerable properties (excl. string)
+            var propertyNames = d2
+                .Where(x => !(x.Value is string) && x.Value is IEnumerable)
+                .Select(x => x.Key)
+                .ToList();
+
+            // Concat all IEnumerable properties into a comma separated string
+            foreach (var key in propertyNames)
+            {
+                Type valueType = d2[key].GetType();
+                Type valueElemType = valueType.IsConstructedGenericType
+                                        ? valueType.GenericTypeArguments[0]
+                                        : valueType.GetElementType();
+                if (valueElemType.GetTypeInfo().IsPrimitive || valueElemType == typeof(string))
+                {
+                    var enumerable = d2[key] as IEnumerable;
+                    d2[key] = string.Join(separator, enumerable.Cast<object>());
+                }
+            }           
+            
+            // Get names for all nested object properties
+            propertyNames = d2
+                .Where(x => !propertyNames.Contains(x.Key) && !(x.Value is string) && !x.Value.GetType().GetTypeInfo().IsValueType && !x.Value.GetType().GetTypeInfo().IsPrimitive)
+                .Select(x => x.Key)
+                .ToList();
+
+
+            List<string> list = new List<string>();
+            foreach (var key in propertyNames)
+            {
+                list.Add(d2[key].ToQueryString(prefix + key + ".", separator));
+                d2.Remove(key);
+            }
+            list.Add(string.Join("&", d2.Select(x => prefix + Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value.ToString()))));
+            return string.Join("&", list);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GALNONIX.Mobile.Shared
+{
+	public interface IAppInfo
+	{
+		string AppName { get; }
+
+		string GetAppVersion();
+	}
+}

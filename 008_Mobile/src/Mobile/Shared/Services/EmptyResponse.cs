@@ -1,0 +1,6 @@
+namespace GALNONIX.Mobile.Shared.Services
+{
+    public class EmptyResponse
+    {
+    }
+}

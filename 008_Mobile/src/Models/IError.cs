@@ -1,0 +1,8 @@
+namespace GALNONIX.Mobile.Shared.Models
+{
+	public interface IError
+	{
+		string UserFriendlyError { get; set; }
+		bool IsUnauthorizedError { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace GALNONIX.Mobile.Shared.Services
+{
+	public interface IDependencyService
+	{
+		T Get<T>() where T : class;
+	}
+}
