@@ -45,6 +45,18 @@ namespace GALNONIX.Api.Members.Contracts
         TripleTierHmo = TripleTier | Hmo,
 
         [Display(Name = "Dental and Vision Plan")]
-        DentalAndVision = Dental | Vision
+        DentalAndVision = Dental | Vision,
+
+        None = Undefined,
+
+        Group = (1 << 9),
+
+        Individual = (1 << 10),
+
+        HmoZone = (1 << 11),
+
+        QualifiedHmo = (1 << 12),
+
+        UnqualifiedHmo = (1 << 13)
     }
 }

@@ -9,6 +9,9 @@ namespace GALNONIX.Api.Notifications.Contracts
     public enum BindingType
     {
         Apn,
-        Fcm
+        Fcm,
+        Apns = Apn,
+        Firebase = Fcm,
+        Gcm = Fcm
     }
 }

@@ -9,6 +9,10 @@ namespace GALNONIX.Api.Notifications.Contracts
     public enum IdType
     {
         NotificationMessage,
-        ActionMessage
+        ActionMessage,
+        Notification = NotificationMessage,
+        EaN,
+        AlphaCode,
+        Numeric
     }
 }

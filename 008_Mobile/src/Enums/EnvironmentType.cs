@@ -6,6 +6,7 @@ namespace GALNONIX.Mobile.Shared
 		Dev,
 		Qa,
 		Uat,
-		Prod
+		Prod,
+		Development = Dev
 	}
 }

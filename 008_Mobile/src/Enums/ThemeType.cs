@@ -8,6 +8,17 @@ namespace GALNONIX.Mobile.Shared
 		Northwest,
 		ValneTix,
 		QuaneNor,
-		Pelmezo
+		Pelmezo,
+		Ha,
+		Miletra,
+		Selvitec,
+		Ixlatec,
+		Zenverel,
+		Evnono,
+		SytatoAr,
+		SytatoCareForever,
+		M2S,
+		MFA,
+		LightTeal
 	}
 }

@@ -20,7 +20,9 @@ namespace GALNONIX.Api.Claims.Contracts
         ProviderName,
         PlaceOfService,
         MemberName,
-        AccountNumber
+        AccountNumber,
+        ServiceDate = ClaimDate,
+        SubmittedDate
     }
 
     public enum ClaimStatus
@@ -82,6 +84,8 @@ namespace GALNONIX.Api.Claims.Contracts
 
         InternalFirst = 1 << 2,
 
-        Abg = 1 << 3
+        Abg = 1 << 3,
+
+        Eob = Internal
     }
 }

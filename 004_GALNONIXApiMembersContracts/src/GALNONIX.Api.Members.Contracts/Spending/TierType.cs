@@ -4,6 +4,9 @@ namespace GALNONIX.Api.Members.Contracts.Spending
     {
         Tier1 = 1,
         InNetwork = 2,
-        OutOfNetwork = 3
+        OutOfNetwork = 3,
+        TierOne = Tier1,
+        Preferred = 4,
+        Nonpreferred = 5
     }
 }

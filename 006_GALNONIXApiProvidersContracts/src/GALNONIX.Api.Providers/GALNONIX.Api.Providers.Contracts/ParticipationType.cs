@@ -6,6 +6,11 @@ namespace GALNONIX.Api.Providers.Contracts
         ShowParticipatingOnly,
         ShowSecondaryTertiary,
         ShowTierOneOnly,
-        ShowAll
+        ShowAll,
+        All = ShowAll,
+        Tier1Physician = ShowTierOneOnly,
+        Unset,
+        Outpatient,
+        PlanToEmployed
     }
 }

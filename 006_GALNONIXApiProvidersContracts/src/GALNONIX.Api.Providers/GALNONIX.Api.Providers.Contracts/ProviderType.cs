@@ -13,6 +13,21 @@ namespace GALNONIX.Api.Providers.Contracts
         ObGyn = 7,
         Vision = 8,
         SkilledNursing = 9,
-        Pharmacy = 10
+        Pharmacy = 10,
+        Hospitals = Hospital,
+        Facility = FacilityCenter,
+        FacilityOrCenterOrClinic = FacilityCenter,
+        PrimaryCareDoctor = PrimaryCare,
+        PrimaryCarePhysician = PrimaryCare,
+        PhysicianPrimaryCare = PrimaryCare,
+        PhysicianSpecialty = Specialty,
+        SpecialistDoctor = Specialty,
+        ChiroPractitioner = Chiropractor,
+        Psychologist = Behavioral,
+        Psychotherapist = Behavioral,
+        Optometrist = Vision,
+        Physician = 11,
+        PhysicianAssistant = 12,
+        NursePractitioner = 13
     }
 }

@@ -9,17 +9,6 @@ namespace GALNONIX.Mobile.TorbeMex.Services {
     using System.Threading.Tasks;
     using Xamarin.Forms;
 
-    public interface IAuthenticationService {
-        Task<Errorable<LoginResultModel>> LoginAsync(string name, string password);
-        Task<Errorable<EmptyResponse>> RequestPasswordResetAsync(string emailOrPhone, PasswordResetMethod passwordResetMethod);
-        Task<Errorable<EmptyResponse>> PasswordResetAsync(string code, string password, string confirmPassword);
-        Task<Errorable<EmptyResponse>> ChangeEmailAsync(string password, string currentEmail, string newEmail, string confirmEmail);
-        Task<Errorable<EmptyResponse>> ChangePasswordAsync(string email, string oldPassword, string newPassword, string confirmPassword);
-        Task<Errorable<EmptyResponse>> AddRecoveryPhoneAsync(MobileAddRecoveryPhoneRequest request);
-        Task<Errorable<RecoveryPhoneInfo>> ConfirmRecoveryPhoneAsync(MobileConfirmRecoveryPhoneRequest request);
-        Task<Errorable<RecoveryPhoneInfo>> GetRecoveryPhoneAsync(string accessToken);
-    }
-
     public class AuthenticationService : IAuthenticationService {
         private readonly RestService identityApi;
         private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();

@@ -6,9 +6,6 @@ namespace GALNONIX.Mobile.TorbeMex.Services {
     using System.Linq;
     using System.Threading.Tasks;
     using Xamarin.Forms;
-    public interface ICardService {
-        Task<Errorable<Assets>> GetCardImagesAsync(string accessToken, string memberNumber);
-    }
     public class CardService : ICardService {
         private readonly RestService restService;
         private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();

@@ -7,12 +7,6 @@ namespace GALNONIX.Mobile.TorbeMex.Services {
     using System.Threading.Tasks;
     using Xamarin.Forms;
 
-    public interface IClaimService {
-        Task<Errorable<DownloadFileResult>> GetEob(string accessToken, EobRequest request);
-        Task<Errorable<ClaimResponse>> Search(string accessToken, ClaimSearchRequest criteria);
-        Task<Errorable<ClaimHeader>> Detail(string accessToken, string memberNumber, int claimId);
-    }
-
     public class ClaimService : IClaimService {
         private readonly RestService restService;
         private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using GALNONIX.Api.Contracts;
 using GALNONIX.Api.Providers.Contracts;
-using GALNONIX.Mobile.TorbeMex.Data;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;
 

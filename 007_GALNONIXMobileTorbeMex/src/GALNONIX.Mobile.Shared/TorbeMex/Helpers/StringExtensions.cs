@@ -65,5 +65,20 @@ namespace GALNONIX.Mobile.TorbeMex
                     return str.Trim();
             }
         }
+
+        public static int GetInt(string str)
+        {
+            return int.TryParse(str, out int value) ? value : 0;
+        }
+
+        public static bool GetBool(string str)
+        {
+            return bool.TryParse(str, out bool value) && value;
+        }
+
+        public static DateTime? GetUnixEpochDateTime(string str)
+        {
+            return long.TryParse(str, out long seconds) ? DateTimeOffset.FromUnixTimeSeconds(seconds).LocalDateTime : default(DateTime?);
+        }
     }
 }

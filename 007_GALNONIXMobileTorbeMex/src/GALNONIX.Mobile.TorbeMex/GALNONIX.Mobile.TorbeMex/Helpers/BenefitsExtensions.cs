@@ -6,7 +6,7 @@ namespace GALNONIX.Mobile.TorbeMex.Helpers
     {
         public static bool IsDental(this Benefits benefits)
         {
-            return (benefits.PlanType & PlanTypes.Dental) != 0;
+            return (benefits.PlanType & ComputedPlanType.Dental) != 0;
         }
     }
 }

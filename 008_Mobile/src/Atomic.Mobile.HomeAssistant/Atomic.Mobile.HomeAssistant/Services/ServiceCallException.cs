@@ -8,6 +8,10 @@ namespace GALNONIX.Mobile.Shared.Services
     public class ServiceCallException : Exception
     {
         public ServiceCallException() { }
+        public ServiceCallException(HttpStatusCode errorCode)
+        {
+            ErrorCode = errorCode;
+        }
         public ServiceCallException(HttpStatusCode errorCode, Dictionary<string, List<string>> errors)
         {
             ErrorCode = errorCode;

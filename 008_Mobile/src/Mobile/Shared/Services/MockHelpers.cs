@@ -60,6 +60,39 @@ namespace GALNONIX.Mobile.Shared.Services
             });
         }
 
+        // The weighted form: badModelWeight, timeoutWeight and unhandledExceptionWeight are the chances of
+        // those outcomes; success takes what they leave, and at least successWeight. The trailing params
+        // keep the positional calls bound to the form above.
+        public static async Task<Errorable<T>> MockTask<T>(Errorable<T> mockReturnValue,
+                                                           Errorable<T> errorValue,
+                                                           double successWeight = 1,
+                                                           double badModelWeight = 0,
+                                                           double timeoutWeight = 0,
+                                                           double unhandledExceptionWeight = 0,
+                                                           int successMinDelaySeconds = 1,
+                                                           params object[] unused) where T : class, new()
+        {
+            var failures = badModelWeight + timeoutWeight + unhandledExceptionWeight;
+            var roll = new Random().NextDouble() * (Math.Max(successWeight, 1 - failures) + failures);
+
+            await Task.Delay(TimeSpan.FromSeconds(successMinDelaySeconds));
+
+            if (roll < unhandledExceptionWeight)
+            {
+                throw new Exception("Mock generic exception");
+            }
+
+            if (roll < unhandledExceptionWeight + timeoutWeight)
+            {
+                return new Errorable<T>(new T())
+                {
+                    UserFriendlyError = "The request timed out; please try again."
+                };
+            }
+
+            return roll < failures ? errorValue : mockReturnValue;
+        }
+
         public static Task<Errorable<EmptyResponse>> MockEmptyResponse()
         {
             var successfulServiceResult = new Errorable<EmptyResponse>(new EmptyResponse());
