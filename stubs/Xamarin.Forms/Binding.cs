@@ -14,8 +14,14 @@ namespace Xamarin.Forms
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
+    /// <summary>A binding held as a value (e.g. Picker.ItemDisplayBinding). Made by {Binding} in XAML.</summary>
+    public abstract class BindingBase
+    {
+        internal BindingBase() { }
+    }
+
     /// <summary>What a binding asks for: a path on a source (the target's BindingContext unless Source is given).</summary>
-    internal sealed class BindingSpec
+    internal sealed class BindingSpec : BindingBase
     {
         public string Path = ".";
         public BindingMode Mode = BindingMode.Default;
@@ -24,6 +30,17 @@ namespace Xamarin.Forms
         public string StringFormat;
         public object Source;
         public bool HasSource;
+
+        /// <summary>The value of the path on the given object, through the converter; null when it does not resolve.</summary>
+        public object Evaluate(object source)
+        {
+            object current = HasSource ? Source : source;
+            foreach (var part in PathPart.Parse(Path))
+                if (!part.TryGet(current, out current) || current == null) break;
+            if (Converter != null) current = Converter.Convert(current, typeof(object), ConverterParameter, CultureInfo.CurrentUICulture);
+            if (StringFormat != null && current != null) current = string.Format(CultureInfo.CurrentCulture, StringFormat, current);
+            return current;
+        }
     }
 
     /// <summary>

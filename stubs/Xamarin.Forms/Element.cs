@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms (Element, VisualElement, View: the element tree), written for this project.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 
 namespace Xamarin.Forms
@@ -26,7 +25,8 @@ namespace Xamarin.Forms
 
         public string StyleId { get; set; }
 
-        /// <summary>The children this element owns, in order (what a host walks to show the screen).</summary>
+        /// <summary>The elements this one owns (views, cells, gesture recognizers, ...), in the order they were added.
+        /// They inherit its BindingContext. To show a screen, walk the typed properties (Content, Children, ...).</summary>
         public IReadOnlyList<Element> LogicalChildren => logicalChildren;
 
         internal void AddLogicalChild(Element child, int index = -1)
@@ -50,6 +50,10 @@ namespace Xamarin.Forms
             if (oldValue is Element old) RemoveLogicalChild(old);
             if (newValue is Element e) AddLogicalChild(e, index);
         }
+
+        /// <summary>propertyChanged callback of single-child bindable properties.</summary>
+        internal static void ChildSlotChanged(BindableObject bindable, object oldValue, object newValue)
+            => ((Element)bindable).ReplaceLogicalChild(oldValue, newValue);
 
         protected override void OnBindingContextChanged()
         {
@@ -139,16 +143,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HorizontalOptionsProperty = BindableProperty.Create(nameof(HorizontalOptions), typeof(LayoutOptions), typeof(View), LayoutOptions.Fill);
         public static readonly BindableProperty VerticalOptionsProperty = BindableProperty.Create(nameof(VerticalOptions), typeof(LayoutOptions), typeof(View), LayoutOptions.Fill);
 
-        public View()
-        {
-            var recognizers = new ObservableCollection<IGestureRecognizer>();
-            recognizers.CollectionChanged += (s, e) =>
-            {
-                if (e.OldItems != null) foreach (var r in e.OldItems) if (r is Element el) RemoveLogicalChild(el);
-                if (e.NewItems != null) foreach (var r in e.NewItems) if (r is Element el) AddLogicalChild(el);
-            };
-            GestureRecognizers = recognizers;
-        }
+        public View() { GestureRecognizers = new ElementCollection<IGestureRecognizer>(this); }
 
         public Thickness Margin { get => (Thickness)GetValue(MarginProperty); set => SetValue(MarginProperty, value); }
         public LayoutOptions HorizontalOptions { get => (LayoutOptions)GetValue(HorizontalOptionsProperty); set => SetValue(HorizontalOptionsProperty, value); }

@@ -46,9 +46,6 @@ namespace Xamarin.Forms
 
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
-
-        internal static void ContentChanged(BindableObject bindable, object oldValue, object newValue)
-            => ((Element)bindable).ReplaceLogicalChild(oldValue, newValue);
     }
 
     /// <summary>A layout with a list of child views, shown in order.</summary>
@@ -63,7 +60,7 @@ namespace Xamarin.Forms
     public class ContentView : Layout
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentView), null,
-            propertyChanged: ContentChanged);
+            propertyChanged: ChildSlotChanged);
 
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
     }
@@ -87,7 +84,7 @@ namespace Xamarin.Forms
     public class ScrollView : Layout
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
-            propertyChanged: ContentChanged);
+            propertyChanged: ChildSlotChanged);
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
 
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
