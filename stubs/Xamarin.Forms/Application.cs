@@ -1,8 +1,9 @@
 // Stand-in for Xamarin.Forms (Application, ResourceDictionary), written for this project.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Xamarin.Forms.StyleSheets;
 
 namespace Xamarin.Forms
@@ -10,6 +11,8 @@ namespace Xamarin.Forms
     /// <summary>
     /// The app: MainPage, resources, and the modal stack above MainPage. Whenever what is shown changes (MainPage set,
     /// push/pop, modal push/pop) the pages that left the screen get Disappearing and the ones that came get Appearing.
+    /// Like a phone, which shows a page once the code that asked for it has returned, this is done through the current
+    /// SynchronizationContext when there is one (the push/pop tasks complete after it); without one, at once.
     /// </summary>
     public class Application : Element
     {
@@ -41,7 +44,7 @@ namespace Xamarin.Forms
                 mainPage = value;
                 AddLogicalChild(value);
                 OnPropertyChanged(nameof(MainPage));
-                Refresh();
+                ScheduleRefresh();
             }
         }
 
@@ -53,28 +56,61 @@ namespace Xamarin.Forms
 
         internal IReadOnlyList<Page> ModalPages => modalPages;
 
-        internal void PushModal(Page page)
+        internal Task PushModal(Page page)
         {
             if (page == null) throw new ArgumentNullException(nameof(page));
             modalPages.Add(page);
             AddLogicalChild(page);
-            Refresh();
+            return ScheduleRefresh();
         }
 
-        internal Page PopModal()
+        internal Page PopModal(out Task shown)
         {
             if (modalPages.Count == 0) throw new InvalidOperationException("PopModalAsync failed because the modal stack is empty.");
             var page = modalPages[modalPages.Count - 1];
             modalPages.RemoveAt(modalPages.Count - 1);
             RemoveLogicalChild(page);
-            Refresh();
+            shown = ScheduleRefresh();
             return page;
         }
 
         /// <summary>The page at the top: the last modal page, or MainPage.</summary>
         internal Page TopPage => modalPages.Count > 0 ? modalPages[modalPages.Count - 1] : mainPage;
 
-        internal static void RefreshShownPages() => current?.Refresh();
+        internal static Task RefreshShownPages() => current?.ScheduleRefresh() ?? Task.CompletedTask;
+
+        readonly List<TaskCompletionSource<bool>> refreshWaiters = new List<TaskCompletionSource<bool>>();
+        bool refreshPosted;
+
+        Task ScheduleRefresh()
+        {
+            var context = SynchronizationContext.Current;
+            if (context == null)
+            {
+                Refresh();
+                return Task.CompletedTask;
+            }
+            var waiter = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            lock (refreshWaiters)
+            {
+                refreshWaiters.Add(waiter);
+                if (refreshPosted) return waiter.Task;
+                refreshPosted = true;
+            }
+            context.Post(_ =>
+            {
+                List<TaskCompletionSource<bool>> done;
+                lock (refreshWaiters)
+                {
+                    refreshPosted = false;
+                    done = refreshWaiters.ToList();
+                    refreshWaiters.Clear();
+                }
+                try { Refresh(); }
+                finally { foreach (var w in done) w.TrySetResult(true); }
+            }, null);
+            return waiter.Task;
+        }
 
         void Refresh()
         {
@@ -91,7 +127,7 @@ namespace Xamarin.Forms
     }
 
     /// <summary>Keyed resources (colours and the like) plus the style sheets added to the app.</summary>
-    public class ResourceDictionary : IEnumerable<KeyValuePair<string, object>>
+    public class ResourceDictionary
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly List<StyleSheet> styleSheets = new List<StyleSheet>();
@@ -102,9 +138,6 @@ namespace Xamarin.Forms
                 : throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
             set => values[key] = value;
         }
-
-        public int Count => values.Count;
-        public ICollection<string> Keys => values.Keys;
 
         public void Add(string key, object value) => values.Add(key, value);
 
@@ -119,8 +152,5 @@ namespace Xamarin.Forms
 
         public bool ContainsKey(string key) => values.ContainsKey(key);
         public bool TryGetValue(string key, out object value) => values.TryGetValue(key, out value);
-
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => values.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -88,7 +88,6 @@ namespace Xamarin.Forms
         internal object InheritedBindingContext;   // the parent's context, the source of a binding on BindingContext
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -119,17 +118,6 @@ namespace Xamarin.Forms
         }
 
         public void SetValue(BindableProperty property, object value) => SetValueCore(property, value, false, true);
-
-        public void ClearValue(BindableProperty property)
-        {
-            var slot = GetSlot(property, false);
-            if (slot == null) return;
-            var value = property == BindingContextProperty ? InheritedBindingContext : DefaultOf(property);
-            Store(property, slot, value);
-            slot.IsSet = false;
-        }
-
-        public bool IsSet(BindableProperty property) => GetSlot(property, false)?.IsSet == true;
 
         internal void SetValueCore(BindableProperty property, object value, bool fromBinding, bool isExplicit)
         {
@@ -168,7 +156,7 @@ namespace Xamarin.Forms
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void OnBindingContextChanged() { }
 
         void BindingContextWasChanged()
         {

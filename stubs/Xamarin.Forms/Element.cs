@@ -37,6 +37,8 @@ namespace Xamarin.Forms
             child.Parent = this;
         }
 
+        internal int LogicalIndexOf(Element child) => logicalChildren.IndexOf(child);
+
         internal void RemoveLogicalChild(Element child)
         {
             if (child == null) return;
@@ -93,7 +95,6 @@ namespace Xamarin.Forms
         public double Height { get; private set; } = -1;
 
         public event EventHandler SizeChanged;
-        public event EventHandler<FocusEventArgs> Focused;
         public event EventHandler<FocusEventArgs> Unfocused;
 
         public bool IsFocused { get; private set; }
@@ -109,16 +110,14 @@ namespace Xamarin.Forms
             SizeChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Host hook: the user moved into the element.</summary>
+        /// <summary>Host hook: the user moved into the element (call before typing, then Unfocus after).</summary>
         public bool Focus()
         {
-            if (IsFocused) return true;
             IsFocused = true;
-            Focused?.Invoke(this, new FocusEventArgs(this, true));
             return true;
         }
 
-        /// <summary>Host hook: the user left the element.</summary>
+        /// <summary>Host hook: the user left the element; raises Unfocused if it had the focus.</summary>
         public void Unfocus()
         {
             if (!IsFocused) return;

@@ -14,14 +14,27 @@ namespace Xamarin.Forms
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            if (item is Element e) owner.AddLogicalChild(e);
+            if (item is Element e) owner.AddLogicalChild(e, LogicalIndexAfter(index));
         }
 
         protected override void SetItem(int index, T item)
         {
             if (this[index] is Element old) owner.RemoveLogicalChild(old);
             base.SetItem(index, item);
-            if (item is Element e) owner.AddLogicalChild(e);
+            if (item is Element e) owner.AddLogicalChild(e, LogicalIndexAfter(index));
+        }
+
+        /// <summary>Where an item inserted at <paramref name="index"/> goes among the owner's logical children:
+        /// before the next item of this list, so both orders agree.</summary>
+        int LogicalIndexAfter(int index)
+        {
+            for (int i = index + 1; i < Count; i++)
+            {
+                if (!(this[i] is Element next)) continue;
+                int at = owner.LogicalIndexOf(next);
+                if (at >= 0) return at;
+            }
+            return -1;
         }
 
         protected override void RemoveItem(int index)
@@ -90,14 +103,8 @@ namespace Xamarin.Forms
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ScrollOrientation Orientation { get => (ScrollOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
 
-        /// <summary>The element last scrolled to (a text screen has nothing to move).</summary>
-        public Element ScrolledToElement { get; private set; }
-
-        public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated)
-        {
-            ScrolledToElement = element;
-            return Task.CompletedTask;
-        }
+        /// <summary>A text screen has nothing to move: completes at once.</summary>
+        public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated) => Task.CompletedTask;
     }
 
     public class StackLayout : Layout<View>
@@ -140,13 +147,6 @@ namespace Xamarin.Forms
         public IList<ColumnDefinition> ColumnDefinitions { get; }
         public double RowSpacing { get => (double)GetValue(RowSpacingProperty); set => SetValue(RowSpacingProperty, value); }
         public double ColumnSpacing { get => (double)GetValue(ColumnSpacingProperty); set => SetValue(ColumnSpacingProperty, value); }
-
-        public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
-        public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
-        public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-        public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
-        public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
     }
 
     public class AbsoluteLayout : Layout<View>
@@ -154,9 +154,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), new Rectangle(0, 0, -1, -1));
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
 
-        public static Rectangle GetLayoutBounds(BindableObject bindable) => (Rectangle)bindable.GetValue(LayoutBoundsProperty);
         public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable) => (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
         public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
     }
 }

@@ -10,14 +10,14 @@ namespace Xamarin.Forms
     /// <summary>Makes the content of a list row (or anything templated): CreateContent() builds a fresh copy.</summary>
     public class DataTemplate
     {
+        readonly Func<object> loadTemplate;
+
         public DataTemplate(Func<object> loadTemplate)
         {
-            LoadTemplate = loadTemplate ?? throw new ArgumentNullException(nameof(loadTemplate));
+            this.loadTemplate = loadTemplate ?? throw new ArgumentNullException(nameof(loadTemplate));
         }
 
-        public Func<object> LoadTemplate { get; }
-
-        public object CreateContent() => LoadTemplate();
+        public object CreateContent() => loadTemplate();
     }
 
     public abstract class Cell : Element
@@ -27,9 +27,8 @@ namespace Xamarin.Forms
         /// <summary>The menu a long press shows (MenuItem.Activate to choose one).</summary>
         public IList<MenuItem> ContextActions { get; }
 
-        public event EventHandler ForceUpdateSizeRequested;
-
-        public void ForceUpdateSize() => ForceUpdateSizeRequested?.Invoke(this, EventArgs.Empty);
+        /// <summary>Rows have no size on a text screen: nothing to do.</summary>
+        public void ForceUpdateSize() { }
     }
 
     [ContentProperty(nameof(View))]
@@ -48,6 +47,16 @@ namespace Xamarin.Forms
                 OnPropertyChanged(nameof(View));
             }
         }
+    }
+
+    /// <summary>The row a ListView makes for an item when it has no ItemTemplate: the item's text.</summary>
+    public class TextCell : Cell
+    {
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(TextCell), null);
+        public static readonly BindableProperty DetailProperty = BindableProperty.Create(nameof(Detail), typeof(string), typeof(TextCell), null);
+
+        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
+        public string Detail { get => (string)GetValue(DetailProperty); set => SetValue(DetailProperty, value); }
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
@@ -77,6 +86,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create(nameof(IsPullToRefreshEnabled), typeof(bool), typeof(ListView), false);
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(ICommand), typeof(ListView), null);
+        public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(object), typeof(ListView), null,
+            propertyChanged: ChildSlotChanged);
         public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(ListView), null,
             propertyChanged: ChildSlotChanged);
 
@@ -93,6 +104,7 @@ namespace Xamarin.Forms
         public bool IsPullToRefreshEnabled { get => (bool)GetValue(IsPullToRefreshEnabledProperty); set => SetValue(IsPullToRefreshEnabledProperty, value); }
         public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
         public ICommand RefreshCommand { get => (ICommand)GetValue(RefreshCommandProperty); set => SetValue(RefreshCommandProperty, value); }
+        public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
         public object Footer { get => GetValue(FooterProperty); set => SetValue(FooterProperty, value); }
 
         /// <summary>The rows, one cell per item of ItemsSource, in order.</summary>
@@ -108,6 +120,14 @@ namespace Xamarin.Forms
             var item = cellItems[index];
             if (Equals(SelectedItem, item)) ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item, index));
             else SelectedItem = item;
+        }
+
+        /// <summary>Host hook: the user tapped the row of <paramref name="item"/>.</summary>
+        public void SendItemTapped(object item)
+        {
+            int index = cellItems.IndexOf(item);
+            if (index < 0) throw new ArgumentException("The item has no row in this list.", nameof(item));
+            NotifyRowTapped(index);
         }
 
         void SelectedItemWasChanged(object item)
@@ -141,7 +161,7 @@ namespace Xamarin.Forms
             if (source != null)
             {
                 var items = new List<object>();
-                lock (source) foreach (var item in source) items.Add(item);
+                foreach (var item in source) items.Add(item);
                 foreach (var item in items)
                 {
                     Cell cell = null;
@@ -159,18 +179,17 @@ namespace Xamarin.Forms
 
         Cell CreateCell(object item)
         {
-            var content = ItemTemplate?.CreateContent();
-            Cell cell = content as Cell;
-            if (cell == null)
+            Cell cell;
+            if (ItemTemplate == null)
             {
-                var view = content as View;
-                if (view == null)
-                {
-                    var label = new Label();
-                    label.SetBinding(Label.TextProperty, ".");
-                    view = label;
-                }
-                cell = new ViewCell { View = view };
+                var textCell = new TextCell();
+                textCell.SetBinding(TextCell.TextProperty, ".");
+                cell = textCell;
+            }
+            else
+            {
+                var content = ItemTemplate.CreateContent();
+                cell = content as Cell ?? new ViewCell { View = content as View };
             }
             cell.BindingContext = item;
             AddLogicalChild(cell);

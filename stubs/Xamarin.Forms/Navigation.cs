@@ -24,7 +24,7 @@ namespace Xamarin.Forms
     /// <summary>
     /// The INavigation of an element. Stack operations go to the nearest NavigationPage above the element (the page
     /// that holds it); modal operations go to the Application, which keeps one modal stack above MainPage.
-    /// Everything completes at once (there is no animation).
+    /// There is no animation: a task completes once the pages shown have had Appearing/Disappearing (see Application).
     /// </summary>
     internal sealed class NavigationProxy : INavigation
     {
@@ -67,27 +67,21 @@ namespace Xamarin.Forms
 
         public Task PushAsync(Page page) => PushAsync(page, true);
 
-        public Task PushAsync(Page page, bool animated)
-        {
-            RequireHost().Push(page);
-            return Task.CompletedTask;
-        }
+        public Task PushAsync(Page page, bool animated) => RequireHost().Push(page);
 
         public Task<Page> PopAsync() => PopAsync(true);
-        public Task<Page> PopAsync(bool animated) => Task.FromResult(Host?.Pop());
 
-        public Task PopToRootAsync()
+        public Task<Page> PopAsync(bool animated) => Host?.PopAsync() ?? Task.FromResult<Page>(null);
+
+        public Task PopToRootAsync() => Host?.PopToRoot() ?? Task.CompletedTask;
+
+        public Task PushModalAsync(Page page) => App.PushModal(page);
+
+        public async Task<Page> PopModalAsync()
         {
-            Host?.PopToRoot();
-            return Task.CompletedTask;
+            var page = App.PopModal(out var shown);
+            await shown;
+            return page;
         }
-
-        public Task PushModalAsync(Page page)
-        {
-            App.PushModal(page);
-            return Task.CompletedTask;
-        }
-
-        public Task<Page> PopModalAsync() => Task.FromResult(App.PopModal());
     }
 }

@@ -93,7 +93,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
 
         public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
 
         readonly List<Page> stack = new List<Page>();
 
@@ -108,42 +107,49 @@ namespace Xamarin.Forms
         protected override bool OnBackButtonPressed()
         {
             if (CurrentPage != null && CurrentPage.SendBackButtonPressed()) return true;
-            if (stack.Count > 1) { Pop(); return true; }
+            if (stack.Count > 1) { Pop(out _); return true; }
             return base.OnBackButtonPressed();
         }
 
         public Page CurrentPage => stack.Count > 0 ? stack[stack.Count - 1] : null;
-        public Page RootPage => stack.Count > 0 ? stack[0] : null;
 
-        internal void Push(Page page)
+        public async Task<Page> PopAsync()
+        {
+            var page = Pop(out var shown);
+            await shown;
+            return page;
+        }
+
+        internal Task Push(Page page)
         {
             if (page == null) throw new ArgumentNullException(nameof(page));
             if (stack.Contains(page)) throw new InvalidOperationException("The page is already in the navigation stack.");
             stack.Add(page);
             AddLogicalChild(page);
-            Changed();
+            return Changed();
         }
 
-        internal Page Pop()
+        internal Page Pop(out Task shown)
         {
+            shown = Task.CompletedTask;
             if (stack.Count <= 1) return null;
             var page = stack[stack.Count - 1];
             stack.RemoveAt(stack.Count - 1);
             RemoveLogicalChild(page);
-            Changed();
+            shown = Changed();
             return page;
         }
 
-        internal void PopToRoot()
+        internal Task PopToRoot()
         {
-            if (stack.Count <= 1) return;
+            if (stack.Count <= 1) return Task.CompletedTask;
             while (stack.Count > 1)
             {
                 var page = stack[stack.Count - 1];
                 stack.RemoveAt(stack.Count - 1);
                 RemoveLogicalChild(page);
             }
-            Changed();
+            return Changed();
         }
 
         internal void Insert(Page page, Page before)
@@ -158,14 +164,14 @@ namespace Xamarin.Forms
 
         internal void Remove(Page page)
         {
-            if (page == CurrentPage) { Pop(); return; }
+            if (page == CurrentPage) { Pop(out _); return; }
             if (stack.Remove(page)) { RemoveLogicalChild(page); Changed(); }
         }
 
-        void Changed()
+        Task Changed()
         {
             OnPropertyChanged(nameof(CurrentPage));
-            Application.RefreshShownPages();
+            return Application.RefreshShownPages();
         }
     }
 }

@@ -26,7 +26,6 @@ namespace Xamarin.Forms
 namespace Xamarin.Forms.PlatformConfiguration
 {
     public sealed class iOS : IConfigPlatform { }
-    public sealed class Android : IConfigPlatform { }
 }
 
 namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
@@ -37,12 +36,9 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
     {
         public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.CreateAttached("UseSafeArea", typeof(bool), typeof(Page), false);
 
-        public static bool GetUseSafeArea(BindableObject element) => (bool)element.GetValue(UseSafeAreaProperty);
-        public static void SetUseSafeArea(BindableObject element, bool value) => element.SetValue(UseSafeAreaProperty, value);
-
         public static IPlatformElementConfiguration<iOS, FormsElement> SetUseSafeArea(this IPlatformElementConfiguration<iOS, FormsElement> config, bool value)
         {
-            SetUseSafeArea(config.Element, value);
+            config.Element.SetValue(UseSafeAreaProperty, value);
             return config;
         }
     }
@@ -50,14 +46,11 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
 
 namespace Xamarin.Forms.PlatformConfiguration.AndroidSpecific
 {
-    public enum MixedContentHandling { AlwaysAllow, NeverAllow, CompatibilityMode }
+    public enum MixedContentHandling { NeverAllow, AlwaysAllow }
 
     public static class WebView
     {
         public static readonly BindableProperty MixedContentModeProperty = BindableProperty.CreateAttached("MixedContentMode", typeof(MixedContentHandling),
             typeof(WebView), MixedContentHandling.NeverAllow);
-
-        public static MixedContentHandling GetMixedContentMode(BindableObject element) => (MixedContentHandling)element.GetValue(MixedContentModeProperty);
-        public static void SetMixedContentMode(BindableObject element, MixedContentHandling value) => element.SetValue(MixedContentModeProperty, value);
     }
 }

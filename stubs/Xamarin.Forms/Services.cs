@@ -58,7 +58,7 @@ namespace Xamarin.Forms
 
     /// <summary>
     /// The device the app runs on. Host hooks (the phone program sets them): RuntimePlatform (default Android)
-    /// and OpenUriHandler, which receives every Device.OpenUri call (default: the URI is only recorded in LastOpenedUri).
+    /// and OpenUriHandler, which receives every Device.OpenUri call (default: nothing happens).
     /// </summary>
     public static class Device
     {
@@ -68,13 +68,8 @@ namespace Xamarin.Forms
         public static string RuntimePlatform { get; set; } = Android;
 
         public static Action<Uri> OpenUriHandler { get; set; }
-        public static Uri LastOpenedUri { get; private set; }
 
-        public static void OpenUri(Uri uri)
-        {
-            LastOpenedUri = uri;
-            OpenUriHandler?.Invoke(uri);
-        }
+        public static void OpenUri(Uri uri) => OpenUriHandler?.Invoke(uri);
 
         public static double GetNamedSize(NamedSize size, Type targetElementType)
         {

@@ -143,19 +143,19 @@ namespace Xamarin.Forms
     }
 
     [Flags]
-    public enum AbsoluteLayoutFlags { None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8, PositionProportional = 3, SizeProportional = 12, All = 15 }
+    public enum AbsoluteLayoutFlags { None = 0, All = 15 }
 
     public enum StackOrientation { Vertical, Horizontal }
-    public enum ScrollOrientation { Vertical, Horizontal, Both, Neither }
-    public enum ScrollToPosition { MakeVisible, Start, Center, End }
+    public enum ScrollOrientation { Vertical, Horizontal }
+    public enum ScrollToPosition { MakeVisible, Start }
 
     [Flags]
     public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
 
     public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
     public enum TextAlignment { Start, Center, End }
-    public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
-    public enum Aspect { AspectFit, AspectFill, Fill }
+    public enum LineBreakMode { NoWrap, WordWrap }
+    public enum Aspect { AspectFit }
     public enum SeparatorVisibility { Default, None }
     public enum ListViewSelectionMode { None, Single }
     public enum EditorAutoSizeOption { Disabled, TextChanges }

@@ -282,9 +282,6 @@ namespace Xamarin.Forms
 
         public WebViewSource Source { get => (WebViewSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
 
-        /// <summary>The URL shown now: the last one followed, else the Source's URL (null for HTML sources).</summary>
-        public string CurrentUrl => history.Count > 0 ? history[history.Count - 1] : (Source as UrlWebViewSource)?.Url;
-
         public bool CanGoBack => history.Count > 0;
 
         public event EventHandler<WebNavigatingEventArgs> Navigating;

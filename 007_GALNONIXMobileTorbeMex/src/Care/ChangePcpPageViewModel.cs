@@ -2,7 +2,6 @@ using GALNONIX.Api.Members.Contracts;
 using GALNONIX.Mobile.TorbeMex.Services;
 using GALNONIX.Mobile.TorbeMex.Views.Care;
 using GALNONIX.Mobile.Shared;
-using GALNONIX.Mobile.Shared.AppManagement;
 using GALNONIX.Mobile.Shared.Services;
 using System;
 using System.Linq;

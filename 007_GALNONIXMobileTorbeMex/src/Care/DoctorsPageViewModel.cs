@@ -5,7 +5,6 @@ using GALNONIX.Mobile.TorbeMex.Views.Care;
 using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;
-using PCLStorage.Abstractions;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -14,7 +14,8 @@ namespace GALNONIX.Mobile.Shared.Config
 	{
 		public static async Task<Uri> GetApiFromWebAsync(this IAppConfig appConfig)
 		{
-			var api = appConfig.DefaultApiUri;
+			var setting = Environment.GetEnvironmentVariable("TORBEMEX_API_URI");
+			var api = string.IsNullOrEmpty(setting) ? appConfig.DefaultApiUri : new Uri(setting);
 
 			try
 			{

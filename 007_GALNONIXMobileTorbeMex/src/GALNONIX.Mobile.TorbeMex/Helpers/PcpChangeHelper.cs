@@ -5,7 +5,7 @@ namespace GALNONIX.Mobile.TorbeMex.Helpers
 {
     public static class PcpChangeHelper
     {
-       public static bool CanChangePcp(MobileMemberDemographics member, MobileMemberDemographics activeMember)
+       public static bool CanChangePcp(this MobileMemberDemographics member, MobileMemberDemographics activeMember)
         {
             if (member == null ||
                 string.IsNullOrEmpty(activeMember.Number) ||

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using GALNONIX.Mobile.TorbeMex.Services;
 using GALNONIX.Mobile.TorbeMex.Views.Contact;
 using GALNONIX.Mobile.TorbeMex.Views.Login;
-using GALNONIX.Mobile.TorbeMex.Views.Shared;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;

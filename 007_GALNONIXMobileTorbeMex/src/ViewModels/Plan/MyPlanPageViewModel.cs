@@ -30,10 +30,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
             var session = DependencyService.Get<Session>();
 
             var planInfo = session.GetDefaultPlanInfo();
-            if (!string.IsNullOrWhiteSpace(planInfo?.title))
+            if (!string.IsNullOrWhiteSpace(planInfo?.plan))
             {
-                Title = planInfo.Value.title;
-                SubTitleLine1 = planInfo.Value.product + " - " + planInfo.Value.carrier;
+                Title = planInfo.Value.plan;
+                SubTitleLine1 = planInfo.Value.type + " - " + planInfo.Value.name;
                 SubTitleLine2 = "ID: " + planInfo.Value.number;
 
                 HasTitle = true;

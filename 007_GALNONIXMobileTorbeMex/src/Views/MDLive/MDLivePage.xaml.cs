@@ -1,7 +1,5 @@
 using System;
 using GALNONIX.Mobile.TorbeMex.Controls;
-using GALNONIX.Mobile.TorbeMex.Services.Device;
-using GALNONIX.Mobile.TorbeMex.Services.MDLive;
 using GALNONIX.Mobile.TorbeMex.ViewModels.MDLive;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,7 @@
 using System;
 using GALNONIX.Mobile.Shared;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace GALNONIX.Mobile.TorbeMex.Views
@@ -40,7 +41,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views
         {
             set
             {
-                NavigationPage.SetHasNavigationBar(this, value);
+                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, value);
             }
         }
     }

@@ -4,7 +4,7 @@ namespace GALNONIX.Mobile.TorbeMex.Helpers
 {
     public static class BillPayHelper
     {
-        public static string GetUserFriendlyRevoError(RevoAuth auth)
+        public static string GetUserFriendlyRevoError(this RevoAuth auth)
         {
             if (auth.ErrorCode == "ZX103")
             {

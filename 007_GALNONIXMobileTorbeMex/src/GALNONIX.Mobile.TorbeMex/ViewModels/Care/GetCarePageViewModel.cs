@@ -1,6 +1,5 @@
 using GALNONIX.Api.Members.Contracts;
 using GALNONIX.Api.Providers.Contracts;
-using GALNONIX.Api.Providers.Contracts.ThruPut;
 using GALNONIX.Mobile.TorbeMex.Helpers;
 using GALNONIX.Mobile.TorbeMex.Models;
 using GALNONIX.Mobile.TorbeMex.Services;
@@ -36,7 +35,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
       private string externalNetworkUrl;
       private MobileMember member;
       private CustomerServiceInformation customerServiceInformation;
-      private Benefits benefits;
+      private Api.Members.Contracts.Benefits benefits;
 
       private bool showExternalNetwork;
       private bool showBookAVirtualVisit;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using GALNONIX.Api.Providers.Contracts;
-using GALNONIX.Api.Providers.Contracts.ThruPut;
 using GALNONIX.Mobile.TorbeMex.Models;
 using GALNONIX.Mobile.TorbeMex.Services;
 using GALNONIX.Mobile.TorbeMex.Views.Care;

@@ -4,7 +4,6 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Care;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using GALNONIX.Mobile.TorbeMex.Extensions;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {

@@ -1,4 +1,3 @@
-using GALNONIX.Mobile.TorbeMex.Views.Shared;
 using GALNONIX.Mobile.TorbeMex.ViewModels.Care;
 using System;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
 using GALNONIX.Mobile.TorbeMex.Models;
-using GALNONIX.Mobile.TorbeMex.ViewModels.Base;
-using GALNONIX.Mobile.Shared.Services.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using GALNONIX.Mobile.TorbeMex.Services;
 using GALNONIX.Mobile.Shared.Controls;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;
-using GALNONIX.Mobile.Shared.Views;
 using Xamarin.Forms;
 using WebView = GALNONIX.Mobile.Shared.Controls.WebView;
 

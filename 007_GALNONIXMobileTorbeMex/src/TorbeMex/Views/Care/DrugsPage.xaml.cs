@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using GALNONIX.Mobile.TorbeMex.Controls;
 using GALNONIX.Mobile.Shared.Controls;
 using GALNONIX.Mobile.TorbeMex.Services;
-using GALNONIX.Mobile.TorbeMex.Services.Navigation;
 using GALNONIX.Mobile.TorbeMex.ViewModels;
 using GALNONIX.Mobile.TorbeMex.ViewModels.Care;
 using GALNONIX.Mobile.TorbeMex.Views.Care;

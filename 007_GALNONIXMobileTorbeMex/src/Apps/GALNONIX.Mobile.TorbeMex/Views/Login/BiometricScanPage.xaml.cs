@@ -4,8 +4,6 @@ using GALNONIX.Mobile.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GALNONIX.Mobile.Shared.Controls;
-using GALNONIX.Mobile.Shared.Exceptions;
-using Extensions;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {

@@ -3,7 +3,6 @@ using System.Windows.Input;
 
 using Xamarin.Forms;
 
-using NetStandardHelpers;
 using GALNONIX.Mobile.TorbeMex.Views.About;
 using GALNONIX.Mobile.TorbeMex.Views.AccountSettings;
 

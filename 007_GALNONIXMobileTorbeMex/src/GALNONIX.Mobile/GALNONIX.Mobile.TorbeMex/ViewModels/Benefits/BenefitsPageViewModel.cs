@@ -6,7 +6,6 @@ using System.Windows.Input;
 using GALNONIX.Api.Members.Contracts;
 using GALNONIX.Mobile.TorbeMex.Helpers;
 using GALNONIX.Mobile.TorbeMex.Services;
-using GALNONIX.Mobile.TorbeMex.ViewModels.Benefits.Messages;
 using GALNONIX.Mobile.TorbeMex.Views;
 using GALNONIX.Mobile.TorbeMex.Views.Benefits;
 using GALNONIX.Mobile.Shared;
@@ -15,8 +14,6 @@ using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;
 using Xamarin.Forms;
-using NetStandardHelpers;
-using GALNONIX.Mobile.Shared.EnvironmentConfig;
 
 namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 {

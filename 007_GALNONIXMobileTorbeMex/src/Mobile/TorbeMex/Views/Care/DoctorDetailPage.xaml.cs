@@ -12,7 +12,6 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Care;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Care 
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DoctorDetailPage : MelneRel 
 	{
 		public DoctorDetailPage()

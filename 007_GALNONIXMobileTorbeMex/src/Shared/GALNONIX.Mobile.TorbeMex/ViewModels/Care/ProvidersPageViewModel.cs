@@ -4,7 +4,6 @@ using GALNONIX.Mobile.TorbeMex.Models;
 using GALNONIX.Mobile.TorbeMex.Services;
 using GALNONIX.Mobile.TorbeMex.Views.Care;
 using GALNONIX.Mobile.Shared;
-using GALNONIX.Mobile.Shared.AI;
 using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;

@@ -4,7 +4,6 @@ using GALNONIX.Mobile.TorbeMex.Helpers;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Models;
 using GALNONIX.Mobile.Shared.Services;
-using GALNONIX.Mobile.Shared.Services.Logging;
 using Xamarin.Forms;
 
 namespace GALNONIX.Mobile.TorbeMex.ViewModels

@@ -192,7 +192,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
                 this.ClaimYourResponsibility = claimResult.Totals?.MemberResponsibility.ToString("C");
             }
 
-            Errorable<GetSpendingResponse> spendingResult = await this.memberDetailsService.GetSpendingAsync(this.accessToken, this.activeMemberNumber);
+            Errorable<GetSpendingResponse> spendingResult = await this.memberDetailsService.GetSpendingAsync(this.accessToken, this.activeMemberNumber, null);
             if(!this.Validate(spendingResult)){ return; }
 
             GetSpendingResponse spending = spendingResult.Model.FilterToMember(this.activeMemberNumber);

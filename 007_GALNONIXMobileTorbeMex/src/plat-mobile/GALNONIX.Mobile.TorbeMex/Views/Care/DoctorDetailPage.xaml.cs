@@ -10,6 +10,9 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
 	public partial class DoctorDetailPage : MelneRel
 	{
+		private ProviderDetailPageViewModel viewModel;
+		private ListView MidlevelList;
+
 		private void InitializeComponent()
 		{
 			viewModel = new ProviderDetailPageViewModel();
@@ -325,6 +328,32 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 			var navBar = new NavBarLayout();
 			navBar.ChildView = content;
 			Content = navBar;
+		}
+
+		private static object LoadMidlevelTemplate()
+		{
+			var nameLabel = new Label
+			{
+				TextColor = Color.Black,
+				FontSize = NamedFontSize(NamedSize.Medium),
+				Margin = new Thickness(0, 13, 0, 13)
+			};
+			nameLabel.SetBinding(Label.TextProperty, ".");
+
+			var row = new StackLayout
+			{
+				Orientation = StackOrientation.Vertical,
+				Padding = new Thickness(0, 0, 0, 0),
+				Spacing = 0
+			};
+			row.Children.Add(new BoxView
+			{
+				HeightRequest = 1,
+				Color = ResourceColor("Gray2")
+			});
+			row.Children.Add(nameLabel);
+
+			return new ViewCell { View = row };
 		}
 
 		private static BadgeView CreateBadge()

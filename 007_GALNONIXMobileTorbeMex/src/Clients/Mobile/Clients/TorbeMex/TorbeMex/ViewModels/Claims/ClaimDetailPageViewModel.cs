@@ -3,13 +3,11 @@ using System;
 
 using GALNONIX.Mobile.TorbeMex.ViewModels;
 using GALNONIX.Mobile.Shared.Models;
-using static GALNONIX.Mobile.Shared.Enums;
 using Xamarin.Forms;
 using GALNONIX.Mobile.Shared.Services;
 using GALNONIX.Mobile.TorbeMex.Models;
 using GALNONIX.Mobile.TorbeMex.Views;
 using System.Windows.Input;
-using static GALNONIX.Mobile.Shared.Services.DependencyServiceExtensions;
 using GALNONIX.Api.Claims.Contracts;
 using GALNONIX.Mobile.Shared;
 using System.Threading.Tasks;
@@ -95,7 +93,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
             ReceivedDate = Claim.ClaimHeader.ReceivedDate?.ToString ("d") ?? string.Empty;
             ProcessedDate = Claim.ClaimHeader.ProcessDate?.ToString ("d") ?? string.Empty;
             OtherInsurance = Claim.ClaimHeader.Totals.OtherInsurance.ToString ("C");
-            ShowEob = (bool)Claim.ClaimHeader.ShowEob;
+            ShowEob = Claim.ClaimHeader.ShowEob != GALNONIX.Api.Claims.Contracts.ShowEob.No;
 
             OnEobClicked = new Command (async () =>
             {

@@ -1,11 +1,8 @@
-using GALNONIX.Mobile.TorbeMex.Views.ComingSoon;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static GALNONIX.Mobile.Shared.Enums;
-using static GALNONIX.Mobile.Shared.Services.DependencyServiceExtensions;
 
 namespace GALNONIX.Mobile.TorbeMex.ViewModels.ComingSoon
 {

@@ -5,7 +5,6 @@ using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static GALNONIX.Mobile.Shared.Services.DependencyServiceExtensions;
 
 namespace GALNONIX.Mobile.TorbeMex.ViewModels.Contact
 {

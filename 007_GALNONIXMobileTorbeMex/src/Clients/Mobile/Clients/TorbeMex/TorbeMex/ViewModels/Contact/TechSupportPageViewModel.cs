@@ -4,7 +4,6 @@ using GALNONIX.Mobile.Shared.Helpers;
 using GALNONIX.Mobile.Shared.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static GALNONIX.Mobile.Shared.Enums;
 
 namespace GALNONIX.Mobile.TorbeMex.ViewModels.Contact
 {

@@ -1,0 +1,17 @@
+using GALNONIX.Mobile.TorbeMex.ViewModels.Contact;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.Contact
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PostLoginContactPage : MelneRel
+    {
+        public PostLoginContactPage()
+        {
+            InitializeComponent();
+            viewModel.Navigation = Navigation;
+
+            FirstAppearing += async (s, e) => { await viewModel.LoadAsync(); };
+        }
+    }
+}

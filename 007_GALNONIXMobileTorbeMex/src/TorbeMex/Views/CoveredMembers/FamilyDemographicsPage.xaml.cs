@@ -1,0 +1,19 @@
+using GALNONIX.Mobile.TorbeMex.ViewModels.CoveredMembers;
+using Xamarin.Forms.Xaml;
+
+namespace GALNONIX.Mobile.TorbeMex.Views.CoveredMembers
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FamilyDemographicsPage : MelneRel
+    {
+        public FamilyDemographicsPage(string memberNumber)
+        {
+            InitializeComponent();
+            viewModel.Navigation = Navigation;
+            viewModel.MemberNumber = memberNumber;
+            viewModel.AdditionalNetworkStackLayout = additionalNetworkStackLayout;
+
+            FirstAppearing += async (s, e) => { await viewModel.LoadAsync(); };
+        }
+    }
+}

@@ -1,0 +1,366 @@
+// Part of the phone stand-in (the Android/iOS platform projects are missing): it starts the app's own
+// App, shows the current page as numbered text and carries out what the user does on it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using GALNONIX.Mobile.Shared;
+using GALNONIX.Mobile.Shared.Services;
+using GALNONIX.Mobile.TorbeMex;
+using GALNONIX.Mobile.TorbeMex.Services;
+using Xamarin.Forms;
+
+namespace TorbeMex.Phone
+{
+    public class Phone
+    {
+        public static Phone Current { get; private set; }
+
+        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | back | answer text | finger pass|fail | quit";
+
+        readonly MainLoop loop = new MainLoop();
+        readonly List<string> notices = new List<string>();
+        readonly List<object> shown = new List<object>();
+        Dialog dialog;
+
+        public TimeSpan SettleLimit { get; set; } = TimeSpan.FromSeconds(30);
+
+        public Application App { get; private set; }
+
+        public static Phone Start(EnvironmentType environment)
+        {
+            var phone = new Phone();
+            Current = phone;
+            phone.loop.IsWaitingForUser = () => phone.dialog != null;
+            SynchronizationContext.SetSynchronizationContext(phone.loop);
+
+            DependencyService.Register<IDeviceInfo, PhoneDeviceInfo>();
+            DependencyService.Register<IAppInfo, PhoneAppInfo>();
+            DependencyService.Register<IBiometrics, PhoneBiometrics>();
+            DependencyService.Register<IPushNotificationApi, PhonePushNotificationApi>();
+            DependencyService.Register<IWalletApi, PhoneWalletApi>();
+            DependencyService.Register<IToaster, PhoneToaster>();
+            Device.OpenUriHandler = uri => phone.Notice("Opened: " + uri);
+            Page.AlertHandler = async (page, title, message, accept, cancel) => accept != null && await phone.Ask(new Dialog(title, message, cancel, accept)) == accept;
+            Page.ActionSheetHandler = (page, title, cancel, destruction, buttons) =>
+                phone.Ask(new Dialog(title, null, cancel, new[] { destruction }.Concat(buttons).Where(b => b != null).ToArray()));
+
+            phone.App = new App(environment);
+            phone.loop.Settle(phone.SettleLimit);
+            return phone;
+        }
+
+        public void Notice(string text)
+        {
+            lock (notices)
+            {
+                notices.Add(text);
+            }
+        }
+
+        Task<string> Ask(Dialog question)
+        {
+            dialog = question;
+            return question.Answer.Task;
+        }
+
+        // Carries out one command, lets the app's work settle and returns the screen.
+        public string Do(string command)
+        {
+            var parts = (command ?? "").Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            var verb = parts.FirstOrDefault()?.ToLowerInvariant();
+            string error = null;
+            try
+            {
+                switch (verb)
+                {
+                    case "tap": Tap(Target(parts)); break;
+                    case "type": Type(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
+                    case "pick": Pick(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
+                    case "toggle": Toggle(Target(parts)); break;
+                    case "back": Back(); break;
+                    case "answer": Answer(string.Join(" ", parts.Skip(1))); break;
+                    case "finger":
+                        PhoneBiometrics.NextScanPasses = parts.ElementAtOrDefault(1) != "fail";
+                        _ = ((PhoneBiometrics)DependencyService.Get<IBiometrics>()).TouchAsync();
+                        break;
+                    case null: break;
+                    default: error = "Commands: " + Commands; break;
+                }
+            }
+            catch (PhoneException e)
+            {
+                error = e.Message;
+            }
+            loop.Settle(SettleLimit);
+            var screen = Screen();
+            return error == null ? screen : error + "\n" + screen;
+        }
+
+        object Target(string[] parts)
+        {
+            if (parts.Length < 2 || !int.TryParse(parts[1], out var number) || number < 1 || number > shown.Count)
+                throw new PhoneException($"There is no element {parts.ElementAtOrDefault(1)} on the screen.");
+            return shown[number - 1];
+        }
+
+        void Tap(object target)
+        {
+            if (dialog != null)
+                throw new PhoneException("Answer the dialog first.");
+            switch (target)
+            {
+                case Button button:
+                    button.SendClicked();
+                    break;
+                case ListRow row:
+                    row.List.NotifyRowTapped(row.Index);
+                    break;
+                case View view when Taps(view).Any():
+                    foreach (var tap in Taps(view).ToList())
+                        tap.SendTapped(view);
+                    break;
+                default:
+                    throw new PhoneException("That element can't be tapped.");
+            }
+        }
+
+        void Type(object target, string text)
+        {
+            switch (target)
+            {
+                case Entry entry when entry.IsEnabled:
+                    entry.Focus();
+                    entry.Text = text;
+                    entry.Unfocus();
+                    break;
+                case Editor editor when editor.IsEnabled:
+                    editor.Text = text;
+                    break;
+                default:
+                    throw new PhoneException("That element takes no text.");
+            }
+        }
+
+        void Pick(object target, string item)
+        {
+            switch (target)
+            {
+                case Picker picker:
+                    var items = PickerItems(picker);
+                    var index = items.FindIndex(i => string.Equals(i, item, StringComparison.OrdinalIgnoreCase));
+                    if (index < 0)
+                        throw new PhoneException($"The picker has no item '{item}'.");
+                    picker.SelectedIndex = index;
+                    break;
+                case DatePicker datePicker when DateTime.TryParse(item, out var date):
+                    datePicker.Date = date;
+                    break;
+                default:
+                    throw new PhoneException("That element has nothing to pick.");
+            }
+        }
+
+        void Toggle(object target)
+        {
+            if (!(target is Switch toggle))
+                throw new PhoneException("That element is not a switch.");
+            toggle.IsToggled = !toggle.IsToggled;
+        }
+
+        void Back()
+        {
+            if (dialog != null)
+            {
+                Answer(dialog.Cancel);
+                return;
+            }
+            var modal = App.MainPage.Navigation.ModalStack.LastOrDefault();
+            if (modal != null)
+            {
+                if (!modal.SendBackButtonPressed())
+                    App.MainPage.Navigation.PopModalAsync();
+                return;
+            }
+            var page = CurrentPage();
+            if (page.SendBackButtonPressed())
+                return;
+            if (App.MainPage is NavigationPage navigationPage && navigationPage.Navigation.NavigationStack.Count > 1)
+                navigationPage.PopAsync();
+        }
+
+        void Answer(string text)
+        {
+            var question = dialog ?? throw new PhoneException("There is no dialog to answer.");
+            var choice = question.Buttons.FirstOrDefault(b => string.Equals(b, text, StringComparison.OrdinalIgnoreCase))
+                ?? throw new PhoneException("Answer with one of: " + string.Join(", ", question.Buttons));
+            dialog = null;
+            question.Answer.SetResult(choice);
+        }
+
+        Page CurrentPage()
+        {
+            Page page = App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage;
+            while (page is NavigationPage navigationPage && navigationPage.CurrentPage != null)
+                page = navigationPage.CurrentPage;
+            return page;
+        }
+
+        // The current page as text: its title, then each visible element with its number.
+        public string Screen()
+        {
+            var text = new StringBuilder();
+            lock (notices)
+            {
+                notices.ForEach(n => text.AppendLine("* " + n));
+                notices.Clear();
+            }
+            shown.Clear();
+            var page = CurrentPage();
+            text.AppendLine($"== {page.Title ?? page.GetType().Name} ==");
+            Show(page, text);
+            if (dialog != null)
+            {
+                text.AppendLine($"-- {dialog.Title} --");
+                if (!string.IsNullOrEmpty(dialog.Message))
+                    text.AppendLine(dialog.Message);
+                text.AppendLine("answer: " + string.Join(" | ", dialog.Buttons));
+            }
+            return text.ToString();
+        }
+
+        void Show(Element element, StringBuilder text)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                return;
+            switch (element)
+            {
+                case Label label:
+                    var words = label.Text ?? label.FormattedText?.ToString();
+                    if (!string.IsNullOrWhiteSpace(words))
+                        Line(text, label, Taps(label).Any() ? $"({words.Trim()})" : words.Trim());
+                    return;
+                case Button button:
+                    Line(text, button, $"[ {button.Text} ]" + (button.IsEnabled ? "" : " (disabled)"));
+                    return;
+                case Entry entry:
+                    var value = entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? new string('*', entry.Text.Length) : entry.Text;
+                    Line(text, entry, $"Entry \"{value}\"" + (string.IsNullOrEmpty(entry.Placeholder) ? "" : $" ({entry.Placeholder})"));
+                    return;
+                case Editor editor:
+                    Line(text, editor, $"Editor \"{editor.Text}\"" + (string.IsNullOrEmpty(editor.Placeholder) ? "" : $" ({editor.Placeholder})"));
+                    return;
+                case Switch toggle:
+                    Line(text, toggle, "Switch " + (toggle.IsToggled ? "on" : "off"));
+                    return;
+                case Picker picker:
+                    Line(text, picker, $"Picker {picker.Title}: {picker.SelectedItem ?? PickerItems(picker).ElementAtOrDefault(picker.SelectedIndex)} [{string.Join(" | ", PickerItems(picker))}]");
+                    return;
+                case DatePicker datePicker:
+                    Line(text, datePicker, $"Date {datePicker.Date:yyyy-MM-dd}");
+                    return;
+                case Image image:
+                    if (image.Source != null)
+                        Line(text, image, $"Image {image.Source}");
+                    return;
+                case WebView webView:
+                    Line(text, webView, "WebView " + System.Text.RegularExpressions.Regex.Replace($"{webView.Source}", "base64,[A-Za-z0-9+/=]{16,}", "base64,..."));
+                    return;
+                case ActivityIndicator indicator:
+                    if (indicator.IsRunning)
+                        text.AppendLine("(loading...)");
+                    return;
+                case ListView list:
+                    ShowRows(list, text);
+                    return;
+                case View view when Taps(view).Any():
+                    var inner = new StringBuilder();
+                    var before = shown.Count;
+                    foreach (var child in view.LogicalChildren)
+                        Show(child, inner);
+                    shown.RemoveRange(before, shown.Count - before);
+                    Line(text, view, $"({Joined(inner)})");
+                    return;
+            }
+            foreach (var child in element.LogicalChildren.ToList())
+                Show(child, text);
+        }
+
+        void ShowRows(ListView list, StringBuilder text)
+        {
+            if (list.Header is Element header)
+                Show(header, text);
+            var items = list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            for (var i = 0; i < list.TemplatedItems.Count; i++)
+            {
+                var cell = list.TemplatedItems[i];
+                var inner = new StringBuilder();
+                var before = shown.Count;
+                if (cell is ViewCell viewCell && viewCell.View != null)
+                    Show(viewCell.View, inner);
+                else if (cell is TextCell textCell)
+                    inner.AppendLine(textCell.Text + " " + textCell.Detail);
+                shown.RemoveRange(before, shown.Count - before);
+                Line(text, new ListRow(list, i), "> " + Joined(inner));
+            }
+            if (list.Footer is Element footer)
+                Show(footer, text);
+        }
+
+        // the lines of a tappable view or a row, without their numbers, on one line
+        static string Joined(StringBuilder inner)
+        {
+            return string.Join(" ", inner.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)
+                .Select(l => l.StartsWith("[") && l.Contains("] ") ? l.Substring(l.IndexOf("] ") + 2) : l));
+        }
+
+        void Line(StringBuilder text, object target, string line)
+        {
+            shown.Add(target);
+            text.AppendLine($"[{shown.Count}] {line}");
+        }
+
+        static IEnumerable<TapGestureRecognizer> Taps(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>();
+
+        static List<string> PickerItems(Picker picker)
+        {
+            return picker.Items.ToList();
+        }
+
+        sealed class ListRow
+        {
+            public ListRow(ListView list, int index)
+            {
+                List = list;
+                Index = index;
+            }
+
+            public ListView List { get; }
+            public int Index { get; }
+        }
+
+        sealed class Dialog
+        {
+            public Dialog(string title, string message, string cancel, params string[] others)
+            {
+                Title = title;
+                Message = message;
+                Cancel = cancel;
+                Buttons = others.Where(b => b != null).Concat(new[] { cancel }).Where(b => b != null).ToArray();
+            }
+
+            public string Title { get; }
+            public string Message { get; }
+            public string Cancel { get; }
+            public string[] Buttons { get; }
+            public TaskCompletionSource<string> Answer { get; } = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+        }
+
+        sealed class PhoneException : Exception
+        {
+            public PhoneException(string message) : base(message) { }
+        }
+    }
+}
