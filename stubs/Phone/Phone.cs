@@ -2,6 +2,7 @@
 // App, shows the current page as numbered text and carries out what the user does on it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -35,7 +36,9 @@ namespace TorbeMex.Phone
             Current = phone;
             phone.loop.IsWaitingForUser = () => phone.dialog != null;
             SynchronizationContext.SetSynchronizationContext(phone.loop);
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 
+            DependencyService.Reset();
             DependencyService.Register<IDeviceInfo, PhoneDeviceInfo>();
             DependencyService.Register<IAppInfo, PhoneAppInfo>();
             DependencyService.Register<IBiometrics, PhoneBiometrics>();
@@ -117,6 +120,9 @@ namespace TorbeMex.Phone
                     break;
                 case ListRow row:
                     row.List.NotifyRowTapped(row.Index);
+                    if (row.List.TemplatedItems.ElementAtOrDefault(row.Index) is ViewCell cell && cell.View != null)
+                        foreach (var tap in Taps(cell.View).ToList())
+                            tap.SendTapped(cell.View);
                     break;
                 case View view when Taps(view).Any():
                     foreach (var tap in Taps(view).ToList())
@@ -238,7 +244,8 @@ namespace TorbeMex.Phone
             switch (element)
             {
                 case Label label:
-                    var words = label.Text ?? label.FormattedText?.ToString();
+                    // icon-font glyphs (private use characters) have no font here
+                    var words = System.Text.RegularExpressions.Regex.Replace(label.Text ?? label.FormattedText?.ToString() ?? "", "[\uE000-\uF8FF]", "");
                     if (!string.IsNullOrWhiteSpace(words))
                         Line(text, label, Taps(label).Any() ? $"({words.Trim()})" : words.Trim());
                     return;

@@ -11,8 +11,12 @@ namespace TorbeMex.Phone
         {
             if (args.Length < 1 || !Enum.TryParse(args[0], true, out EnvironmentType environment))
             {
-                Console.Error.WriteLine("usage: TorbeMex.Phone Mock|Dev   (then type: " + Phone.Commands + ")");
+                Console.Error.WriteLine("usage: TorbeMex.Phone Mock|Dev [app version]   (then type: " + Phone.Commands + ")");
                 return 2;
+            }
+            if (args.Length > 1)
+            {
+                PhoneAppInfo.Version = args[1];
             }
 
             var phone = Phone.Start(environment);

@@ -21,6 +21,17 @@ namespace Xamarin.Forms
 
         public static void Register<T>() where T : class => Register(typeof(T), typeof(T));
 
+        /// <summary>Host hook: forgets every registration and instance, as a new start of the app's process does.</summary>
+        public static void Reset()
+        {
+            lock (gate)
+            {
+                registered.Clear();
+                implementations.Clear();
+                globalInstances.Clear();
+            }
+        }
+
         public static void Register<T, TImpl>() where T : class where TImpl : class, T => Register(typeof(T), typeof(TImpl));
 
         static void Register(Type service, Type implementation)

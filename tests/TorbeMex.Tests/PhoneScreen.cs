@@ -10,8 +10,9 @@ namespace TorbeMex.Tests
     // Starts the app as the phone does, on fresh storage, and finds elements on its screen by their text.
     public sealed class PhoneScreen
     {
-        public PhoneScreen(EnvironmentType environment)
+        public PhoneScreen(EnvironmentType environment, Uri api = null)
         {
+            Environment.SetEnvironmentVariable("TORBEMEX_API_URI", api?.ToString());
             Environment.SetEnvironmentVariable("TORBEMEX_STORAGE", Path.Combine(Path.GetTempPath(), "torbemex-" + Guid.NewGuid().ToString("N")));
             Phone = PhoneDevice.Start(environment);
             Text = Phone.Screen();

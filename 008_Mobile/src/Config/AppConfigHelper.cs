@@ -19,7 +19,7 @@ namespace GALNONIX.Mobile.Shared.Config
 
 			try
 			{
-				var json = await GetJson(appConfig.VersionJsonUri);
+				var json = await GetJson(string.IsNullOrEmpty(setting) ? appConfig.VersionJsonUri : new Uri(api, "version.txt"));
 				api = GetApiFromJson(json, api);
 			}
 			catch (Exception) { }

@@ -20,6 +20,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 	public class RedirectPageViewModel : BaseNavBarViewModel
 	{
 		private readonly Launcher appLauncher;
+		private string errorMessage;
 
 		public RedirectPageViewModel() : this(new DependencyServiceWrapper())
 		{ 
@@ -30,9 +31,16 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 			appLauncher = this.dependencyService.Get<Launcher>();
 		}
 
+		public string ErrorMessage
+		{
+			get => errorMessage;
+			set => SetProperty(ref errorMessage, value);
+		}
+
 		protected override async Task CustomLoadAsync()
 		{
 			var nextPage = await GetNextPageAsync();
+			ErrorMessage = nextPage.UserFriendlyError;
 
 			Page pageToSet = nextPage.IsError() ? new ErrorPage(nextPage.UserFriendlyError) : nextPage.Model;
 

@@ -1,0 +1,406 @@
+// Stand-in for the GALNONIX API back end (not available here), written for this project.
+// Serves, under the real paths, what the app's services call: Identity/ (discovery, key set, token
+// with the password grant, user info, Account/ResendConfirmation), members/... and Notification/... .
+// Start: see README.md.
+using System.Globalization;
+using System.Text;
+using System.Text.Json;
+using GALNONIX.Api.Claims.Contracts;
+using GALNONIX.Api.Contracts.Constants;
+using GALNONIX.Api.Members.Contracts;
+using GALNONIX.Api.Members.Contracts.Spending;
+using GALNONIX.Api.Notifications.Contracts;
+using Microsoft.Extensions.Primitives;
+using StubApi;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Logging.SetMinimumLevel(LogLevel.Warning);
+// --urls on the command line is used as given; otherwise 127.0.0.1 and --port (ASPNETCORE_URLS is ignored)
+if (!args.Any(a => a.StartsWith("--urls", StringComparison.OrdinalIgnoreCase)))
+    builder.WebHost.UseUrls($"http://127.0.0.1:{builder.Configuration["port"] ?? "5099"}");
+
+string dataPath = builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json");
+var store = new Store(dataPath);
+var tokens = new Tokens(int.Parse(builder.Configuration["token-lifetime"] ?? "3600"));
+var dateCultures = Cultures();
+string[] scopesSupported = ["openid", "email", "profile", "member.lantavex.api", "profile.lantavex.identity"];
+
+var app = builder.Build();
+app.Use(async (ctx, next) =>
+{
+    await next();
+    Console.WriteLine($"{ctx.Request.Method} {ctx.Request.Path}{ctx.Request.QueryString} -> {ctx.Response.StatusCode}");
+});
+
+// ---- helpers ----
+IResult Json(object o, int status = 200) =>
+    Results.Text(JsonSerializer.Serialize(o, Store.Out), "application/json; charset=utf-8", Encoding.UTF8, status);
+// validation errors the way the app reads them: {"Field":["message"]}
+IResult Bad(string field, string message) => Json(new Dictionary<string, string[]> { [field] = [message] }, 400);
+IResult Empty() => Json(new { }); // the app's EmptyResponse
+IResult OAuthError(string error, string description = null) => Json(new { error, error_description = description }, 400);
+string Authority(HttpRequest r) => $"{r.Scheme}://{r.Host}{r.PathBase}/Identity";
+
+Account Caller(HttpContext ctx)
+{
+    string h = ctx.Request.Headers.Authorization;
+    if (h == null || !h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)) return null;
+    int? userId = tokens.Validate(h[7..].Trim());
+    lock (store) return store.Data.Accounts.FirstOrDefault(a => a.UserId == userId);
+}
+
+IResult Unauthorized(HttpContext ctx)
+{
+    ctx.Response.Headers.WWWAuthenticate = "Bearer error=\"invalid_token\"";
+    return Results.StatusCode(401);
+}
+
+// the bearer token's login, kept in Items for the handler; 401 without one. A route with {n} also
+// needs a known member number (else 404) that the login may see (else 403).
+async ValueTask<object> SignedIn(EndpointFilterInvocationContext efc, EndpointFilterDelegate next)
+{
+    var ctx = efc.HttpContext;
+    var account = Caller(ctx);
+    if (account == null) return Unauthorized(ctx);
+    if (ctx.Request.RouteValues["n"] is string n)
+        lock (store)
+        {
+            if (!store.IsKnown(n)) return Results.NotFound();
+            if (!store.CanSee(account, n)) return Results.StatusCode(403);
+        }
+    ctx.Items[nameof(Account)] = account;
+    return await next(efc);
+}
+Account Me(HttpContext ctx) => (Account)ctx.Items[nameof(Account)];
+
+// a JSON body in a contract class's shape (read like ASP.NET does); a missing or malformed one → 400 naming the field
+async Task<(T body, IResult error)> Body<T>(HttpRequest r) where T : class
+{
+    string text = await new StreamReader(r.Body).ReadToEndAsync();
+    T body;
+    try { body = string.IsNullOrWhiteSpace(text) ? null : JsonSerializer.Deserialize<T>(text, Store.Requests); }
+    catch (JsonException e)
+    {
+        string field = e.Path?.TrimStart('$', '.') is { Length: > 0 } p ? p : typeof(T).Name;
+        return (null, Bad(field, $"The value is not valid for {field}."));
+    }
+    return body == null ? (null, Bad(typeof(T).Name, "A request body is required.")) : (body, null);
+}
+
+static bool TryInt(StringValues v, int fallback, out int value)
+{
+    value = fallback;
+    return StringValues.IsNullOrEmpty(v) || int.TryParse(v, out value);
+}
+
+// dates in queries come from the phone's DateTime.ToString() (its culture) or ISO
+bool TryDate(StringValues v, DateTime fallback, out DateTime value)
+{
+    value = fallback;
+    if (StringValues.IsNullOrEmpty(v)) return true;
+    foreach (var culture in dateCultures)
+        if (DateTime.TryParse(v, culture, DateTimeStyles.AllowWhiteSpaces | DateTimeStyles.RoundtripKind, out value)) return true;
+    return false;
+}
+
+static CultureInfo[] Cultures()
+{
+    var list = new List<CultureInfo> { CultureInfo.InvariantCulture, CultureInfo.CurrentCulture };
+    try { list.Insert(1, CultureInfo.GetCultureInfo("en-US")); } catch (CultureNotFoundException) { } // invariant-globalization hosts
+    return list.ToArray();
+}
+
+// ---- Identity/ (the app's authority is {ApiUri}Identity) ----
+app.MapGet("/Identity/.well-known/openid-configuration", (HttpRequest r) =>
+{
+    string id = Authority(r);
+    return Json(new Dictionary<string, object>
+    {
+        ["issuer"] = id,
+        ["jwks_uri"] = id + "/.well-known/jwks",
+        ["token_endpoint"] = id + "/connect/token",
+        ["userinfo_endpoint"] = id + "/connect/userinfo",
+        ["scopes_supported"] = scopesSupported,
+        ["claims_supported"] = new[] { "sub", "given_name", "family_name", "name", "email", "email_verified",
+            Constants.ClaimNames.UserId, Constants.ClaimNames.MemberNumber, Constants.ClaimNames.MemberNumbers, Constants.ClaimNames.PasswordExpiration },
+        ["grant_types_supported"] = new[] { "password" },
+        ["response_types_supported"] = new[] { "token" },
+        ["subject_types_supported"] = new[] { "public" },
+        ["id_token_signing_alg_values_supported"] = new[] { "RS256" },
+        ["token_endpoint_auth_methods_supported"] = new[] { "client_secret_post", "client_secret_basic" },
+    });
+});
+
+app.MapGet("/Identity/.well-known/jwks", () => Json(tokens.KeySet()));
+
+// the version file the app reads at start: this API's address for app versions from MinAppVersion on
+app.MapGet("/version.txt", (HttpRequest r) =>
+{
+    var version = new[] { new { Api = $"{r.Scheme}://{r.Host}{r.PathBase}/", MinVersion = store.Data.MinAppVersion } };
+    return Json(new { Android = version, Ios = version });
+});
+
+app.MapPost("/Identity/connect/token", async (HttpContext ctx) =>
+{
+    if (!ctx.Request.HasFormContentType) return OAuthError("invalid_request", "A form body is expected.");
+    var form = await ctx.Request.ReadFormAsync();
+    string clientId = form["client_id"];
+    string auth = ctx.Request.Headers.Authorization;
+    if (auth?.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase) == true)
+    {
+        try { clientId = Uri.UnescapeDataString(Encoding.UTF8.GetString(Convert.FromBase64String(auth[6..].Trim())).Split(':')[0]); }
+        catch (FormatException) { return OAuthError("invalid_client"); }
+    }
+    if (clientId != Tokens.ClientId) return OAuthError("invalid_client");
+    if (form["grant_type"] != "password") return OAuthError("unsupported_grant_type");
+
+    string[] scopes = StringValues.IsNullOrEmpty(form["scope"])
+        ? scopesSupported
+        : form["scope"].ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (scopes.Except(scopesSupported).Any()) return OAuthError("invalid_scope");
+
+    string token;
+    lock (store)
+    {
+        var account = store.FindAccount(form["username"]);
+        if (account == null || account.Password != form["password"]) return OAuthError("invalid_grant", "invalid_username_or_password");
+        token = tokens.Issue(account, Authority(ctx.Request), scopes);
+    }
+    ctx.Response.Headers.CacheControl = "no-store";
+    return Json(new { access_token = token, expires_in = tokens.Lifetime, token_type = "Bearer", scope = string.Join(' ', scopes) });
+});
+
+app.MapMethods("/Identity/connect/userinfo", ["GET", "POST"], (HttpContext ctx) =>
+{
+    var a = Caller(ctx);
+    if (a == null) return Unauthorized(ctx);
+    lock (store)
+    {
+        var claims = new Dictionary<string, object>
+        {
+            ["sub"] = a.UserId.ToString(),
+            [Constants.ClaimNames.UserId] = a.UserId,
+            ["given_name"] = a.FirstName,
+            ["family_name"] = a.LastName,
+            ["name"] = $"{a.FirstName} {a.LastName}",
+            ["email"] = a.Email,
+            ["email_verified"] = a.EmailVerified,
+            [Constants.ClaimNames.MemberNumbers] = a.MemberNumbers,
+        };
+        if (a.MemberNumbers.Count > 0) claims[Constants.ClaimNames.MemberNumber] = a.MemberNumbers[0];
+        if (a.PasswordExpiration is DateTime exp)
+            claims[Constants.ClaimNames.PasswordExpiration] = new DateTimeOffset(DateTime.SpecifyKind(exp, exp.Kind == DateTimeKind.Unspecified ? DateTimeKind.Utc : exp.Kind)).ToUnixTimeSeconds();
+        return Json(claims);
+    }
+});
+
+// ---- members/ ----
+// anonymous: the register page looks the theme up before there is a login
+app.MapGet("/members/{n}/Logo", (string n) =>
+{
+    lock (store)
+    {
+        string logo = store.LogoOf(n);
+        return logo == null ? Results.NotFound() : Json(new MobileLogo { Logo = logo });
+    }
+});
+
+// the rest need the bearer token of a login that may see member {n}
+var members = app.MapGroup("/members").AddEndpointFilter(SignedIn);
+
+members.MapGet("/{n}", (string n) =>
+{
+    lock (store) return store.FindMember(n) is { } m ? Json(m) : Results.NotFound();
+});
+
+members.MapGet("/{n}/Family", (string n) =>
+{
+    lock (store) return Json(store.FamilyOf(n) ?? []);
+});
+
+members.MapGet("/{n}/ClaimSearch", (HttpContext ctx, string n) =>
+{
+    var q = ctx.Request.Query;
+    string memberNumber = StringValues.IsNullOrEmpty(q["MemberNumber"]) ? n : q["MemberNumber"].ToString();
+    if (!TryDate(q["DateFrom"], DateTime.MinValue, out var from)) return Bad("DateFrom", $"The value '{q["DateFrom"]}' is not valid for DateFrom.");
+    if (!TryDate(q["DateTo"], DateTime.MaxValue, out var to)) return Bad("DateTo", $"The value '{q["DateTo"]}' is not valid for DateTo.");
+    if (from.Date > to.Date) return Bad("DateTo", "DateTo must not be before DateFrom.");
+    if (!TryInt(q["SortInformation.PageSize"], 20, out int size) || size < 1) return Bad("SortInformation.PageSize", "PageSize must be a positive number.");
+    if (!TryInt(q["SortInformation.PageNumber"], 1, out int page) || page < 1) return Bad("SortInformation.PageNumber", "PageNumber must be a positive number.");
+    bool all = bool.TryParse(q["AllFamilyMembers"], out bool b) && b;
+    bool ascending = bool.TryParse(q["SortInformation.SortAscending"], out b) && b;
+    string sort = q["SortInformation.SortField"].ToString().ToLowerInvariant();
+    if (int.TryParse(sort, out int sortIndex)) // enum sent as a number: ClaimSearchSort's order
+        sort = Enum.IsDefined(typeof(ClaimSearchSort), sortIndex) ? ((ClaimSearchSort)sortIndex).ToString().ToLowerInvariant() : "";
+
+    lock (store)
+    {
+        if (!store.IsKnown(memberNumber)) return Bad("MemberNumber", "Member number does not match our records.");
+        if (!store.CanSee(Me(ctx), memberNumber)) return Results.StatusCode(403);
+        var who = new HashSet<string> { memberNumber };
+        if (all) who.UnionWith((store.FamilyOf(memberNumber) ?? []).Select(d => d.Number));
+
+        var found = store.Data.Claims.Where(c => who.Contains(c.Member?.Number) && c.ServiceDate.Date >= from.Date && c.ServiceDate.Date <= to.Date);
+        Func<ClaimHeader, object> key = sort switch
+        {
+            "claimnumber" => c => c.Number,
+            "providername" => c => c.ServicingProvider?.Name,
+            "placeofservice" => c => c.PlaceOfService,
+            "membername" => c => c.Member?.Name,
+            "accountnumber" => c => c.AccountNumber,
+            "submitteddate" or "receiveddate" => c => c.ReceivedDate ?? c.ServiceDate,
+            _ => c => c.ServiceDate, // ClaimDate, ServiceDate
+        };
+        var sorted = (ascending ? found.OrderBy(key) : found.OrderByDescending(key)).ThenBy(c => c.Id).ToList();
+        return Json(new ClaimResponse { Claims = sorted.Skip((page - 1) * size).Take(size).ToList(), NumberOfRecords = sorted.Count });
+    }
+});
+
+members.MapGet("/{n}/Spending", (HttpContext ctx, string n) =>
+{
+    string periodKey = ctx.Request.Query["benefitPeriodKey"];
+    lock (store)
+    {
+        // a dependant's spending is that of the plan's subscriber (the rows list the whole family)
+        var periods = store.Data.Spending.GetValueOrDefault(n) ?? store.Data.Spending.GetValueOrDefault(store.FindMember(n)?.SubscriberNumber ?? "") ?? [];
+        if (periods.Count == 0) return Json(new GetSpendingResponse());
+        var chosen = string.IsNullOrEmpty(periodKey) ? periods[0] : periods.FirstOrDefault(p => p.BenefitPeriodKey == periodKey);
+        if (chosen == null) return Bad("benefitPeriodKey", $"Benefit period '{periodKey}' was not found.");
+        var answer = JsonSerializer.Deserialize<GetSpendingResponse>(JsonSerializer.Serialize(chosen, Store.Out), Store.Out);
+        string planName = store.FindMember(n)?.Plan?.Description;
+        answer.AvailableBenefitPeriods = periods.ToDictionary(p => p.BenefitPeriodKey,
+            p => $"{p.BenefitPeriodEffectiveDate:MM/dd/yyyy} - {p.BenefitPeriodTermDate:MM/dd/yyyy}");
+        answer.AvailableBenefitPeriodDetails = periods.ToDictionary(p => p.BenefitPeriodKey,
+            p => new Period { EffectiveDate = p.BenefitPeriodEffectiveDate, TermDate = p.BenefitPeriodTermDate, PlanId = p.PlanId, PlanName = planName });
+        return Json(answer);
+    }
+});
+
+members.MapGet("/{n}/CareGaps", (string n) =>
+{
+    lock (store) return Json(store.Data.CareGaps.GetValueOrDefault(n) ?? []);
+});
+
+members.MapGet("/{n}/GetQuestions", (HttpContext ctx, string n) =>
+{
+    var q = ctx.Request.Query;
+    if (!TryInt(q["pageNumber"], 1, out int page) || page < 1) return Bad("pageNumber", "pageNumber must be a positive number.");
+    if (!TryInt(q["pageSize"], 20, out int size) || size < 1) return Bad("pageSize", "pageSize must be a positive number.");
+    int me = Me(ctx).UserId;
+    lock (store)
+    {
+        var summaries = (store.Data.Questions.GetValueOrDefault(n) ?? []).Where(t => t.Messages.Count > 0).Select(t =>
+        {
+            var last = t.Messages.OrderBy(m => m.Date).Last();
+            return new QuestionSummary
+            {
+                Id = t.Id, UserId = last.UserId, UserName = last.UserName, Category = t.Category ?? last.Category,
+                Department = last.Department, Team = last.Team, LastMessageDate = last.Date, Message = last.Message,
+                IsRead = t.Messages.All(m => m.IsRead || m.UserId == me), // unread = an answer the member has not opened
+            };
+        });
+        return Json(summaries.OrderByDescending(s => s.LastMessageDate).Skip((page - 1) * size).Take(size).ToList());
+    }
+});
+
+// ---- Identity/Account/ (the calls made with a login) ----
+// EmailConfirmationPage "Resend": the stand-in sends no mail; it notes the link on its console
+app.MapPost("/Identity/Account/ResendConfirmation", (HttpContext ctx) =>
+{
+    string brand = ctx.Request.Query["brand"];
+    if (brand is not ("GALNONIX" or "SYTATO")) return Bad("brand", "Brand must be GALNONIX or SYTATO.");
+    var me = Me(ctx);
+    lock (store)
+    {
+        if (me.EmailVerified) return Bad("Email", "This email address is already confirmed.");
+        Console.WriteLine($"  (mail) {brand} confirmation link sent to {me.Email}");
+        return Empty();
+    }
+}).AddEndpointFilter(SignedIn);
+
+// ---- Notification/ (per login: the activity feed and the push settings) ----
+var notification = app.MapGroup("/Notification").AddEndpointFilter(SignedIn);
+
+// MessageId as the app writes it in a query (MessageId.ToQueryString(): Id=5&IdType=Numeric)
+IResult FindNotification(HttpContext ctx, out Notification found)
+{
+    found = null;
+    var q = ctx.Request.Query;
+    if (!int.TryParse(q["Id"], out int id)) return Bad("Id", "Id must be a number.");
+    if (!Enum.TryParse(q["IdType"], true, out IdType type) || !Enum.IsDefined(type)) return Bad("IdType", $"The value '{q["IdType"]}' is not valid for IdType.");
+    found = store.Data.Notifications.GetValueOrDefault(Me(ctx).UserId)?.FirstOrDefault(n => n.Id?.Id == id && n.Id.IdType == type);
+    return found == null ? Results.NotFound() : null;
+}
+
+notification.MapGet("/NotificationSearch", (HttpContext ctx) =>
+{
+    var q = ctx.Request.Query;
+    if (!TryInt(q["pageNumber"], 1, out int page) || page < 1) return Bad("pageNumber", "pageNumber must be a positive number.");
+    if (!TryInt(q["pageSize"], 20, out int size) || size < 1) return Bad("pageSize", "pageSize must be a positive number.");
+    lock (store)
+    {
+        var all = (store.Data.Notifications.GetValueOrDefault(Me(ctx).UserId) ?? []).OrderByDescending(n => n.DateAdded).ToList();
+        return Json(new SearchResponse { RecordCount = all.Count, Notifications = all.Skip((page - 1) * size).Take(size).ToList() });
+    }
+});
+
+notification.MapGet("/GetNotification", (HttpContext ctx) =>
+{
+    string mark = ctx.Request.Query["markAsRead"];
+    bool markAsRead = false;
+    if (!string.IsNullOrEmpty(mark) && !bool.TryParse(mark, out markAsRead)) return Bad("markAsRead", $"The value '{mark}' is not valid for markAsRead.");
+    lock (store)
+    {
+        if (FindNotification(ctx, out var found) is { } error) return error;
+        if (markAsRead) found.IsRead = true;
+        return Json(found);
+    }
+});
+
+notification.MapDelete("/DeleteNotification", (HttpContext ctx) =>
+{
+    lock (store)
+    {
+        if (FindNotification(ctx, out var found) is { } error) return error;
+        store.Data.Notifications[Me(ctx).UserId].Remove(found);
+        return Empty();
+    }
+});
+
+// a device's push address: it belongs to the login that registered it last
+notification.MapPost("/PushNotification/Bindings", async (HttpContext ctx) =>
+{
+    var (binding, error) = await Body<Binding>(ctx.Request);
+    if (error != null) return error;
+    if (string.IsNullOrWhiteSpace(binding.Address)) return Bad("Address", "Address is required.");
+    if (!Enum.IsDefined(binding.BindingType)) return Bad("BindingType", $"The value '{(int)binding.BindingType}' is not valid for BindingType.");
+    binding.Address = binding.Address.Trim();
+    lock (store)
+    {
+        foreach (var list in store.Data.PushBindings.Values) list.RemoveAll(b => b.Address == binding.Address);
+        int me = Me(ctx).UserId;
+        if (!store.Data.PushBindings.TryGetValue(me, out var mine)) store.Data.PushBindings[me] = mine = [];
+        mine.Add(binding);
+        return Empty();
+    }
+});
+
+notification.MapGet("/PushNotification/Settings", (HttpContext ctx) =>
+{
+    lock (store) return Json(store.Data.PushSettings.GetValueOrDefault(Me(ctx).UserId) ?? new UserPushNotificationSettings());
+});
+
+notification.MapPost("/PushNotification/Settings", async (HttpContext ctx) =>
+{
+    var (settings, error) = await Body<UserPushNotificationSettings>(ctx.Request);
+    if (error != null) return error;
+    lock (store)
+    {
+        store.Data.PushSettings[Me(ctx).UserId] = settings;
+        return Empty();
+    }
+});
+
+app.Start();
+foreach (string url in app.Urls) Console.WriteLine($"TorbeMex stand-in API listening on {url} (data: {dataPath})");
+app.WaitForShutdown();

@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace TorbeMex.Tests
+{
+    // stubs/Api, started on a free loopback port for the tests that run the app in Dev.
+    public sealed class ApiServer : IDisposable
+    {
+        readonly Process process;
+
+        public ApiServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var api = Path.Combine(AppContext.BaseDirectory.Replace("TorbeMex.Tests", "Api"), "TorbeMex.StubApi.dll");
+            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port}") { RedirectStandardOutput = true, UseShellExecute = false });
+            process.OutputDataReceived += (sender, line) => { };
+            process.BeginOutputReadLine();
+            Uri = new Uri($"http://127.0.0.1:{port}/");
+            for (var i = 0; i < 100 && !Listening(port); i++)
+                Thread.Sleep(100);
+        }
+
+        public Uri Uri { get; }
+
+        static bool Listening(int port)
+        {
+            try
+            {
+                using var client = new TcpClient();
+                client.Connect(IPAddress.Loopback, port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            process.Kill(true);
+            process.Dispose();
+        }
+    }
+}
