@@ -1,6 +1,7 @@
 using System;
 using PCLStorage;
 using GALNONIX.Mobile.Shared.Helpers;
+using GALNONIX.Mobile.TorbeMex.ViewModels.Diagnostic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,10 +11,11 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Diagnostic
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : DiagnosticPage
     {
+        // the view model has plain command properties: they are filled before the page binds to it
+        private readonly MainPageViewModel viewModel = new MainPageViewModel();
+
         public MainPage()
         {
-            InitializeComponent();
-
             viewModel.ViewInMemoryCacheCommand = new Command(async () =>
                 await Navigation.PushAsync(new CachePage(DependencyService.Get<InMemoryCache>(), "In Memory Cache")));
 
@@ -47,6 +49,9 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Diagnostic
             {
                 throw new InvalidOperationException("Test crash from the diagnostic page.");
             });
+
+            BindingContext = viewModel;
+            InitializeComponent();
         }
 
         private void OnBackToAppClicked(object sender, EventArgs e)

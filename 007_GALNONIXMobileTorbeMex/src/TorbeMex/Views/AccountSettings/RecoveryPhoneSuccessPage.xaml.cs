@@ -14,6 +14,11 @@ namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 		{
 			InitializeComponent ();
 			viewModel.Navigation = Navigation;
+
+			this.FirstAppearing += async (s, e) =>
+			{
+				await viewModel.LoadAsync();
+			};
 		}
 
 		private void OnContinueClicked(object sender, EventArgs e)

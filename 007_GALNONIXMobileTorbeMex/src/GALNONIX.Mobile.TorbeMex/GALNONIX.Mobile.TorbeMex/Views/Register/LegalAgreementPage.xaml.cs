@@ -15,6 +15,8 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Register
             viewModel.Navigation = Navigation;
             viewModel.HeaderText = Title;
             viewModel.ShowFooter = false;
+
+            FirstAppearing += async (s, e) => { await viewModel.LoadAsync(); };
         }
 
         public event Action<object> OnAccepted;
