@@ -46,7 +46,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             return await restService.DeleteAsync<EmptyResponse>("Notification/DeleteNotification?" + messageIdStr);
         }
 
-        public virtual async Task<Errorable<EmptyResponse>> AddBindingAsync(string accessToken, GALNONIX.Api.Notifications.Contracts.Binding binding)
+        public virtual async Task<Errorable<EmptyResponse>> AddBindingAsync(string accessToken, Binding binding)
         {
             restService.AccessToken = accessToken;
 
