@@ -14,9 +14,9 @@ namespace TorbeMex.Tests
             this.api = api;
         }
 
-        PhoneScreen LogIn(string email, string password = "Passw0rd!")
+        PhoneScreen LogIn(string email, string password = "Passw0rd!", ApiServer server = null)
         {
-            var phone = new PhoneScreen(EnvironmentType.Dev, api.Uri);
+            var phone = new PhoneScreen(EnvironmentType.Dev, (server ?? api).Uri);
             phone.Do("tap", "(Skip)");
             phone.Do("type", "(Email)", email);
             phone.Do("type", "(Password)", password);
@@ -88,6 +88,27 @@ namespace TorbeMex.Tests
         {
             var phone = LogIn(email);
             Assert.Contains(shown, phone.Text);
+        }
+
+        [Fact]
+        public void ResendingTheConfirmationEmailMovesOn()
+        {
+            var phone = LogIn("sarah.lopez@example.com");
+            phone.Do("tap", "[ Resend ]");
+            Assert.Contains("Activate Biometric Login", phone.Text);
+        }
+
+        [Fact]
+        public void StartUpShowsTheErrorPageWhenUserInfoFails()
+        {
+            PhoneScreen phone;
+            using (var ownApi = new ApiServer())
+            {
+                phone = LogIn("matthew.williams@example.com", server: ownApi);
+            }
+            phone.Do("tap", "[ Later ]");
+            Assert.Contains("== Error ==", phone.Text);
+            Assert.Contains("Information could not be found.", phone.Text);
         }
 
         [Fact]
