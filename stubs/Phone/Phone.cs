@@ -48,7 +48,7 @@ namespace TorbeMex.Phone
             Device.OpenUriHandler = uri => phone.Notice("Opened: " + uri);
             Page.AlertHandler = async (page, title, message, accept, cancel) => accept != null && await phone.Ask(new Dialog(title, message, cancel, accept)) == accept;
             Page.ActionSheetHandler = (page, title, cancel, destruction, buttons) =>
-                phone.Ask(new Dialog(title, null, cancel, new[] { destruction }.Concat(buttons).Where(b => b != null).ToArray()));
+                phone.Ask(new Dialog(title, null, cancel, new[] { destruction }.Concat(buttons).ToArray()));
 
             phone.App = new App(environment);
             phone.loop.Settle(phone.SettleLimit);
@@ -283,12 +283,7 @@ namespace TorbeMex.Phone
                     ShowRows(list, text);
                     return;
                 case View view when Taps(view).Any():
-                    var inner = new StringBuilder();
-                    var before = shown.Count;
-                    foreach (var child in view.LogicalChildren)
-                        Show(child, inner);
-                    shown.RemoveRange(before, shown.Count - before);
-                    Line(text, view, $"({Joined(inner)})");
+                    Line(text, view, $"({Collapsed(view.LogicalChildren)})");
                     return;
             }
             foreach (var child in element.LogicalChildren.ToList())
@@ -299,26 +294,24 @@ namespace TorbeMex.Phone
         {
             if (list.Header is Element header)
                 Show(header, text);
-            var items = list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             for (var i = 0; i < list.TemplatedItems.Count; i++)
             {
                 var cell = list.TemplatedItems[i];
-                var inner = new StringBuilder();
-                var before = shown.Count;
-                if (cell is ViewCell viewCell && viewCell.View != null)
-                    Show(viewCell.View, inner);
-                else if (cell is TextCell textCell)
-                    inner.AppendLine(textCell.Text + " " + textCell.Detail);
-                shown.RemoveRange(before, shown.Count - before);
-                Line(text, new ListRow(list, i), "> " + Joined(inner));
+                var content = cell is TextCell textCell ? $"{textCell.Text} {textCell.Detail}" : Collapsed(cell.LogicalChildren);
+                Line(text, new ListRow(list, i), "> " + content);
             }
             if (list.Footer is Element footer)
                 Show(footer, text);
         }
 
-        // the lines of a tappable view or a row, without their numbers, on one line
-        static string Joined(StringBuilder inner)
+        // the elements of a tappable view or a row as one line, not numbered on their own
+        string Collapsed(IEnumerable<Element> elements)
         {
+            var inner = new StringBuilder();
+            var before = shown.Count;
+            foreach (var element in elements.ToList())
+                Show(element, inner);
+            shown.RemoveRange(before, shown.Count - before);
             return string.Join(" ", inner.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)
                 .Select(l => l.StartsWith("[") && l.Contains("] ") ? l.Substring(l.IndexOf("] ") + 2) : l));
         }
@@ -355,7 +348,7 @@ namespace TorbeMex.Phone
                 Title = title;
                 Message = message;
                 Cancel = cancel;
-                Buttons = others.Where(b => b != null).Concat(new[] { cancel }).Where(b => b != null).ToArray();
+                Buttons = others.Concat(new[] { cancel }).Where(b => b != null).ToArray();
             }
 
             public string Title { get; }

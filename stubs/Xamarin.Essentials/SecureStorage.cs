@@ -1,7 +1,5 @@
 // Stand-in for Xamarin.Essentials' SecureStorage, written for this project. The phone's keychain is not
-// here: values are kept in SecureStorage.json in the folder named by TORBEMEX_STORAGE (else a "TorbeMex"
-// folder under the user's local application data), the same folder the PCLStorage stand-in uses.
-using System;
+// here: values are kept in SecureStorage.json in the local storage folder of the PCLStorage stand-in.
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
@@ -39,18 +37,6 @@ namespace Xamarin.Essentials
                 : new Dictionary<string, string>();
         }
 
-        static string FilePath
-        {
-            get
-            {
-                var root = Environment.GetEnvironmentVariable("TORBEMEX_STORAGE");
-                if (string.IsNullOrEmpty(root))
-                {
-                    root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "TorbeMex");
-                }
-                Directory.CreateDirectory(root);
-                return Path.Combine(root, "SecureStorage.json");
-            }
-        }
+        static string FilePath => Path.Combine(PCLStorage.FileSystem.Current.LocalStorage.Path, "SecureStorage.json");
     }
 }

@@ -14,11 +14,7 @@ namespace TorbeMex.Tests
 
         public ApiServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
+            var port = FreePort();
             var api = Path.Combine(AppContext.BaseDirectory.Replace("TorbeMex.Tests", "Api"), "TorbeMex.StubApi.dll");
             process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port}") { RedirectStandardOutput = true, UseShellExecute = false });
             process.OutputDataReceived += (sender, line) => { };
@@ -29,6 +25,15 @@ namespace TorbeMex.Tests
         }
 
         public Uri Uri { get; }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
 
         static bool Listening(int port)
         {

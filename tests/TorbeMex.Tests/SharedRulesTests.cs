@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Config;
@@ -113,11 +111,7 @@ namespace TorbeMex.Tests
 
             public StatusServer()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Uri = new Uri($"http://127.0.0.1:{port}/");
+                Uri = new Uri($"http://127.0.0.1:{ApiServer.FreePort()}/");
                 listener.Prefixes.Add(Uri.ToString());
                 listener.Start();
                 Task.Run(Serve);
