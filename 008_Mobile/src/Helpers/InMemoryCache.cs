@@ -30,7 +30,7 @@ namespace GALNONIX.Mobile.Shared.Helpers
 
 		public void Add(string key, object value, TimeSpan expiresIn)
 		{
-			cache[key] = Tuple.Create(value, expiresIn >= DateTime.MaxValue - DateTime.UtcNow ? DateTime.MaxValue : DateTime.UtcNow.Add(expiresIn));
+			cache[key] = Tuple.Create(value, DateTime.UtcNow.Add(expiresIn));
 		}
 
 		public T GetRestResponseAsync<T>(string url)
