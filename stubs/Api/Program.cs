@@ -1,12 +1,14 @@
 // Stand-in for the GALNONIX API back end (not available here), written for this project.
 // Serves, under the real paths, what the app's services call: Identity/ (discovery, key set, token
-// with the password grant, user info, Account/ResendConfirmation), members/... and Notification/... .
+// with the password grant, user info, Account/...), members/... and Notification/... .
 // Start: see README.md.
 using System.Globalization;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using GALNONIX.Api.Claims.Contracts;
 using GALNONIX.Api.Contracts.Constants;
+using GALNONIX.Api.Identity.Contracts;
 using GALNONIX.Api.Members.Contracts;
 using GALNONIX.Api.Members.Contracts.Spending;
 using GALNONIX.Api.Notifications.Contracts;
@@ -317,6 +319,69 @@ app.MapPost("/Identity/Account/ResendConfirmation", (HttpContext ctx) =>
         return Empty();
     }
 }).AddEndpointFilter(SignedIn);
+
+// ---- Identity/Account/ (the calls made before a login: register, password reset) ----
+// the password rules the app states under its password fields
+static string PasswordError(string password) =>
+    password == null || password.Length < 8 ? "Password must have at least 8 characters." :
+    password.Any(char.IsUpper) && password.Any(char.IsLower) && password.Any(c => !char.IsLetter(c)) ? null :
+    "Password must have at least one uppercase, one lowercase, and one number or special character.";
+
+// RegisterPage "Create Account": a member of the data file (number and birthday as in its family) gets a login
+app.MapPost("/Identity/Account/RegisterMember", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<RegisterMemberRequest>(r);
+    if (error != null) return error;
+    if (PasswordError(request.Password) is { } message) return Bad("Password", message);
+    lock (store)
+    {
+        if (store.FindAccount(request.Email) != null) return Bad("Email", "An account is already registered with this email address.");
+        var member = store.FamilyOf(request.MemberNumber?.Trim() ?? "")?.FirstOrDefault(d => d.Number == request.MemberNumber.Trim());
+        if (member == null) return Bad("MemberNumber", "Member number does not match our records.");
+        if (member.DateOfBirth?.Date != request.DateOfBirth?.Date) return Bad("DateOfBirth", "The birthday does not match our records for this member number.");
+        var account = new Account
+        {
+            UserId = store.Data.Accounts.Max(a => a.UserId) + 1, Email = request.Email.Trim(), Password = request.Password,
+            FirstName = request.FirstName, LastName = request.LastName, MemberNumbers = [member.Number],
+        };
+        store.Data.Accounts.Add(account);
+        Console.WriteLine($"  (mail) {request.Brand} confirmation link sent to {account.Email}");
+        return Json(new RegistrationResult());
+    }
+});
+
+// RequestResetPage "Send Verification Code": the stand-in sends no mail; it writes the code on its console
+app.MapPost("/Identity/Account/RequestReset", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<InitializeResetRequest>(r);
+    if (error != null) return error;
+    lock (store)
+    {
+        var account = store.FindAccount(request.Email);
+        if (account == null) return Bad("Email", "No account is registered with this email address.");
+        string code = RandomNumberGenerator.GetInt32(100_000_000).ToString("D8");
+        store.Data.ResetCodes[code] = account.UserId;
+        Console.WriteLine($"  (mail) password reset code {code} sent to {account.Email}");
+        return Empty();
+    }
+});
+
+// ResetPage "Set New Password": a code from RequestReset, good for one reset
+app.MapPost("/Identity/Account/Reset", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<ResetRequest>(r);
+    if (error != null) return error;
+    if (PasswordError(request.Password) is { } message) return Bad("Password", message);
+    if (request.ConfirmPassword != request.Password) return Bad("ConfirmPassword", "The passwords do not match.");
+    lock (store)
+    {
+        if (!store.Data.ResetCodes.Remove(request.Token?.Trim() ?? "", out int userId)) return Bad("Token", "The verification code is not valid. Please request a new one.");
+        var account = store.Data.Accounts.First(a => a.UserId == userId);
+        account.Password = request.Password;
+        account.PasswordExpiration = null; // a new password: the app assumes it lasts 100 days
+        return Empty();
+    }
+});
 
 // ---- Notification/ (per login: the activity feed and the push settings) ----
 var notification = app.MapGroup("/Notification").AddEndpointFilter(SignedIn);

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace TorbeMex.Tests
@@ -11,13 +12,14 @@ namespace TorbeMex.Tests
     public sealed class ApiServer : IDisposable
     {
         readonly Process process;
+        readonly StringBuilder output = new StringBuilder();
 
         public ApiServer()
         {
             var port = FreePort();
             var api = Path.Combine(AppContext.BaseDirectory.Replace("TorbeMex.Tests", "Api"), "TorbeMex.StubApi.dll");
             process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port}") { RedirectStandardOutput = true, UseShellExecute = false });
-            process.OutputDataReceived += (sender, line) => { };
+            process.OutputDataReceived += (sender, line) => { lock (output) output.AppendLine(line.Data); };
             process.BeginOutputReadLine();
             Uri = new Uri($"http://127.0.0.1:{port}/");
             for (var i = 0; i < 100 && !Listening(port); i++)
@@ -25,6 +27,12 @@ namespace TorbeMex.Tests
         }
 
         public Uri Uri { get; }
+
+        // what it wrote on its console: a line per request, and the mail it stands in for
+        public string Output
+        {
+            get { lock (output) return output.ToString(); }
+        }
 
         public static int FreePort()
         {
