@@ -383,6 +383,87 @@ app.MapPost("/Identity/Account/Reset", async (HttpRequest r) =>
     }
 });
 
+// ---- Identity/Account/ (account settings) ----
+// the app sends these without a bearer token: the email and password in the body name the login
+Account Owner(string email, string password) => store.FindAccount(email) is { } a && a.Password == password ? a : null;
+
+app.MapPost("/Identity/Account/ChangeEmail", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<MobileChangeEmailRequest>(r);
+    if (error != null) return error;
+    if (!string.Equals(request.NewEmail?.Trim(), request.ConfirmEmail?.Trim(), StringComparison.OrdinalIgnoreCase)) return Bad("ConfirmEmail", "The emails do not match.");
+    lock (store)
+    {
+        var account = Owner(request.CurrentEmail, request.Password);
+        if (account == null) return Bad("Password", "The password is incorrect.");
+        if (store.FindAccount(request.NewEmail) is { } taken && taken != account) return Bad("NewEmail", "An account is already registered with this email address.");
+        account.Email = request.NewEmail.Trim();
+        Console.WriteLine($"  (mail) email change confirmation sent to {account.Email}");
+        return Empty();
+    }
+});
+
+app.MapPost("/Identity/Account/ChangePassword", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<MobileChangePasswordRequest>(r);
+    if (error != null) return error;
+    if (PasswordError(request.NewPassword) is { } message) return Bad("NewPassword", message);
+    if (request.ConfirmPassword != request.NewPassword) return Bad("ConfirmPassword", "The passwords do not match.");
+    lock (store)
+    {
+        var account = Owner(request.Email, request.OldPassword);
+        if (account == null) return Bad("OldPassword", "The current password is incorrect.");
+        account.Password = request.NewPassword;
+        account.PasswordExpiration = null;
+        return Empty();
+    }
+});
+
+app.MapGet("/Identity/Account/GetRecoveryPhone", (HttpContext ctx) =>
+{
+    lock (store) return Json(Me(ctx).RecoveryPhone ?? new RecoveryPhoneInfo());
+}).AddEndpointFilter(SignedIn);
+
+// AddRecoveryPhonePage "Send Recovery Code": the stand-in sends no text message; it writes the code on its console
+app.MapPost("/Identity/Account/AddRecoveryPhone", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<MobileAddRecoveryPhoneRequest>(r);
+    if (error != null) return error;
+    string digits = new(request.PhoneNumber?.Where(char.IsDigit).ToArray() ?? []);
+    if (digits.Length != 10) return Bad("PhoneNumber", "Please enter a 10-digit phone number.");
+    if (!Enum.IsDefined(request.Carrier)) return Bad("Carrier", $"The value '{(int)request.Carrier}' is not valid for Carrier.");
+    lock (store)
+    {
+        var account = Owner(request.Email, request.CurrentPassword);
+        if (account == null) return Bad("CurrentPassword", "The password is incorrect.");
+        account.RecoveryPhone = new RecoveryPhoneInfo
+        {
+            PhoneNumber = digits, Carrier = request.Carrier, RequestedDateUtc = DateTime.UtcNow, ExpirationDateUtc = DateTime.UtcNow.AddMinutes(15),
+        };
+        account.RecoveryCode = RandomNumberGenerator.GetInt32(100_000_000).ToString("D8");
+        Console.WriteLine($"  (text) recovery code {account.RecoveryCode} sent to {digits}");
+        return Empty();
+    }
+});
+
+app.MapPost("/Identity/Account/ConfirmRecoveryPhone", async (HttpRequest r) =>
+{
+    var (request, error) = await Body<MobileConfirmRecoveryPhoneRequest>(r);
+    if (error != null) return error;
+    lock (store)
+    {
+        var account = store.FindAccount(request.Email);
+        if (account == null) return Bad("Email", "No account is registered with this email address.");
+        var phone = account.RecoveryPhone;
+        if (account.RecoveryCode == null || account.RecoveryCode != request.RecoveryCode?.Trim() || phone.ExpirationDateUtc < DateTime.UtcNow)
+            return Bad("RecoveryCode", "The recovery code is not valid.");
+        account.RecoveryCode = null;
+        phone.ConfirmedDateUtc = DateTime.UtcNow;
+        phone.IsConfirmed = true;
+        return Json(phone);
+    }
+});
+
 // ---- Notification/ (per login: the activity feed and the push settings) ----
 var notification = app.MapGroup("/Notification").AddEndpointFilter(SignedIn);
 

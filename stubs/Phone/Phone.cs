@@ -270,7 +270,7 @@ namespace TorbeMex.Phone
                     return;
                 case Image image:
                     if (image.Source != null)
-                        Line(text, image, $"Image {image.Source}");
+                        Line(text, image, Taps(image).Any() ? $"(Image {image.Source})" : $"Image {image.Source}");
                     return;
                 case WebView webView:
                     Line(text, webView, "WebView " + System.Text.RegularExpressions.Regex.Replace($"{webView.Source}", "base64,[A-Za-z0-9+/=]{16,}", "base64,..."));

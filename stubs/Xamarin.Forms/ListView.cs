@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows.Input;
 
 namespace Xamarin.Forms
@@ -107,8 +108,17 @@ namespace Xamarin.Forms
         public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
         public object Footer { get => GetValue(FooterProperty); set => SetValue(FooterProperty, value); }
 
-        /// <summary>The rows, one cell per item of ItemsSource, in order.</summary>
-        public IReadOnlyList<Cell> TemplatedItems => cells;
+        /// <summary>The rows, one cell per item of ItemsSource, in order. A source that does not tell of its changes is
+        /// read again here, as the platform reads it when it draws the list.</summary>
+        public IReadOnlyList<Cell> TemplatedItems
+        {
+            get
+            {
+                if (ItemsSource != null && !(ItemsSource is INotifyCollectionChanged) && !ItemsSource.Cast<object>().SequenceEqual(cellItems))
+                    Rebuild(false);
+                return cells;
+            }
+        }
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
 

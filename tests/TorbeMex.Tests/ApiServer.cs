@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace TorbeMex.Tests
@@ -32,6 +33,19 @@ namespace TorbeMex.Tests
         public string Output
         {
             get { lock (output) return output.ToString(); }
+        }
+
+        // the first group of the pattern in the newest console line that matches it, waiting for the line a while
+        public string WaitFor(string pattern)
+        {
+            for (var i = 0; i < 50; i++)
+            {
+                var found = Regex.Matches(Output, pattern);
+                if (found.Count > 0)
+                    return found[found.Count - 1].Groups[1].Value;
+                Thread.Sleep(100);
+            }
+            throw new InvalidOperationException("stubs/Api wrote nothing like: " + pattern);
         }
 
         public static int FreePort()

@@ -10,15 +10,30 @@ namespace TorbeMex.Tests
     // Starts the app as the phone does, on fresh storage, and finds elements on its screen by their text.
     public sealed class PhoneScreen
     {
-        public PhoneScreen(EnvironmentType environment, Uri api = null)
+        // storage: the folder of an earlier start, to start the app again on what it stored
+        public PhoneScreen(EnvironmentType environment, Uri api = null, string storage = null)
         {
+            Storage = storage ?? Path.Combine(Path.GetTempPath(), "torbemex-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("TORBEMEX_API_URI", api?.ToString());
-            Environment.SetEnvironmentVariable("TORBEMEX_STORAGE", Path.Combine(Path.GetTempPath(), "torbemex-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("TORBEMEX_STORAGE", Storage);
             Phone = PhoneDevice.Start(environment);
             Text = Phone.Screen();
         }
 
+        // a new start in Dev, past the intro, logged in with the email and password
+        public static PhoneScreen LogIn(Uri api, string email, string password = "Passw0rd!")
+        {
+            var phone = new PhoneScreen(EnvironmentType.Dev, api);
+            phone.Do("tap", "(Skip)");
+            phone.Do("type", "(Email)", email);
+            phone.Do("type", "(Password)", password);
+            phone.Do("tap", "(Log In)");
+            return phone;
+        }
+
         public PhoneDevice Phone { get; }
+
+        public string Storage { get; }
 
         public string Text { get; private set; }
 

@@ -1,6 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
-using System.Threading;
 using GALNONIX.Mobile.Shared;
 using Xunit;
 
@@ -105,18 +103,6 @@ namespace TorbeMex.Tests
             Assert.Contains("== Register ==", phone.Text);
         }
 
-        string ResetCode(string email)
-        {
-            for (var i = 0; i < 50; i++)
-            {
-                var sent = Regex.Match(api.Output, $@"password reset code (\d{{8}}) sent to {Regex.Escape(email)}");
-                if (sent.Success)
-                    return sent.Groups[1].Value;
-                Thread.Sleep(100);
-            }
-            throw new InvalidOperationException("stubs/Api wrote no reset code for " + email);
-        }
-
         PhoneScreen RequestReset(string email)
         {
             var phone = LoginPage();
@@ -138,7 +124,7 @@ namespace TorbeMex.Tests
         public void AResetCodeFromTheEmailSetsANewPassword()
         {
             var phone = RequestReset("sarah.lopez@example.com");
-            SetNewPassword(phone, ResetCode("sarah.lopez@example.com"), "NewPass1!");
+            SetNewPassword(phone, api.WaitFor(@"password reset code (\d{8}) sent to sarah\.lopez@example\.com"), "NewPass1!");
             Assert.Contains("You've successfully reset your password.", phone.Text);
 
             phone.Do("tap", "[ Reset Successful ]");

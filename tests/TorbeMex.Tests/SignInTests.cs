@@ -14,15 +14,7 @@ namespace TorbeMex.Tests
             this.api = api;
         }
 
-        PhoneScreen LogIn(string email, string password = "Passw0rd!", ApiServer server = null)
-        {
-            var phone = new PhoneScreen(EnvironmentType.Dev, (server ?? api).Uri);
-            phone.Do("tap", "(Skip)");
-            phone.Do("type", "(Email)", email);
-            phone.Do("type", "(Password)", password);
-            phone.Do("tap", "(Log In)");
-            return phone;
-        }
+        PhoneScreen LogIn(string email, string password = "Passw0rd!", ApiServer server = null) => PhoneScreen.LogIn((server ?? api).Uri, email, password);
 
         [Fact]
         public void LogInReachesTheHomePageAndLogOutStartsClean()

@@ -95,7 +95,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services {
 
         public virtual async Task<Errorable<RecoveryPhoneInfo>> GetRecoveryPhoneAsync(string accessToken) {
             this.identityApi.AccessToken = accessToken;
-            return await this.identityApi.GetAsync<RecoveryPhoneInfo>("Account/GetRecoveryPhone");
+            return await this.identityApi.GetAsync<RecoveryPhoneInfo>("Account/GetRecoveryPhone", false);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         {
             restService.AccessToken = accessToken;
 
-            return await restService.GetAsync<UserPushNotificationSettings>("Notification/PushNotification/Settings");
+            return await restService.GetAsync<UserPushNotificationSettings>("Notification/PushNotification/Settings", false);
         }
 
         public virtual async Task<Errorable<EmptyResponse>> SetSettings(string accessToken, UserPushNotificationSettings settings)

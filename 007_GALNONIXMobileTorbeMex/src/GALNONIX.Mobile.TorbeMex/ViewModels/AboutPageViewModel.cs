@@ -37,7 +37,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.About {
             get {
                 return new Command(() => {
                     this.logoClickCounter++;
-                    if (this.logoClickCounter > 10) {
+                    if (this.logoClickCounter >= 10) {
                         this.logoClickCounter = 0;
                         Application.Current.MainPage = new NavigationPage(new MainPage());
                     }
