@@ -258,6 +258,41 @@ members.MapGet("/{n}/ClaimSearch", (HttpContext ctx, string n) =>
     }
 });
 
+// ClaimDetailPage: a claim that the login may see, with its service lines
+members.MapGet("/{n}/ClaimDetail", (HttpContext ctx, string n) =>
+{
+    if (!int.TryParse(ctx.Request.Query["claimId"], out int id)) return Bad("claimId", "claimId must be a number.");
+    lock (store)
+    {
+        var claim = store.Data.Claims.FirstOrDefault(c => c.Id == id && store.CanSee(Me(ctx), c.Member?.Number));
+        return claim == null ? Results.NotFound() : Json(claim);
+    }
+});
+
+// ClaimDetailPage "Explanation of Benefits": a PDF written from the claim. This API holds the EOBs of claims
+// that show an Internal one; for any other claim (none, or one held by Emdeon or ABG) it answers 404.
+members.MapGet("/{n}/EOB", (HttpContext ctx, string n) =>
+{
+    var q = ctx.Request.Query;
+    if (!int.TryParse(q["ClaimId"], out int id)) return Bad("ClaimId", "ClaimId must be a number.");
+    lock (store)
+    {
+        var claim = store.Data.Claims.FirstOrDefault(c => c.Id == id && c.Member?.Number == q["MemberNumber"].ToString() && store.CanSee(Me(ctx), c.Member.Number));
+        if (claim == null || (claim.ShowEob & (ShowEob.Internal | ShowEob.InternalFirst)) == 0) return Results.NotFound();
+        var t = claim.Totals;
+        var lines = new List<string>
+        {
+            $"Claim {claim.Number}    Member {claim.Member.Name} ({claim.Member.Number})",
+            $"Provider {claim.ServicingProvider?.Name}    Service date {claim.ServiceDate:MM/dd/yyyy}    Processed {claim.ProcessDate:MM/dd/yyyy}",
+            FormattableString.Invariant($"Billed ${t.Billed:0.00}    Plan paid ${t.Net:0.00}    You owe ${t.MemberResponsibility:0.00}"),
+            "",
+        };
+        lines.AddRange(claim.Details.Select(d => FormattableString.Invariant(
+            $"{d.SpecificDateOfService:MM/dd/yyyy}  {d.ProcedureInformation?.Code} {d.ProcedureInformation?.Description}  billed ${d.Amounts.Billed:0.00}  paid ${d.Amounts.Net:0.00}  you owe ${d.Amounts.MemberResponsibility:0.00}")));
+        return Results.File(Pdf.Document("Explanation of Benefits", lines), "application/pdf", $"eob-{claim.Number}.pdf");
+    }
+});
+
 members.MapGet("/{n}/Spending", (HttpContext ctx, string n) =>
 {
     string periodKey = ctx.Request.Query["benefitPeriodKey"];

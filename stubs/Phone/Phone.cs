@@ -120,9 +120,9 @@ namespace TorbeMex.Phone
                     break;
                 case ListRow row:
                     row.List.NotifyRowTapped(row.Index);
-                    if (row.List.TemplatedItems.ElementAtOrDefault(row.Index) is ViewCell cell && cell.View != null)
-                        foreach (var tap in Taps(cell.View).ToList())
-                            tap.SendTapped(cell.View);
+                    if (row.List.TemplatedItems.ElementAtOrDefault(row.Index) is ViewCell cell && Tappable(cell.View) is View tappable)
+                        foreach (var tap in Taps(tappable).ToList())
+                            tap.SendTapped(tappable);
                     break;
                 case View view when Taps(view).Any():
                     foreach (var tap in Taps(view).ToList())
@@ -323,6 +323,10 @@ namespace TorbeMex.Phone
         }
 
         static IEnumerable<TapGestureRecognizer> Taps(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>();
+
+        // what a finger on a row meets: the outermost view in it that takes taps
+        static View Tappable(Element element) =>
+            element is View view && Taps(view).Any() ? view : element?.LogicalChildren.Select(Tappable).FirstOrDefault(v => v != null);
 
         static List<string> PickerItems(Picker picker)
         {

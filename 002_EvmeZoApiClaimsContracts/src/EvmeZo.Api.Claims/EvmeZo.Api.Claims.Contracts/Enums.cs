@@ -21,8 +21,8 @@ namespace GALNONIX.Api.Claims.Contracts
         PlaceOfService,
         MemberName,
         AccountNumber,
-        ServiceDate = ClaimDate,
-        SubmittedDate
+        SubmittedDate,
+        ServiceDate = ClaimDate
     }
 
     public enum ClaimStatus

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using GALNONIX.Api.Claims.Contracts;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GALNONIX.Mobile.TorbeMex.Models;
@@ -14,6 +16,14 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Claims
             InitializeComponent();
             viewModel.Navigation = Navigation;
             viewModel.Claim = claim;
+            viewModel.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName != nameof(viewModel.Details))
+                    return;
+                serviceLines.Children.Clear();
+                foreach (var detail in viewModel.Details ?? new List<ClaimDetail>())
+                    serviceLines.Children.Add(new ClaimDetailItemView(detail));
+            };
             this.Appearing += async (s, e) => await viewModel.LoadAsync();
         }
 

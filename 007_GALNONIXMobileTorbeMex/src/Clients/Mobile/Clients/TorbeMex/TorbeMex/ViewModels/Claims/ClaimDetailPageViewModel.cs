@@ -80,6 +80,13 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
             private set => SetProperty (ref onEobClicked, value);
         }
 
+        private System.Collections.Generic.List<ClaimDetail> details;
+        public System.Collections.Generic.List<ClaimDetail> Details
+        {
+            get => details;
+            private set => SetProperty (ref details, value);
+        }
+
         private Xamarin.Forms.ImageSource pdfIcon;
         public Xamarin.Forms.ImageSource PdfIcon
         {
@@ -87,7 +94,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
             set => SetProperty (ref pdfIcon, value);
         }
 
-        protected override Task CustomLoadAsync ()
+        protected override async Task CustomLoadAsync ()
         {
             PdfIcon = themer.GetImageSource ("pdf.png");
             ReceivedDate = Claim.ClaimHeader.ReceivedDate?.ToString ("d") ?? string.Empty;
@@ -105,7 +112,12 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
                         ViewingMemberNumber = activeMemberNumber
                     }));
             });
-            return Task.CompletedTask;
+
+            var detail = await claimService.Detail (accessToken, activeMemberNumber, Claim.ClaimHeader.Id);
+            if (Validate (detail))
+            {
+                Details = detail.Model.Details;
+            }
         }
 
         private Task NavigateToFile (string pageTitle, System.Func<Task<Errorable<DownloadFileResult>>> GetDownloadTask)
