@@ -3,6 +3,7 @@
 // with the password grant, user info, Account/...), members/... and Notification/... .
 // Start: see README.md.
 using System.Globalization;
+using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -207,6 +208,17 @@ app.MapGet("/members/{n}/Logo", (string n) =>
     }
 });
 
+// the bill pay site that BillPay's authorization opens in the browser: the balance due (the stand-in takes no payment)
+app.MapGet("/members/BillPay", (HttpRequest r) =>
+{
+    lock (store)
+    {
+        if (store.Data.BillPayAuthorizations.GetValueOrDefault(r.Query["authorization"].ToString()) is not { } n) return Results.NotFound();
+        decimal due = (store.Data.Premiums.GetValueOrDefault(n) ?? []).Sum(p => p.CurrentBalance);
+        return Results.Content(FormattableString.Invariant($"<html><body><h1>Premium bill pay</h1><p>Member {n}: ${due:0.00} due.</p><p>This stand-in takes no payment.</p></body></html>"), "text/html");
+    }
+});
+
 // the rest need the bearer token of a login that may see member {n}
 var members = app.MapGroup("/members").AddEndpointFilter(SignedIn);
 
@@ -310,6 +322,85 @@ members.MapGet("/{n}/Spending", (HttpContext ctx, string n) =>
         answer.AvailableBenefitPeriodDetails = periods.ToDictionary(p => p.BenefitPeriodKey,
             p => new Period { EffectiveDate = p.BenefitPeriodEffectiveDate, TermDate = p.BenefitPeriodTermDate, PlanId = p.PlanId, PlanName = planName });
         return Json(answer);
+    }
+});
+
+// CardPage: the card's front and back (blank placeholders of card size: the card art is not here)
+members.MapGet("/{n}/pngs/BenefitCard", (string n) =>
+    Json(new Assets([Png.Blank(1012, 638, $"ID card {n} front"), Png.Blank(1012, 638, $"ID card {n} back")])));
+
+// CardPage "Send to Wallet": member {n}'s card as a Google Pay save JWT (Android) or an Apple Wallet pass (iOS)
+members.MapGet("/{n}/Wallet", (HttpRequest r, string n) =>
+{
+    if (!Enum.TryParse(r.Query["platformType"], true, out PlatformType platform) || !Enum.IsDefined(platform))
+        return Bad("platformType", $"The value '{r.Query["platformType"]}' is not valid for platformType.");
+    lock (store)
+    {
+        if (store.FindMember(n) is not { } member) return Results.NotFound();
+        string holder = $"{member.FirstName} {member.LastName}";
+        if (platform == PlatformType.Android)
+        {
+            var card = new { id = n, cardTitle = member.Plan?.Description, header = holder, barcode = new { type = "QR_CODE", value = n } };
+            return Json(new WalletCardResponse { Jwt = tokens.Sign(new { iss = Authority(r), aud = "google", typ = "savetowallet", payload = new { genericObjects = new[] { card } } }) });
+        }
+        var pass = new MemoryStream();
+        using (var zip = new ZipArchive(pass, ZipArchiveMode.Create, leaveOpen: true))
+        using (var json = new StreamWriter(zip.CreateEntry("pass.json").Open()))
+            json.Write(JsonSerializer.Serialize(new { formatVersion = 1, serialNumber = n, description = member.Plan?.Description, generic = new { primaryFields = new[] { new { key = "member", label = holder, value = n } } } }));
+        return Json(new WalletCardResponse { Card = pass.ToArray() });
+    }
+});
+
+// BenefitsPage: the plan's benefits; none (404) reads as "Your plan is not yet active."
+members.MapGet("/{n}/Benefits", (string n) =>
+{
+    lock (store)
+        return (store.Data.Benefits.GetValueOrDefault(n) ?? store.Data.Benefits.GetValueOrDefault(store.FindMember(n)?.SubscriberNumber ?? "")) is { } benefits ? Json(benefits) : Results.NotFound();
+});
+
+members.MapGet("/{n}/FormularyLink", (HttpRequest r, string n) =>
+{
+    lock (store) return store.Data.FormularyLinks.GetValueOrDefault(r.Query["planCode"].ToString()) is { } link ? Json(link) : Results.NotFound();
+});
+
+// PdfPage: the plan's documents (wellness, sbc, formulary, doc), one-page PDFs written from the member and the request
+members.MapGet("/{n}/pdfs/{kind}", (HttpRequest r, string n, string kind) =>
+{
+    string title = kind.ToLowerInvariant() switch
+    {
+        "wellness" => "Your Wellness Benefits", "sbc" => "Summary of Benefits and Coverage", "formulary" => "Formulary", "doc" => "Plan Document", _ => null,
+    };
+    lock (store)
+    {
+        if (title == null || store.FindMember(n) is not { } member) return Results.NotFound();
+        var lines = new List<string>
+        {
+            $"Member {member.FirstName} {member.LastName} ({n})",
+            $"Plan {member.Plan?.Description} ({r.Query["plan"].FirstOrDefault() ?? member.Plan?.Id}), group {r.Query["group"].FirstOrDefault() ?? member.Group?.Id}",
+        };
+        if ((store.Data.Benefits.GetValueOrDefault(n) ?? store.Data.Benefits.GetValueOrDefault(member.SubscriberNumber ?? "")) is { Preferred: { } tier })
+            lines.Add($"In network: primary care {tier.PrimaryCareVisit}, specialist {tier.SpecialtyVisit}, deductible {tier.IndividualDeductible}, out-of-pocket maximum {tier.IndividualOutOfPocketMax}");
+        return Results.File(Pdf.Document(title, lines), "application/pdf", $"{kind}.pdf");
+    }
+});
+
+// BillingPage: the premium bills of member {n}
+members.MapGet("/{n}/Premium", (string n) =>
+{
+    lock (store) return Json(store.Data.Premiums.GetValueOrDefault(n) ?? []);
+});
+
+// BillingPage "Make a Payment": an authorization for the bill pay site (Revo), which the app opens in the browser.
+// No bill pay account for {n} → ZX103 (not set up); an account under another email → an error message.
+members.MapGet("/{n}/BillPay", (HttpRequest r, string n) =>
+{
+    lock (store)
+    {
+        if (store.Data.BillPayAccounts.GetValueOrDefault(n) is not { } email) return Json(new RevoAuth { ErrorCode = "ZX103", ErrorMessage = "The bill pay account has not been set up." });
+        if (!string.Equals(email, r.Query["email"], StringComparison.OrdinalIgnoreCase)) return Json(new RevoAuth { ErrorCode = "ZX101", ErrorMessage = "The email does not match the bill pay account." });
+        string authorization = Convert.ToHexString(RandomNumberGenerator.GetBytes(8));
+        store.Data.BillPayAuthorizations[authorization] = n;
+        return Json(new RevoAuth { AuthorizationNumber = authorization });
     }
 });
 

@@ -100,7 +100,7 @@ namespace TorbeMex.Phone
 
         public string SendToWallet()
         {
-            Phone.Current?.Notice($"Wallet: card added ({Card?.Length ?? 0} bytes)");
+            Phone.Current?.Notice(Jwt != null ? $"Wallet: handed a Google Pay save JWT ({Jwt.Length} characters)" : $"Wallet: handed an Apple Wallet pass ({Card?.Length ?? 0} bytes)");
             return null;
         }
     }

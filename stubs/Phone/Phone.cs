@@ -270,7 +270,7 @@ namespace TorbeMex.Phone
                     return;
                 case Image image:
                     if (image.Source != null)
-                        Line(text, image, Taps(image).Any() ? $"(Image {image.Source})" : $"Image {image.Source}");
+                        Line(text, image, Taps(image).Any() ? $"(Image {Describe(image.Source)})" : $"Image {Describe(image.Source)}");
                     return;
                 case WebView webView:
                     Line(text, webView, "WebView " + System.Text.RegularExpressions.Regex.Replace($"{webView.Source}", "base64,[A-Za-z0-9+/=]{16,}", "base64,..."));
@@ -320,6 +320,25 @@ namespace TorbeMex.Phone
         {
             shown.Add(target);
             text.AppendLine($"[{shown.Count}] {line}");
+        }
+
+        // an image made from bytes is told by what they hold: a PNG by its size and its text chunks
+        static string Describe(ImageSource source)
+        {
+            if (!(source is StreamImageSource streamSource) || source.ToString() != "stream")
+                return source.ToString();
+            var bytes = new System.IO.MemoryStream();
+            using (var stream = streamSource.Stream())
+                stream?.CopyTo(bytes);
+            var b = bytes.ToArray();
+            if (b.Length < 24 || Encoding.ASCII.GetString(b, 1, 3) != "PNG")
+                return $"stream ({b.Length} bytes)";
+            int BigEndian(int at) => b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
+            var text = new StringBuilder($"stream (PNG {BigEndian(16)}x{BigEndian(20)}");
+            for (var at = 8; at + 12 <= b.Length; at += BigEndian(at) + 12)
+                if (Encoding.ASCII.GetString(b, at + 4, 4) == "tEXt")
+                    text.Append(", " + Encoding.Latin1.GetString(b, at + 8, BigEndian(at)).Replace('\0', ':'));
+            return text + ")";
         }
 
         static IEnumerable<TapGestureRecognizer> Taps(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>();

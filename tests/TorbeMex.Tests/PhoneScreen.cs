@@ -39,10 +39,10 @@ namespace TorbeMex.Tests
 
         public string Do(string command) => Text = Phone.Do(command);
 
-        // "tap", "type" or "pick" on the first numbered line that holds all the given texts
-        public string Do(string verb, string lineText, string argument = null)
+        // "tap", "type" or "pick" on the first numbered line that holds the text (after the line that holds "after")
+        public string Do(string verb, string lineText, string argument = null, string after = null)
         {
-            var line = Text.Split('\n').FirstOrDefault(l => l.StartsWith("[") && l.Contains(lineText))
+            var line = Text.Split('\n').SkipWhile(l => after != null && !l.Contains(after)).FirstOrDefault(l => l.StartsWith("[") && l.Contains(lineText))
                 ?? throw new InvalidOperationException($"No element '{lineText}' on the screen:\n{Text}");
             var number = Regex.Match(line, @"^\[(\d+)\]").Groups[1].Value;
             return Do($"{verb} {number} {argument}".Trim());

@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TorbeMex.Tests
+{
+    // My Plan's jobs: ID card and wallet, spending, benefits and their documents, covered members, billing.
+    public class PlanTests : IClassFixture<ApiServer>
+    {
+        static readonly int Year = DateTime.Today.Year;
+
+        readonly ApiServer api;
+
+        public PlanTests(ApiServer api)
+        {
+            this.api = api;
+        }
+
+        // My Plan, past the prompts that the account's first login shows
+        PhoneScreen MyPlan(string email = "matthew.williams@example.com")
+        {
+            var phone = PhoneScreen.LogIn(api.Uri, email);
+            foreach (var prompt in new[] { "== Email Confirmation ==", "== Activate Touch ID ==", "== Enable Push Notifications ==" })
+                if (phone.Text.Contains(prompt))
+                    phone.Do("tap", prompt.Contains("Touch") ? "[ Later ]" : "[ Skip ]");
+            phone.Do("tap", "(Plan)");
+            return phone;
+        }
+
+        static string PdfShown(PhoneScreen phone) => File.ReadAllText(Regex.Match(phone.Text, @"WebView (\S+\.pdf)").Groups[1].Value);
+
+        [Fact]
+        public void AnIdCardShowsBothSidesOfThePickedMembersCardAndGoesToTheWallet()
+        {
+            var phone = MyPlan();
+            phone.Do("tap", "ID Card View");
+            Assert.Contains("ID card 94012345678 front", phone.Text);
+            Assert.Contains("ID card 94012345678 back", phone.Text);
+
+            phone.Do("pick", "Picker Matthew", "Ann Williams - Medical");
+            phone.Do("tap", "(Enlarge)");
+            Assert.Contains("Image stream (PNG 1012x638, Title:ID card 94000000002 front)", phone.Text);
+            phone.Do("tap", "[ Flip card ]");
+            Assert.Contains("ID card 94000000002 back", phone.Text);
+
+            phone.Do("back");
+            phone.Do("tap", "[ Send to Wallet ]");
+            Assert.Contains("Wallet: handed a Google Pay save JWT", phone.Text);
+        }
+
+        [Fact]
+        public void SpendingReloadsForAnotherPeriodAndPlan()
+        {
+            var phone = MyPlan();
+            phone.Do("tap", "Spending Deductible");
+            Assert.Contains($"values reset on 12/31/{Year}.", phone.Text);
+            phone.Do("pick", "Picker 01/01", $"01/01/{Year - 1} - 12/31/{Year - 1}");
+            Assert.Contains($"values reset on 12/31/{Year - 1}.", phone.Text);
+            Assert.Contains("REBECCA WILLIAMS", phone.Text);
+
+            phone.Do("pick", "Picker Medical", "Dental - RIVERBEND DENTAL");
+            Assert.Contains("Dental benefits have an annual maximum of $1,500.", phone.Text);
+        }
+
+        [Fact]
+        public void BenefitsShowTheCoverageAndOpenTheirDocuments()
+        {
+            var phone = MyPlan();
+            phone.Do("tap", "Plan Benefits What");
+            phone.Do("tap", "(Doctor Visits)");
+            Assert.Contains("Primary Care Visit", phone.Text);
+            phone.Do("tap", "(Prescription Drugs)");
+            phone.Do("tap", "(Prescription Drug Benefits)");
+            Assert.Contains("Opened: https://www.member-portal.example/media/formulary/riverbend-formulary.pdf", phone.Text);
+
+            phone.Do("tap", "(Benefits Documents)");
+            phone.Do("tap", "(Your Wellness Benefits)");
+            Assert.Contains("5A0\\), group S0003D", PdfShown(phone));
+            phone.Do("back");
+            phone.Do("tap", "(Summary of Benefits and Coverage)");
+            Assert.Contains("Summary of Benefits and Coverage", PdfShown(phone));
+
+            phone.Do("back");
+            phone.Do("pick", "Picker Medical", "Dental - RIVERBEND DENTAL");
+            Assert.Contains("(Dental Benefits)", phone.Text);
+            Assert.DoesNotContain("(Benefits Documents)", phone.Text);
+        }
+
+        [Fact]
+        public void CoveredMembersOpenAMembersDetailsAndCard()
+        {
+            var phone = MyPlan();
+            phone.Do("tap", "Plan Benefits What");
+            phone.Do("tap", "(Covered Members)");
+            Assert.Contains("Ann Williams", phone.Text);
+            phone.Do("tap", "(View Info)", after: "Rebecca Williams");
+            Assert.Contains("== Member Details ==", phone.Text);
+            Assert.Contains("Rebecca Williams", phone.Text);
+            Assert.Contains("3/21/2015", phone.Text);
+            Assert.Contains("Patel, Ravi, MD", phone.Text);
+
+            phone.Do("tap", "(View ID Card)");
+            Assert.Contains("ID card 94000000003 front", phone.Text);
+        }
+
+        [Fact]
+        public void BillingShowsEachPlansBalanceAndMakeAPaymentOpensBillPay()
+        {
+            var phone = MyPlan();
+            phone.Do("tap", "Billing Pay");
+            Assert.Contains("$612.40", phone.Text);
+            Assert.Contains($"12/1/{Year}", phone.Text);
+            phone.Do("pick", "Picker Matthew", "Matthew Williams - Dental");
+            Assert.Contains("-$12.00", phone.Text);
+            Assert.Contains("Credit", phone.Text);
+
+            phone.Do("pick", "Picker Matthew", "Matthew Williams - Medical");
+            phone.Do("tap", "[ Make a Payment ]");
+            var site = Regex.Match(phone.Text, @"Opened: (\S+/members/BillPay/\?authorization=\w+)").Groups[1].Value;
+            using var browser = new HttpClient();
+            Assert.Contains("Member 94012345678: $612.40 due.", browser.GetStringAsync(site).Result);
+        }
+
+        [Fact]
+        public void APastDuePlanWithoutBillPayOrBenefitsSaysSo()
+        {
+            var phone = MyPlan("sarah.lopez@example.com");
+            phone.Do("tap", "Billing Pay");
+            Assert.Contains("$455.00", phone.Text);
+            Assert.Contains("Past Due:", phone.Text);
+            Assert.Contains("Your policy is currently terminated.", phone.Text);
+            phone.Do("tap", "[ Make a Payment ]");
+            Assert.Contains("Your account on our online premium bill pay tool hasn't been set up yet.", phone.Text);
+
+            phone.Do("back");
+            phone.Do("tap", "Plan Benefits What");
+            Assert.Contains("Your plan is not yet active.", phone.Text);
+        }
+    }
+}
