@@ -13,6 +13,7 @@ using GALNONIX.Api.Identity.Contracts;
 using GALNONIX.Api.Members.Contracts;
 using GALNONIX.Api.Members.Contracts.Spending;
 using GALNONIX.Api.Notifications.Contracts;
+using GALNONIX.Api.Providers.Contracts;
 using Microsoft.Extensions.Primitives;
 using StubApi;
 
@@ -404,6 +405,38 @@ members.MapGet("/{n}/BillPay", (HttpRequest r, string n) =>
     }
 });
 
+members.MapGet("/{n}/CustomerService", (string n) =>
+{
+    lock (store) return store.Data.CustomerService.GetValueOrDefault(store.LogoOf(n) ?? "") is { } info ? Json(info) : Results.NotFound();
+});
+
+// ChangePcpPage "Confirm": a request to change member {n}'s PCP, pending for the rest of the run (PcpChangeStatus shows it)
+members.MapPost("/{n}/ChangePcp", async (HttpContext ctx, string n) =>
+{
+    var (request, error) = await Body<MobilePcpChangeRequest>(ctx.Request);
+    if (error != null) return error;
+    if (request.EffectiveDate.Date < DateTime.Today) return Bad("EffectiveDate", "Effective Date must be today or later.");
+    lock (store)
+    {
+        var member = store.FindMember(n);
+        var pcp = store.Data.Providers.FirstOrDefault(p => p.Provider.ProviderNumber == request.ProviderNumber && p.Type == ProviderType.PrimaryCare);
+        if (pcp == null || member?.Directory == null || !pcp.Directories.Contains(member.Directory.Id))
+            return Bad("ProviderNumber", "This provider cannot be chosen as a primary care physician for this plan.");
+        store.Data.PcpChanges[n] = new MobilePcpChangeStatusResponse
+        {
+            ProviderNumber = pcp.Provider.ProviderNumber, ProviderName = pcp.Provider.Name, RequestingUserName = $"{request.FirstName} {request.LastName}",
+            EffectiveDate = request.EffectiveDate.Date, SubmitDate = DateTime.Today, Status = "Pending", MemberName = $"{member.FirstName} {member.LastName}", RequestingRole = "Member",
+        };
+        return Empty();
+    }
+});
+
+// a pending PCP change of member {n}, or null (none)
+members.MapGet("/{n}/PcpChangeStatus", (string n) =>
+{
+    lock (store) return Json(store.Data.PcpChanges.GetValueOrDefault(n));
+});
+
 members.MapGet("/{n}/CareGaps", (string n) =>
 {
     lock (store) return Json(store.Data.CareGaps.GetValueOrDefault(n) ?? []);
@@ -429,6 +462,155 @@ members.MapGet("/{n}/GetQuestions", (HttpContext ctx, string n) =>
         });
         return Json(summaries.OrderByDescending(s => s.LastMessageDate).Skip((page - 1) * size).Take(size).ToList());
     }
+});
+
+// ---- providers/ (the provider directory of the login's plans) ----
+var providers = app.MapGroup("/providers").AddEndpointFilter(SignedIn);
+
+static T Copy<T>(T value) => JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(value, Store.Out), Store.Out);
+
+static double Miles(Coordinates a, Coordinates b)
+{
+    double Rad(decimal degrees) => (double)degrees * Math.PI / 180;
+    double h = Math.Pow(Math.Sin((Rad(b.Latitude) - Rad(a.Latitude)) / 2), 2)
+        + Math.Cos(Rad(a.Latitude)) * Math.Cos(Rad(b.Latitude)) * Math.Pow(Math.Sin((Rad(b.Longitude) - Rad(a.Longitude)) / 2), 2);
+    return Math.Round(3958.8 * 2 * Math.Asin(Math.Sqrt(h)), 1);
+}
+
+static decimal? Number(StringValues v) => decimal.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal d) ? d : null;
+
+// a provider's offices with their distance from where the search is (none: no distances)
+List<Office> Offices(DirectoryProvider p, Coordinates from)
+{
+    var offices = Copy(p.Provider.Offices);
+    if (from != null) offices.ForEach(o => o.Address.DistanceFromSearchCoords = Miles(from, o.Address.Coords));
+    return offices;
+}
+
+// SearchResultsPage: one record per provider office in the directory that matches the request, nearest first when it
+// has a place (Coordinates for "Near Me", else the town of its Zip or City), 20 a page from Skip
+providers.MapGet("/SearchV2", (HttpRequest r) =>
+{
+    var q = r.Query;
+    string directory = q["Directory"];
+    if (string.IsNullOrEmpty(directory)) return Bad("Directory", "Directory is required.");
+    if (!TryInt(q["Skip"], 0, out int skip) || skip < 0) return Bad("Skip", "Skip must not be negative.");
+    Enum.TryParse(q["ProviderType"], true, out ProviderType type);
+    Enum.TryParse(q["ParticipationType"], true, out ParticipationType participation);
+    Gender? gender = Enum.TryParse(q["Gender"], true, out Gender g) ? g : null;
+    bool? facility = bool.TryParse(q["IsFacility"], out bool f) ? f : null;
+    bool accepting = bool.TryParse(q["IsAcceptingNewPatients"], out bool a) && a;
+    decimal? maxDistance = Number(q["MaxDistance"]);
+    string Text(string key) => StringValues.IsNullOrEmpty(q[key]) ? null : q[key].ToString();
+    bool Has(string value, string key) => Text(key) is not { } wanted || (value ?? "").Contains(wanted, StringComparison.OrdinalIgnoreCase);
+    lock (store)
+    {
+        Coordinates from = Number(q["Coordinates.Latitude"]) is { } lat && Number(q["Coordinates.Longitude"]) is { } lon && (lat != 0 || lon != 0)
+            ? new Coordinates(lat, lon)
+            : store.Data.Places.FirstOrDefault(p => p.Zip == Text("Zip") || string.Equals(p.City, Text("City"), StringComparison.OrdinalIgnoreCase)) is { } place
+                ? new Coordinates(place.Latitude, place.Longitude) : null;
+        var found = store.Data.Providers
+            .Where(p => p.Directories.Contains(directory) && (facility == null || facility == (p.Gender == null)))
+            .Where(p => type is ProviderType.All or ProviderType.Undefined || p.Type == type)
+            .Where(p => (gender == null || p.Gender == gender) && (!accepting || p.Provider.IsAcceptingNewPatients))
+            .Where(p => participation != ParticipationType.ShowTierOneOnly || p.Provider.IsTierOne)
+            .Where(p => Has(p.Provider.Name, "FullName") && Has(p.Provider.LanguageList, "Language")
+                && Has(p.Provider.HospitalAffiliation, "HospitalAffiliation") && Has(p.Provider.MedicalGroupAffiliation, "MedicalGroupAffiliation"))
+            .SelectMany(p => Offices(p, from).Select((office, i) => new ProviderSearchResultV2
+            {
+                ProviderId = p.Provider.Id, ProviderAddressDirectoryId = p.Provider.Id * 10 + i + 1, ProviderNumber = p.Provider.ProviderNumber,
+                Name = p.Provider.Name, Gender = p.Gender, IsTierOne = p.Provider.IsTierOne, IsAcceptingNewPatients = p.Provider.IsAcceptingNewPatients,
+                Office = office, HasMultipleOffices = p.Provider.Offices.Count > 1, TermDate = p.Provider.TermDate, Distance = office.Address.DistanceFromSearchCoords,
+            }))
+            .Where(x => Text("Specialty") is not { } specialty || x.Office.Specialties.Contains(specialty, StringComparer.OrdinalIgnoreCase))
+            .Where(x => maxDistance == null || x.Distance == null || (decimal)x.Distance <= maxDistance)
+            .OrderBy(x => x.Distance ?? 0).ThenBy(x => x.Name).ToList();
+        // SearchResponseV2, its Paged Providers written as the object it is ({Records, TotalRecords})
+        return Json(new { SearchCoordinates = from, Providers = new { Records = found.Skip(skip).Take(SearchRequestV2.Take).ToList(), TotalRecords = found.Count } });
+    }
+});
+
+// DoctorDetailPage / HospitalDetailPage from a result with a place: the provider of that office, distances from Coords
+providers.MapGet("/address/{id:int}", (HttpRequest r, int id) =>
+{
+    lock (store)
+    {
+        if (store.Data.Providers.FirstOrDefault(p => p.Provider.Id == id / 10 && id % 10 >= 1 && id % 10 <= p.Provider.Offices.Count) is not { } found) return Results.NotFound();
+        var from = Number(r.Query["Coords.Latitude"]) is { } lat && Number(r.Query["Coords.Longitude"]) is { } lon && (lat != 0 || lon != 0) ? new Coordinates(lat, lon) : null;
+        var provider = Copy(found.Provider);
+        provider.Offices = Offices(found, from);
+        return Json(provider);
+    }
+});
+
+// ParticipatingNetworks: the directories that the provider is in
+providers.MapGet("/{number}/ParticipatingNetworks", (string number) =>
+{
+    lock (store)
+    {
+        if (store.Data.Providers.FirstOrDefault(p => p.Provider.ProviderNumber == number) is not { } found) return Results.NotFound();
+        var networks = found.Directories.Select(d => new StateDirectory
+        {
+            Name = store.Data.Members.FirstOrDefault(m => m.Directory?.Id == d)?.Directory.Description ?? d, State = "IL",
+            CoverageType = CoverageType.EmployerGroup, Description = d, IsTierOne = found.Provider.IsTierOne,
+        });
+        return Json(new GetParticipatingNetworksResult { StateDirectories = networks.ToList() });
+    }
+});
+
+// DoctorDetailPage by number (My PCP, care gaps, results without a place): the provider in that directory, no distances
+providers.MapGet("/{number}/{directory}", (string number, string directory) =>
+{
+    lock (store)
+        return store.Data.Providers.FirstOrDefault(p => p.Provider.ProviderNumber == number && p.Directories.Contains(directory)) is { } found
+            ? Json(found.Provider) : Results.NotFound();
+});
+
+providers.MapGet("/criteria", (HttpRequest r) =>
+{
+    if (string.IsNullOrEmpty(r.Query["Directory"])) return Bad("Directory", "Directory is required.");
+    Enum.TryParse(r.Query["ProviderType"], true, out ProviderType type);
+    lock (store)
+    {
+        var criteria = Copy(store.Data.ProviderCriteria);
+        if (type is not (ProviderType.All or ProviderType.Undefined)) criteria.ProviderTypes.RemoveAll(t => t.Type != type);
+        return Json(criteria);
+    }
+});
+
+// LocationSearchPage: towns whose zip or name starts with the text ("city, ST" is matched by the city)
+providers.MapGet("/textsearch", (HttpRequest r) =>
+{
+    string text = r.Query["zipCityState"].ToString().Split(',')[0].Trim();
+    lock (store)
+        return Json(store.Data.Places
+            .Where(p => text.Length > 0 && (p.Zip.StartsWith(text) || p.City.StartsWith(text, StringComparison.OrdinalIgnoreCase)))
+            .Select(p => new ZipCityState { City = p.City, State = p.State, Zip = p.Zip }).Take(10).ToList());
+});
+
+// DoctorSearchPage / HospitalSearchPage: the names in the directory that hold every word typed
+IResult SearchByName(HttpRequest r, bool facilities)
+{
+    var q = r.Query;
+    string[] words = q["Name"].ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (words.Length == 0) return Bad("Name", "Name is required.");
+    if (!TryInt(q["MaxResult"], 10, out int max)) return Bad("MaxResult", "MaxResult must be a number.");
+    bool pcpOnly = bool.TryParse(q["SearchForPcpOnly"], out bool b) && b;
+    lock (store)
+        return Json(store.Data.Providers
+            .Where(p => p.Directories.Contains(q["Directory"].ToString()) && (p.Gender == null) == facilities && (!pcpOnly || p.Type == ProviderType.PrimaryCare))
+            .Where(p => words.All(w => p.Provider.Name.Contains(w, StringComparison.OrdinalIgnoreCase)))
+            .Select(p => new SearchByNameResult { Name = p.Provider.Name, Ids = [p.Provider.Id], ProviderNumbers = [p.Provider.ProviderNumber] })
+            .OrderBy(p => p.Name).Take(max > 0 ? max : 10).ToList());
+}
+providers.MapGet("/SearchByPersonName", (HttpRequest r) => SearchByName(r, false));
+providers.MapGet("/SearchByFacilityName", (HttpRequest r) => SearchByName(r, true));
+
+providers.MapGet("/GetLanguages", () =>
+{
+    lock (store)
+        return Json(store.Data.Providers.SelectMany(p => (p.Provider.LanguageList ?? "").Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries))
+            .Distinct().Order().ToList());
 });
 
 // ---- Identity/Account/ (the calls made with a login) ----
@@ -612,7 +794,7 @@ notification.MapGet("/NotificationSearch", (HttpContext ctx) =>
     lock (store)
     {
         var all = (store.Data.Notifications.GetValueOrDefault(Me(ctx).UserId) ?? []).OrderByDescending(n => n.DateAdded).ToList();
-        return Json(new SearchResponse { RecordCount = all.Count, Notifications = all.Skip((page - 1) * size).Take(size).ToList() });
+        return Json(new GALNONIX.Api.Notifications.Contracts.SearchResponse { RecordCount = all.Count, Notifications = all.Skip((page - 1) * size).Take(size).ToList() });
     }
 });
 

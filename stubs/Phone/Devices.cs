@@ -93,6 +93,17 @@ namespace TorbeMex.Phone
         }
     }
 
+    // Where the phone is, as it is told ("position 40.1164 -88.2434"); "position off": it can't tell.
+    public class PhonePosition : IDevicePositionApi
+    {
+        public static Position Current;
+
+        public Task<Position> GetCurrentPositionAsync()
+        {
+            return Current != null ? Task.FromResult(Current) : Task.FromException<Position>(new InvalidOperationException("Location is off."));
+        }
+    }
+
     public class PhoneWalletApi : IWalletApi
     {
         public string Jwt { get; set; }

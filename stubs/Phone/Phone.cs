@@ -19,7 +19,7 @@ namespace TorbeMex.Phone
     {
         public static Phone Current { get; private set; }
 
-        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | back | answer text | finger pass|fail | quit";
+        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | scroll N | back | answer text | finger pass|fail | position LAT LON|off | quit";
 
         readonly MainLoop loop = new MainLoop();
         readonly List<string> notices = new List<string>();
@@ -44,6 +44,7 @@ namespace TorbeMex.Phone
             DependencyService.Register<IBiometrics, PhoneBiometrics>();
             DependencyService.Register<IPushNotificationApi, PhonePushNotificationApi>();
             DependencyService.Register<IWalletApi, PhoneWalletApi>();
+            DependencyService.Register<IDevicePositionApi, PhonePosition>();
             DependencyService.Register<IToaster, PhoneToaster>();
             Device.OpenUriHandler = uri => phone.Notice("Opened: " + uri);
             Page.AlertHandler = async (page, title, message, accept, cancel) => accept != null && await phone.Ask(new Dialog(title, message, cancel, accept)) == accept;
@@ -83,6 +84,8 @@ namespace TorbeMex.Phone
                     case "type": Type(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "pick": Pick(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "toggle": Toggle(Target(parts)); break;
+                    case "scroll": Scroll(Target(parts)); break;
+                    case "position": SetPosition(parts.Skip(1).ToArray()); break;
                     case "back": Back(); break;
                     case "answer": Answer(string.Join(" ", parts.Skip(1))); break;
                     case "finger":
@@ -167,6 +170,27 @@ namespace TorbeMex.Phone
                 default:
                     throw new PhoneException("That element has nothing to pick.");
             }
+        }
+
+        // scrolls the list that row N is in to its end: its last row comes into view
+        void Scroll(object target)
+        {
+            if (!(target is ListRow row))
+                throw new PhoneException("That element is not a row of a list.");
+            var items = row.List.ItemsSource?.Cast<object>().ToList();
+            if (items != null && items.Count > 0)
+                row.List.SendItemAppearing(items[items.Count - 1]);
+        }
+
+        void SetPosition(string[] where)
+        {
+            if (where.Length == 1 && where[0] == "off")
+                PhonePosition.Current = null;
+            else if (where.Length == 2 && double.TryParse(where[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var latitude)
+                && double.TryParse(where[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var longitude))
+                PhonePosition.Current = new Position(latitude, longitude);
+            else
+                throw new PhoneException("Say: position LAT LON, or position off.");
         }
 
         void Toggle(object target)

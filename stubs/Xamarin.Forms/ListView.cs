@@ -60,6 +60,12 @@ namespace Xamarin.Forms
         public string Detail { get => (string)GetValue(DetailProperty); set => SetValue(DetailProperty, value); }
     }
 
+    public class ItemVisibilityEventArgs : EventArgs
+    {
+        public ItemVisibilityEventArgs(object item) { Item = item; }
+        public object Item { get; }
+    }
+
     public class SelectedItemChangedEventArgs : EventArgs
     {
         public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex) { SelectedItem = selectedItem; SelectedItemIndex = selectedItemIndex; }
@@ -121,6 +127,11 @@ namespace Xamarin.Forms
         }
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
+
+        public event EventHandler<ItemVisibilityEventArgs> ItemAppearing;
+
+        /// <summary>Host hook: the row of <paramref name="item"/> came into view.</summary>
+        public void SendItemAppearing(object item) => ItemAppearing?.Invoke(this, new ItemVisibilityEventArgs(item));
 
         /// <summary>Host hook: the user tapped row <paramref name="index"/>.</summary>
         public void NotifyRowTapped(int index)

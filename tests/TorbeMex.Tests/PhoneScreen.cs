@@ -31,6 +31,16 @@ namespace TorbeMex.Tests
             return phone;
         }
 
+        // a new start in Dev, logged in, past the prompts that the account's first login shows, on the home page
+        public static PhoneScreen Home(Uri api, string email)
+        {
+            var phone = LogIn(api, email);
+            foreach (var prompt in new[] { "== Email Confirmation ==", "== Activate Touch ID ==", "== Enable Push Notifications ==" })
+                if (phone.Text.Contains(prompt))
+                    phone.Do("tap", prompt.Contains("Touch") ? "[ Later ]" : "[ Skip ]");
+            return phone;
+        }
+
         public PhoneDevice Phone { get; }
 
         public string Storage { get; }

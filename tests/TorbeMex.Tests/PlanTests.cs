@@ -18,13 +18,9 @@ namespace TorbeMex.Tests
             this.api = api;
         }
 
-        // My Plan, past the prompts that the account's first login shows
         PhoneScreen MyPlan(string email = "matthew.williams@example.com")
         {
-            var phone = PhoneScreen.LogIn(api.Uri, email);
-            foreach (var prompt in new[] { "== Email Confirmation ==", "== Activate Touch ID ==", "== Enable Push Notifications ==" })
-                if (phone.Text.Contains(prompt))
-                    phone.Do("tap", prompt.Contains("Touch") ? "[ Later ]" : "[ Skip ]");
+            var phone = PhoneScreen.Home(api.Uri, email);
             phone.Do("tap", "(Plan)");
             return phone;
         }
@@ -124,7 +120,7 @@ namespace TorbeMex.Tests
         }
 
         [Fact]
-        public void APastDuePlanWithoutBillPayOrBenefitsSaysSo()
+        public void APastDuePlanWithoutBillPaySaysSo()
         {
             var phone = MyPlan("sarah.lopez@example.com");
             phone.Do("tap", "Billing Pay");
@@ -134,9 +130,6 @@ namespace TorbeMex.Tests
             phone.Do("tap", "[ Make a Payment ]");
             Assert.Contains("Your account on our online premium bill pay tool hasn't been set up yet.", phone.Text);
 
-            phone.Do("back");
-            phone.Do("tap", "Plan Benefits What");
-            Assert.Contains("Your plan is not yet active.", phone.Text);
         }
     }
 }

@@ -15,17 +15,18 @@ namespace GALNONIX.Mobile.Shared.Controls
 			set { SetValue(LoadMoreCommandProperty, value); }
 		}
 
-		// Host hook: the row of item came into view. (Xamarin.Forms raises ListView.ItemAppearing for this; the
-		// stand-in ListView has no such event yet, so the host calls this instead.)
-		public void SendItemAppearing(object item)
+		public InfiniteListView()
 		{
-			var items = ItemsSource as IList;
-			if (items == null || items.Count == 0 || !Equals(items[items.Count - 1], item))
-				return;
+			ItemAppearing += (s, e) =>
+			{
+				var items = ItemsSource as IList;
+				if (items == null || items.Count == 0 || !Equals(items[items.Count - 1], e.Item))
+					return;
 
-			var command = LoadMoreCommand;
-			if (command != null && command.CanExecute(null))
-				command.Execute(null);
+				var command = LoadMoreCommand;
+				if (command != null && command.CanExecute(null))
+					command.Execute(null);
+			};
 		}
 	}
 }

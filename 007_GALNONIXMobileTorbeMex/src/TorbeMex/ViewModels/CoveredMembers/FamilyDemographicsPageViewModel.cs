@@ -187,7 +187,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.CoveredMembers
 
             PopulateDemographicData();
             
-            var pcpChangeStatusResult = await this.memberDetailsService.GetPcpChangeStatusAsync(this.accessToken, this.activeMemberNumber, true);
+            var pcpChangeStatusResult = await this.memberDetailsService.GetPcpChangeStatusAsync(this.accessToken, this.MemberNumber, false);
             var pcpChangeStatusResponse = pcpChangeStatusResult?.Model;
 
             if (pcpChangeStatusResponse != null)

@@ -314,7 +314,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             // Set PCP change status.
             if (!string.IsNullOrEmpty(this.PcpChange?.MemberNumber))
             {
-                var pcpStatusResult = await this.memberDetailsService.GetPcpChangeStatusAsync(this.accessToken, this.activeMemberNumber, true);
+                var pcpStatusResult = await this.memberDetailsService.GetPcpChangeStatusAsync(this.accessToken, this.PcpChange.MemberNumber, false);
                 var pcpStatus = pcpStatusResult?.Model;
                 if (pcpStatus != null)
                 {

@@ -18,7 +18,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 			var model = new SpecialityPickerPageViewModel(
 				"All Places",
 				false,
-				new[] { ProviderType.Physician, ProviderType.NursePractitioner, ProviderType.PhysicianAssistant }.ToList())
+				new[] { ProviderType.Hospitals, ProviderType.FacilityOrCenterOrClinic }.ToList())
 			{
 				Navigation = this.Navigation,
 			};
