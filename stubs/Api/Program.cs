@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using GALNONIX.Api.Claims.Contracts;
+using GALNONIX.Api.Drugs.Contracts;
 using GALNONIX.Api.Contracts.Constants;
 using GALNONIX.Api.Identity.Contracts;
 using GALNONIX.Api.Members.Contracts;
@@ -611,6 +612,34 @@ providers.MapGet("/GetLanguages", () =>
     lock (store)
         return Json(store.Data.Providers.SelectMany(p => (p.Provider.LanguageList ?? "").Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries))
             .Distinct().Order().ToList());
+});
+
+// ---- drugs/ (the formularies; a login is needed) ----
+var drugs = app.MapGroup("/drugs").AddEndpointFilter(SignedIn);
+
+// DrugSearchPage: the names in the formulary that start with the text typed
+drugs.MapGet("/Search", (HttpRequest r) =>
+{
+    if (!TryInt(r.Query["FormularyId"], 0, out int formulary)) return Bad("FormularyId", "FormularyId must be a number.");
+    string name = r.Query["DrugName"].ToString().Trim();
+    if (name.Length == 0) return Bad("DrugName", "DrugName is required.");
+    lock (store)
+    {
+        var names = store.Data.Drugs.Where(d => d.FormularyId == formulary && d.DrugName.StartsWith(name, StringComparison.OrdinalIgnoreCase))
+            .Select(d => new Name { DrugName = d.DrugName }).OrderBy(d => d.DrugName).ToList();
+        return Json(new DrugNameSearchResponse(names, names.Count));
+    }
+});
+
+// DrugInfoPage: the forms of the drug of that name in the formulary (none when the formulary does not list it)
+drugs.MapGet("/Detail", (HttpRequest r) =>
+{
+    if (!TryInt(r.Query["FormularyId"], 0, out int formulary)) return Bad("FormularyId", "FormularyId must be a number.");
+    lock (store)
+    {
+        var forms = store.Data.Drugs.FirstOrDefault(d => d.FormularyId == formulary && string.Equals(d.DrugName, r.Query["DrugName"], StringComparison.OrdinalIgnoreCase))?.Drugs ?? [];
+        return Json(new DrugDetailSearchResponse(forms, forms.Count));
+    }
 });
 
 // ---- Identity/Account/ (the calls made with a login) ----

@@ -19,7 +19,7 @@ namespace TorbeMex.Phone
     {
         public static Phone Current { get; private set; }
 
-        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | scroll N | back | answer text | finger pass|fail | position LAT LON|off | quit";
+        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | scroll N | follow N address | back | answer text | finger pass|fail | position LAT LON|off | quit";
 
         readonly MainLoop loop = new MainLoop();
         readonly List<string> notices = new List<string>();
@@ -85,6 +85,7 @@ namespace TorbeMex.Phone
                     case "pick": Pick(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "toggle": Toggle(Target(parts)); break;
                     case "scroll": Scroll(Target(parts)); break;
+                    case "follow": Follow(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "position": SetPosition(parts.Skip(1).ToArray()); break;
                     case "back": Back(); break;
                     case "answer": Answer(string.Join(" ", parts.Skip(1))); break;
@@ -180,6 +181,15 @@ namespace TorbeMex.Phone
             var items = row.List.ItemsSource?.Cast<object>().ToList();
             if (items != null && items.Count > 0)
                 row.List.SendItemAppearing(items[items.Count - 1]);
+        }
+
+        // follows a link in web view N to the address
+        void Follow(object target, string address)
+        {
+            if (!(target is WebView webView))
+                throw new PhoneException("That element is not a web view.");
+            if (!webView.SendNavigating(address))
+                Notice("The app kept the web view from opening " + address);
         }
 
         void SetPosition(string[] where)
@@ -297,7 +307,7 @@ namespace TorbeMex.Phone
                         Line(text, image, Taps(image).Any() ? $"(Image {Describe(image.Source)})" : $"Image {Describe(image.Source)}");
                     return;
                 case WebView webView:
-                    Line(text, webView, "WebView " + System.Text.RegularExpressions.Regex.Replace($"{webView.Source}", "base64,[A-Za-z0-9+/=]{16,}", "base64,..."));
+                    Line(text, webView, "WebView " + System.Text.RegularExpressions.Regex.Replace($"{webView.ShownAddress}", "base64,[A-Za-z0-9+/=]{16,}", "base64,..."));
                     return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)

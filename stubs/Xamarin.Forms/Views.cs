@@ -284,6 +284,9 @@ namespace Xamarin.Forms
 
         public bool CanGoBack => history.Count > 0;
 
+        /// <summary>Host hook: what the view shows, the last link followed or else Source.</summary>
+        public string ShownAddress => history.Count > 0 ? history[history.Count - 1] : Source?.ToString();
+
         public event EventHandler<WebNavigatingEventArgs> Navigating;
 
         void SourceChanged(object oldValue, object newValue)

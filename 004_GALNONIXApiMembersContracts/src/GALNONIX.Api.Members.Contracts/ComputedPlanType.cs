@@ -53,10 +53,10 @@ namespace GALNONIX.Api.Members.Contracts
 
         Individual = (1 << 10),
 
-        HmoZone = (1 << 11),
+        HmoZone = Medicare,
 
-        QualifiedHmo = (1 << 12),
+        QualifiedHmo = MedicareHmo,
 
-        UnqualifiedHmo = (1 << 13)
+        UnqualifiedHmo = MedicarePpo
     }
 }

@@ -127,6 +127,13 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 
                Options.Add(model);
            }
+
+           var resultMessage = GetResultMessage(searchResult.Model.Count);
+           if (resultMessage != null)
+           {
+               Instructions = resultMessage;
+               IsInstructions = true;
+           }
        });
 
         protected override Task CustomLoadAsync()
