@@ -365,12 +365,12 @@ members.MapGet("/{n}/FormularyLink", (HttpRequest r, string n) =>
     lock (store) return store.Data.FormularyLinks.GetValueOrDefault(r.Query["planCode"].ToString()) is { } link ? Json(link) : Results.NotFound();
 });
 
-// PdfPage: the plan's documents (wellness, sbc, formulary, doc), one-page PDFs written from the member and the request
+// PdfPage: the plan's documents (wellness, sbc, formulary, doc) and letters, one-page PDFs written from the member and the request
 members.MapGet("/{n}/pdfs/{kind}", (HttpRequest r, string n, string kind) =>
 {
     string title = kind.ToLowerInvariant() switch
     {
-        "wellness" => "Your Wellness Benefits", "sbc" => "Summary of Benefits and Coverage", "formulary" => "Formulary", "doc" => "Plan Document", _ => null,
+        "wellness" => "Your Wellness Benefits", "sbc" => "Summary of Benefits and Coverage", "formulary" => "Formulary", "doc" => "Plan Document", "letter" => "Letter", _ => null,
     };
     lock (store)
     {
@@ -380,6 +380,7 @@ members.MapGet("/{n}/pdfs/{kind}", (HttpRequest r, string n, string kind) =>
             $"Member {member.FirstName} {member.LastName} ({n})",
             $"Plan {member.Plan?.Description} ({r.Query["plan"].FirstOrDefault() ?? member.Plan?.Id}), group {r.Query["group"].FirstOrDefault() ?? member.Group?.Id}",
         };
+        if (!StringValues.IsNullOrEmpty(r.Query["LetterRequestId"])) lines.Add($"Letter {r.Query["LetterRequestId"]} ({r.Query["Source"]})");
         if ((store.Data.Benefits.GetValueOrDefault(n) ?? store.Data.Benefits.GetValueOrDefault(member.SubscriberNumber ?? "")) is { Preferred: { } tier })
             lines.Add($"In network: primary care {tier.PrimaryCareVisit}, specialist {tier.SpecialtyVisit}, deductible {tier.IndividualDeductible}, out-of-pocket maximum {tier.IndividualOutOfPocketMax}");
         return Results.File(Pdf.Document(title, lines), "application/pdf", $"{kind}.pdf");
@@ -639,6 +640,67 @@ drugs.MapGet("/Detail", (HttpRequest r) =>
     {
         var forms = store.Data.Drugs.FirstOrDefault(d => d.FormularyId == formulary && string.Equals(d.DrugName, r.Query["DrugName"], StringComparison.OrdinalIgnoreCase))?.Drugs ?? [];
         return Json(new DrugDetailSearchResponse(forms, forms.Count));
+    }
+});
+
+// ---- members/{n} question threads (customer service messages) ----
+QuestionThread ThreadOf(string n, int id) => store.Data.Questions.GetValueOrDefault(n)?.FirstOrDefault(t => t.Id == id);
+int NextMessageId() => store.Data.Questions.Values.SelectMany(ts => ts).SelectMany(t => t.Messages).Select(m => m.Id).DefaultIfEmpty(9000).Max() + 1;
+QuestionMessage FromMember(HttpContext ctx, string category, string text) => new()
+{
+    Id = NextMessageId(), UserId = Me(ctx).UserId, UserName = $"{Me(ctx).FirstName} {Me(ctx).LastName}", Category = category, Date = DateTime.Now, Message = text, IsRead = true,
+};
+
+// MessageDetailPage: the messages of thread {id}, oldest first
+members.MapGet("/{n}/GetQuestion", (HttpRequest r, string n) =>
+{
+    if (!int.TryParse(r.Query["id"], out int id)) return Bad("id", "id must be a number.");
+    lock (store) return ThreadOf(n, id) is { } thread ? Json(thread.Messages.OrderBy(m => m.Date).ToList()) : Results.NotFound();
+});
+
+members.MapPost("/{n}/MarkQuestionMessageAsRead", (HttpRequest r, string n) =>
+{
+    if (!int.TryParse(r.Query["messageId"], out int id)) return Bad("messageId", "messageId must be a number.");
+    lock (store)
+    {
+        var message = (store.Data.Questions.GetValueOrDefault(n) ?? []).SelectMany(t => t.Messages).FirstOrDefault(m => m.Id == id);
+        if (message == null) return Results.NotFound();
+        message.IsRead = true;
+        return Empty();
+    }
+});
+
+// AddMessagePage: the member's reply, added to the thread
+members.MapPost("/{n}/AddQuestionMessage", (HttpContext ctx, string n) =>
+{
+    var q = ctx.Request.Query;
+    if (!int.TryParse(q["questionId"], out int id)) return Bad("questionId", "questionId must be a number.");
+    if (string.IsNullOrWhiteSpace(q["message"])) return Bad("message", "Message is required.");
+    lock (store)
+    {
+        if (ThreadOf(n, id) is not { } thread) return Results.NotFound();
+        thread.Messages.Add(FromMember(ctx, thread.Category, q["message"]));
+        return Empty();
+    }
+});
+
+// AskAQuestionPage: a new thread of member {n}, about questionMember
+members.MapPost("/{n}/Question", (HttpContext ctx, string n) =>
+{
+    var q = ctx.Request.Query;
+    if (string.IsNullOrWhiteSpace(q["category"])) return Bad("category", "Please select a category.");
+    if (string.IsNullOrWhiteSpace(q["question"])) return Bad("question", "Question is required.");
+    lock (store)
+    {
+        if (!StringValues.IsNullOrEmpty(q["questionMember"]) && !store.CanSee(Me(ctx), q["questionMember"])) return Bad("questionMember", "This member is not in your family.");
+        if (!store.Data.Questions.TryGetValue(n, out var threads)) store.Data.Questions[n] = threads = [];
+        string text = StringValues.IsNullOrEmpty(q["phoneNumber"]) ? q["question"].ToString() : $"{q["question"]} (Phone: {q["phoneNumber"]})";
+        threads.Add(new QuestionThread
+        {
+            Id = store.Data.Questions.Values.SelectMany(ts => ts).Select(t => t.Id).DefaultIfEmpty(700).Max() + 1,
+            Category = q["category"], Messages = [FromMember(ctx, q["category"], text)],
+        });
+        return Empty();
     }
 });
 

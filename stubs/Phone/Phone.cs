@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Services;
 using GALNONIX.Mobile.TorbeMex;
+using GALNONIX.Mobile.TorbeMex.Models;
 using GALNONIX.Mobile.TorbeMex.Services;
 using Xamarin.Forms;
 
@@ -19,7 +20,7 @@ namespace TorbeMex.Phone
     {
         public static Phone Current { get; private set; }
 
-        public static readonly string Commands = "tap N | type N text | pick N item | toggle N | scroll N | follow N address | back | answer text | finger pass|fail | position LAT LON|off | quit";
+        public static readonly string Commands = "tap N [text in row N] | type N text | pick N item | toggle N | scroll N | menu N item | follow N address | push TYPE [KEY [LINK]] | back | answer text | finger pass|fail | position LAT LON|off | quit";
 
         readonly MainLoop loop = new MainLoop();
         readonly List<string> notices = new List<string>();
@@ -80,11 +81,13 @@ namespace TorbeMex.Phone
             {
                 switch (verb)
                 {
-                    case "tap": Tap(Target(parts)); break;
+                    case "tap": Tap(Target(parts), parts.Length > 2 ? parts[2] : null); break;
                     case "type": Type(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "pick": Pick(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "toggle": Toggle(Target(parts)); break;
                     case "scroll": Scroll(Target(parts)); break;
+                    case "menu": Menu(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
+                    case "push": Push(parts.Skip(1).FirstOrDefault(), parts.Length > 2 ? parts[2] : null); break;
                     case "follow": Follow(Target(parts), parts.Length > 2 ? parts[2] : ""); break;
                     case "position": SetPosition(parts.Skip(1).ToArray()); break;
                     case "back": Back(); break;
@@ -113,10 +116,26 @@ namespace TorbeMex.Phone
             return shown[number - 1];
         }
 
-        void Tap(object target)
+        // "tap N text": the button or tappable view in row N that shows the text
+        void Tap(object target, string inner)
         {
             if (dialog != null)
                 throw new PhoneException("Answer the dialog first.");
+            if (inner != null)
+            {
+                var cell = (target as ListRow)?.List.TemplatedItems.ElementAtOrDefault(((ListRow)target).Index)
+                    ?? throw new PhoneException("Only a row of a list has elements of its own to tap.");
+                var views = Descendants(cell).OfType<View>().Where(v => v.IsVisible).ToList();
+                var button = views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, inner, StringComparison.OrdinalIgnoreCase));
+                var tappable = views.LastOrDefault(v => Taps(v).Any() && Collapsed(new[] { v }).IndexOf(inner, StringComparison.OrdinalIgnoreCase) >= 0);
+                if (button != null)
+                    button.SendClicked();
+                else if (tappable != null)
+                    Taps(tappable).ToList().ForEach(tap => tap.SendTapped(tappable));
+                else
+                    throw new PhoneException($"Row {((ListRow)target).Index + 1} of that list has nothing '{inner}' to tap.");
+                return;
+            }
             switch (target)
             {
                 case Button button:
@@ -181,6 +200,31 @@ namespace TorbeMex.Phone
             var items = row.List.ItemsSource?.Cast<object>().ToList();
             if (items != null && items.Count > 0)
                 row.List.SendItemAppearing(items[items.Count - 1]);
+        }
+
+        // chooses an item of the menu that a long press on row N shows
+        void Menu(object target, string item)
+        {
+            var cell = (target as ListRow)?.List.TemplatedItems.ElementAtOrDefault(((ListRow)target).Index)
+                ?? throw new PhoneException("That element is not a row of a list.");
+            var menuItem = cell.ContextActions.FirstOrDefault(m => string.Equals(m.Text, item, StringComparison.OrdinalIgnoreCase))
+                ?? throw new PhoneException("The row's menu has: " + string.Join(", ", cell.ContextActions.Select(m => m.Text)));
+            menuItem.Activate();
+        }
+
+        // a push notification arrives, as the platform hands it on: "push TYPE [KEY [LINK]]" ("-": no key)
+        void Push(string actionType, string rest)
+        {
+            var api = DependencyService.Get<IPushNotificationApi>();
+            if (string.IsNullOrEmpty(actionType) || api?.OnPushNotificationReceived == null)
+                throw new PhoneException(actionType == null ? "Say: push TYPE [KEY [LINK]]." : "The app takes no push notifications.");
+            var keyAndLink = (rest ?? "").Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            api.OnPushNotificationReceived(new PushNotificationModel
+            {
+                ActionType = actionType, ActionKey = keyAndLink.ElementAtOrDefault(0) is "-" ? null : keyAndLink.ElementAtOrDefault(0),
+                ActionLink = keyAndLink.ElementAtOrDefault(1), CameFromBackground = true,
+            });
+            Notice($"Push delivered: {actionType} {rest}".TrimEnd());
         }
 
         // follows a link in web view N to the address
@@ -328,11 +372,17 @@ namespace TorbeMex.Phone
         {
             if (list.Header is Element header)
                 Show(header, text);
+            // a row set off in colour (a highlight): its background is not the one the list and the other rows have
+            var backgrounds = list.TemplatedItems.Select(c => (c as ViewCell)?.View?.BackgroundColor ?? Color.Default).ToList();
+            var usual = backgrounds.Contains(list.BackgroundColor) ? list.BackgroundColor
+                : backgrounds.GroupBy(b => b).OrderByDescending(g => g.Count()).Select(g => g.Key).FirstOrDefault();
             for (var i = 0; i < list.TemplatedItems.Count; i++)
             {
                 var cell = list.TemplatedItems[i];
                 var content = cell is TextCell textCell ? $"{textCell.Text} {textCell.Detail}" : Collapsed(cell.LogicalChildren);
-                Line(text, new ListRow(list, i), "> " + content);
+                var highlight = backgrounds[i].IsDefault || backgrounds[i].A == 0 || backgrounds[i] == usual ? "" : "(highlighted) ";
+                var menu = cell.ContextActions.Count == 0 ? "" : $" {{menu: {string.Join(", ", cell.ContextActions.Select(m => m.Text))}}}";
+                Line(text, new ListRow(list, i), "> " + highlight + content + menu);
             }
             if (list.Footer is Element footer)
                 Show(footer, text);
@@ -374,6 +424,9 @@ namespace TorbeMex.Phone
                     text.Append(", " + Encoding.Latin1.GetString(b, at + 8, BigEndian(at)).Replace('\0', ':'));
             return text + ")";
         }
+
+        static IEnumerable<Element> Descendants(Element element) =>
+            element.LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
         static IEnumerable<TapGestureRecognizer> Taps(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>();
 

@@ -25,7 +25,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         {
             restService.AccessToken = accessToken;
 
-            return await restService.GetAsync<SearchResponse>(string.Format("Notification/NotificationSearch?pageNumber={0}&pageSize={1}", pageNumber, pageSize));
+            return await restService.GetAsync<SearchResponse>(string.Format("Notification/NotificationSearch?pageNumber={0}&pageSize={1}", pageNumber, pageSize), false);
         }
 
         public virtual async Task<Errorable<Notification>> GetNotification(string accessToken, MessageId messageId, bool markAsRead)

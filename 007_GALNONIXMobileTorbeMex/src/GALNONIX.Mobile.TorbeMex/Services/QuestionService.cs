@@ -30,7 +30,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         public virtual async Task<Errorable<List<QuestionSummary>>> GetQuestions(string accessToken, string memberNumber, int pageNumber, int pageSize)
         {
             this.restService.AccessToken = accessToken;
-            return await this.restService.GetAsync<List<QuestionSummary>>($"members/{memberNumber}/GetQuestions?pageNumber={pageNumber}&pageSize={pageSize}");
+            return await this.restService.GetAsync<List<QuestionSummary>>($"members/{memberNumber}/GetQuestions?pageNumber={pageNumber}&pageSize={pageSize}", false);
         }
 
         public virtual async Task<Errorable<List<QuestionMessage>>> GetQuestion(string accessToken, string memberNumber, int id, bool useCache = false)
