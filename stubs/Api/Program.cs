@@ -1,6 +1,7 @@
 // Stand-in for the GALNONIX API back end (not available here), written for this project.
 // Serves, under the real paths, what the app's services call: Identity/ (discovery, key set, token
-// with the password grant, user info, Account/...), members/... and Notification/... .
+// with the password grant, user info, Account/...), members/..., providers/..., drugs/... and Notification/...,
+// and the bill pay page the app opens in the browser.
 // Start: see README.md.
 using System.Globalization;
 using System.IO.Compression;
