@@ -15,10 +15,7 @@ namespace TorbeMex.Tests
 
         static PhoneScreen AccountSettings(ApiServer server, string email = "matthew.williams@example.com")
         {
-            var phone = PhoneScreen.LogIn(server.Uri, email);
-            phone.Do("tap", "[ Later ]");
-            phone.Do("tap", "[ Skip ]");
-            return OpenAccountSettings(phone);
+            return OpenAccountSettings(PhoneScreen.Home(server.Uri, email));
         }
 
         static PhoneScreen OpenAccountSettings(PhoneScreen phone)

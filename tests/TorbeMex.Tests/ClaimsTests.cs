@@ -16,9 +16,7 @@ namespace TorbeMex.Tests
 
         PhoneScreen Claims()
         {
-            var phone = PhoneScreen.LogIn(api.Uri, "matthew.williams@example.com");
-            phone.Do("tap", "[ Later ]");
-            phone.Do("tap", "[ Skip ]");
+            var phone = PhoneScreen.Home(api.Uri, "matthew.williams@example.com");
             phone.Do("tap", "[ View all Claims ]");
             return phone;
         }
