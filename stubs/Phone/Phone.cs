@@ -94,7 +94,9 @@ namespace TorbeMex.Phone
                     case "answer": Answer(string.Join(" ", parts.Skip(1))); break;
                     case "finger":
                         PhoneBiometrics.NextScanPasses = parts.ElementAtOrDefault(1) != "fail";
-                        _ = ((PhoneBiometrics)DependencyService.Get<IBiometrics>()).TouchAsync();
+                        // the app's work on the scan counts until it ends, so that Settle waits for it
+                        loop.OperationStarted();
+                        ((PhoneBiometrics)DependencyService.Get<IBiometrics>()).TouchAsync().ContinueWith(_ => loop.OperationCompleted());
                         break;
                     case null: break;
                     default: error = "Commands: " + Commands; break;
