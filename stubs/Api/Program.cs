@@ -358,7 +358,7 @@ members.MapGet("/{n}/Wallet", (HttpRequest r, string n) =>
 members.MapGet("/{n}/Benefits", (string n) =>
 {
     lock (store)
-        return (store.Data.Benefits.GetValueOrDefault(n) ?? store.Data.Benefits.GetValueOrDefault(store.FindMember(n)?.SubscriberNumber ?? "")) is { } benefits ? Json(benefits) : Results.NotFound();
+        return store.BenefitsOf(n) is { } benefits ? Json(benefits) : Results.NotFound();
 });
 
 members.MapGet("/{n}/FormularyLink", (HttpRequest r, string n) =>
@@ -382,7 +382,7 @@ members.MapGet("/{n}/pdfs/{kind}", (HttpRequest r, string n, string kind) =>
             $"Plan {member.Plan?.Description} ({r.Query["plan"].FirstOrDefault() ?? member.Plan?.Id}), group {r.Query["group"].FirstOrDefault() ?? member.Group?.Id}",
         };
         if (!StringValues.IsNullOrEmpty(r.Query["LetterRequestId"])) lines.Add($"Letter {r.Query["LetterRequestId"]} ({r.Query["Source"]})");
-        if ((store.Data.Benefits.GetValueOrDefault(n) ?? store.Data.Benefits.GetValueOrDefault(member.SubscriberNumber ?? "")) is { Preferred: { } tier })
+        if (store.BenefitsOf(n) is { Preferred: { } tier })
             lines.Add($"In network: primary care {tier.PrimaryCareVisit}, specialist {tier.SpecialtyVisit}, deductible {tier.IndividualDeductible}, out-of-pocket maximum {tier.IndividualOutOfPocketMax}");
         return Results.File(Pdf.Document(title, lines), "application/pdf", $"{kind}.pdf");
     }
@@ -482,6 +482,10 @@ static double Miles(Coordinates a, Coordinates b)
 
 static decimal? Number(StringValues v) => decimal.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal d) ? d : null;
 
+// the position a request names as {name}.Latitude and {name}.Longitude (none, or 0,0: null)
+static Coordinates At(IQueryCollection q, string name) =>
+    Number(q[name + ".Latitude"]) is { } lat && Number(q[name + ".Longitude"]) is { } lon && (lat != 0 || lon != 0) ? new Coordinates(lat, lon) : null;
+
 // a provider's offices with their distance from where the search is (none: no distances)
 List<Office> Offices(DirectoryProvider p, Coordinates from)
 {
@@ -508,10 +512,9 @@ providers.MapGet("/SearchV2", (HttpRequest r) =>
     bool Has(string value, string key) => Text(key) is not { } wanted || (value ?? "").Contains(wanted, StringComparison.OrdinalIgnoreCase);
     lock (store)
     {
-        Coordinates from = Number(q["Coordinates.Latitude"]) is { } lat && Number(q["Coordinates.Longitude"]) is { } lon && (lat != 0 || lon != 0)
-            ? new Coordinates(lat, lon)
-            : store.Data.Places.FirstOrDefault(p => p.Zip == Text("Zip") || string.Equals(p.City, Text("City"), StringComparison.OrdinalIgnoreCase)) is { } place
-                ? new Coordinates(place.Latitude, place.Longitude) : null;
+        Coordinates from = At(q, "Coordinates")
+            ?? (store.Data.Places.FirstOrDefault(p => p.Zip == Text("Zip") || string.Equals(p.City, Text("City"), StringComparison.OrdinalIgnoreCase)) is { } place
+                ? new Coordinates(place.Latitude, place.Longitude) : null);
         var found = store.Data.Providers
             .Where(p => p.Directories.Contains(directory) && (facility == null || facility == (p.Gender == null)))
             .Where(p => type is ProviderType.All or ProviderType.Undefined || p.Type == type)
@@ -539,9 +542,8 @@ providers.MapGet("/address/{id:int}", (HttpRequest r, int id) =>
     lock (store)
     {
         if (store.Data.Providers.FirstOrDefault(p => p.Provider.Id == id / 10 && id % 10 >= 1 && id % 10 <= p.Provider.Offices.Count) is not { } found) return Results.NotFound();
-        var from = Number(r.Query["Coords.Latitude"]) is { } lat && Number(r.Query["Coords.Longitude"]) is { } lon && (lat != 0 || lon != 0) ? new Coordinates(lat, lon) : null;
         var provider = Copy(found.Provider);
-        provider.Offices = Offices(found, from);
+        provider.Offices = Offices(found, At(r.Query, "Coords"));
         return Json(provider);
     }
 });
@@ -727,6 +729,9 @@ static string PasswordError(string password) =>
     password.Any(char.IsUpper) && password.Any(char.IsLower) && password.Any(c => !char.IsLetter(c)) ? null :
     "Password must have at least one uppercase, one lowercase, and one number or special character.";
 
+// the eight-digit code of a reset mail or a recovery text
+static string EightDigitCode() => RandomNumberGenerator.GetInt32(100_000_000).ToString("D8");
+
 // RegisterPage "Create Account": a member of the data file (number and birthday as in its family) gets a login
 app.MapPost("/Identity/Account/RegisterMember", async (HttpRequest r) =>
 {
@@ -759,7 +764,7 @@ app.MapPost("/Identity/Account/RequestReset", async (HttpRequest r) =>
     {
         var account = store.FindAccount(request.Email);
         if (account == null) return Bad("Email", "No account is registered with this email address.");
-        string code = RandomNumberGenerator.GetInt32(100_000_000).ToString("D8");
+        string code = EightDigitCode();
         store.Data.ResetCodes[code] = account.UserId;
         Console.WriteLine($"  (mail) password reset code {code} sent to {account.Email}");
         return Empty();
@@ -840,7 +845,7 @@ app.MapPost("/Identity/Account/AddRecoveryPhone", async (HttpRequest r) =>
         {
             PhoneNumber = digits, Carrier = request.Carrier, RequestedDateUtc = DateTime.UtcNow, ExpirationDateUtc = DateTime.UtcNow.AddMinutes(15),
         };
-        account.RecoveryCode = RandomNumberGenerator.GetInt32(100_000_000).ToString("D8");
+        account.RecoveryCode = EightDigitCode();
         Console.WriteLine($"  (text) recovery code {account.RecoveryCode} sent to {digits}");
         return Empty();
     }

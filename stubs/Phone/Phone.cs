@@ -125,7 +125,7 @@ namespace TorbeMex.Phone
                 throw new PhoneException("Answer the dialog first.");
             if (inner != null)
             {
-                var cell = (target as ListRow)?.List.TemplatedItems.ElementAtOrDefault(((ListRow)target).Index)
+                var cell = (target as ListRow)?.Cell
                     ?? throw new PhoneException("Only a row of a list has elements of its own to tap.");
                 var views = Descendants(cell).OfType<View>().Where(v => v.IsVisible).ToList();
                 var button = views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, inner, StringComparison.OrdinalIgnoreCase));
@@ -145,7 +145,7 @@ namespace TorbeMex.Phone
                     break;
                 case ListRow row:
                     row.List.NotifyRowTapped(row.Index);
-                    if (row.List.TemplatedItems.ElementAtOrDefault(row.Index) is ViewCell cell && Tappable(cell.View) is View tappable)
+                    if (row.Cell is ViewCell cell && Tappable(cell.View) is View tappable)
                         foreach (var tap in Taps(tappable).ToList())
                             tap.SendTapped(tappable);
                     break;
@@ -207,7 +207,7 @@ namespace TorbeMex.Phone
         // chooses an item of the menu that a long press on row N shows
         void Menu(object target, string item)
         {
-            var cell = (target as ListRow)?.List.TemplatedItems.ElementAtOrDefault(((ListRow)target).Index)
+            var cell = (target as ListRow)?.Cell
                 ?? throw new PhoneException("That element is not a row of a list.");
             var menuItem = cell.ContextActions.FirstOrDefault(m => string.Equals(m.Text, item, StringComparison.OrdinalIgnoreCase))
                 ?? throw new PhoneException("The row's menu has: " + string.Join(", ", cell.ContextActions.Select(m => m.Text)));
@@ -451,6 +451,7 @@ namespace TorbeMex.Phone
 
             public ListView List { get; }
             public int Index { get; }
+            public Cell Cell => List.TemplatedItems.ElementAtOrDefault(Index);
         }
 
         sealed class Dialog
