@@ -802,9 +802,22 @@ app.MapPost("/Identity/Account/ChangeEmail", async (HttpRequest r) =>
         var account = Owner(request.CurrentEmail, request.Password);
         if (account == null) return Bad("Password", "The password is incorrect.");
         if (store.FindAccount(request.NewEmail) is { } taken && taken != account) return Bad("NewEmail", "An account is already registered with this email address.");
-        account.Email = request.NewEmail.Trim();
-        Console.WriteLine($"  (mail) email change confirmation sent to {account.Email}");
+        string code = EightDigitCode();
+        store.Data.EmailChanges[code] = (account.UserId, request.NewEmail.Trim());
+        Console.WriteLine($"  (mail) email change confirmation link {r.Scheme}://{r.Host}{r.PathBase}/Identity/Account/ConfirmEmailChange?code={code} sent to {request.NewEmail.Trim()}");
         return Empty();
+    }
+});
+
+// the link of the email change mail: the login's email is the new one from now on; each link works once
+app.MapGet("/Identity/Account/ConfirmEmailChange", (string code) =>
+{
+    lock (store)
+    {
+        if (!store.Data.EmailChanges.Remove(code?.Trim() ?? "", out var change)) return Results.Text("This confirmation link is not valid or has already been used.", statusCode: 400);
+        if (store.FindAccount(change.NewEmail) is { } taken && taken.UserId != change.UserId) return Results.Text("An account is already registered with this email address.", statusCode: 400);
+        store.Data.Accounts.First(a => a.UserId == change.UserId).Email = change.NewEmail;
+        return Results.Text($"Your email address is now {change.NewEmail}.");
     }
 });
 

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using GALNONIX.Mobile.Shared;
 using Xunit;
 
@@ -63,14 +65,27 @@ namespace TorbeMex.Tests
         }
 
         [Fact]
-        public void ANewEmailIsTheOneTheNextLoginUses()
+        public void ANewEmailIsTheOneTheNextLoginUsesOnceItsLinkIsOpened()
         {
             using var ownApi = new ApiServer();
             var phone = AccountSettings(ownApi);
             ChangeEmail(phone, "Passw0rd!", "matt.w@example.com");
             Assert.Contains("A confirmation request has been sent to your new email address.", phone.Text);
 
-            NextLoginNeeds(phone, "(Email)", "matt.w@example.com");
+            // until the mail's link is opened, the current address is the login's
+            ChangePassword(OpenAccountSettings(phone), "Passw0rd!", "NewPass1!");
+            Assert.Contains("Your password has now been successfully changed.", phone.Text);
+            LogOutAndIn(phone, "matthew.williams@example.com", "NewPass1!");
+            Assert.Contains("Hi, Matthew", phone.Text);
+
+            var link = ownApi.WaitFor(@"email change confirmation link (\S+) sent to matt\.w@example\.com");
+            using var browser = new HttpClient();
+            Assert.Equal("Your email address is now matt.w@example.com.", browser.GetStringAsync(link).Result);
+            Assert.Equal(HttpStatusCode.BadRequest, browser.GetAsync(link).Result.StatusCode);
+            LogOutAndIn(phone, "matthew.williams@example.com", "NewPass1!");
+            Assert.Contains("The email or password you entered is incorrect.", phone.Text);
+            phone.Do("type", "(Email)", "matt.w@example.com");
+            phone.Do("tap", "(Log In)");
             Assert.Contains("== Enable Push Notifications ==", phone.Text);
         }
 
