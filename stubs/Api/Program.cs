@@ -802,9 +802,9 @@ app.MapPost("/Identity/Account/ChangeEmail", async (HttpRequest r) =>
         var account = Owner(request.CurrentEmail, request.Password);
         if (account == null) return Bad("Password", "The password is incorrect.");
         if (store.FindAccount(request.NewEmail) is { } taken && taken != account) return Bad("NewEmail", "An account is already registered with this email address.");
-        string code = EightDigitCode();
-        store.Data.EmailChanges[code] = (account.UserId, request.NewEmail.Trim());
-        Console.WriteLine($"  (mail) email change confirmation link {r.Scheme}://{r.Host}{r.PathBase}/Identity/Account/ConfirmEmailChange?code={code} sent to {request.NewEmail.Trim()}");
+        string code = EightDigitCode(), newEmail = request.NewEmail.Trim();
+        store.Data.EmailChanges[code] = (account.UserId, newEmail);
+        Console.WriteLine($"  (mail) email change confirmation link {Authority(r)}/Account/ConfirmEmailChange?code={code} sent to {newEmail}");
         return Empty();
     }
 });
