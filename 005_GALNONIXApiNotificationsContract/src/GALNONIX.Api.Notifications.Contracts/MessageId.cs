@@ -11,7 +11,7 @@ namespace GALNONIX.Api.Notifications.Contracts
         NotificationMessage,
         ActionMessage,
         Notification = NotificationMessage,
-        EaN,
+        EaN = 2,
         AlphaCode,
         Numeric
     }

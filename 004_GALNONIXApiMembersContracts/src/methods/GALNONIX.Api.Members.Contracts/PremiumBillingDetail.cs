@@ -26,7 +26,7 @@ namespace GALNONIX.Api.Members.Contracts
         {
             return new PremiumBillingDetail
             {
-                InvoiceDate = a.InvoiceDate > b.InvoiceDate ? a.InvoiceDate : b.InvoiceDate,
+                InvoiceDate = a.InvoiceDate > b.InvoiceDate || b.InvoiceDate == null ? a.InvoiceDate : b.InvoiceDate,
                 NewBalance = a.NewBalance + b.NewBalance,
                 CurrentBalance = a.CurrentBalance + b.CurrentBalance,
                 AmountCurrent = a.AmountCurrent + b.AmountCurrent,
@@ -36,8 +36,8 @@ namespace GALNONIX.Api.Members.Contracts
                 Amount120DaysOverdue = a.Amount120DaysOverdue + b.Amount120DaysOverdue,
                 CashReceivedSinceInvoiceDate = a.CashReceivedSinceInvoiceDate + b.CashReceivedSinceInvoiceDate,
                 FromARTransactionFile = a.FromARTransactionFile + b.FromARTransactionFile,
-                PaidThruDate1 = a.PaidThruDate1 > b.PaidThruDate1 ? a.PaidThruDate1 : b.PaidThruDate1,
-                PaidThruDate2 = a.PaidThruDate2 > b.PaidThruDate2 ? a.PaidThruDate2 : b.PaidThruDate2
+                PaidThruDate1 = a.PaidThruDate1 > b.PaidThruDate1 || b.PaidThruDate1 == null ? a.PaidThruDate1 : b.PaidThruDate1,
+                PaidThruDate2 = a.PaidThruDate2 > b.PaidThruDate2 || b.PaidThruDate2 == null ? a.PaidThruDate2 : b.PaidThruDate2
             };
         }
     }

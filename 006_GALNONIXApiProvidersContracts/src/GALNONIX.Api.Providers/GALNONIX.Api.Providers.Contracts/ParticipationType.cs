@@ -9,7 +9,7 @@ namespace GALNONIX.Api.Providers.Contracts
         ShowAll,
         All = ShowAll,
         Tier1Physician = ShowTierOneOnly,
-        Unset,
+        Unset = 5,
         Outpatient,
         PlanToEmployed
     }
