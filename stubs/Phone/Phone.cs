@@ -187,7 +187,9 @@ namespace TorbeMex.Phone
                     picker.SelectedIndex = index;
                     break;
                 case DatePicker datePicker when DateTime.TryParse(item, out var date):
+                    datePicker.Focus();
                     datePicker.Date = date;
+                    datePicker.Unfocus();
                     break;
                 default:
                     throw new PhoneException("That element has nothing to pick.");

@@ -76,6 +76,9 @@ namespace TorbeMex.Tests
             Assert.Contains("Member number is required.", phone.Text);
             Assert.Contains("Birthday is invalid.", phone.Text);
             Assert.Contains("You must accept the terms and conditions to continue.", phone.Text);
+            Assert.Contains("Select a date", phone.Text);
+            phone.Do("pick", "] Date ", DateTime.Today.ToString("yyyy-MM-dd"));
+            Assert.DoesNotContain("Select a date", phone.Text);
 
             phone.Do("type", "(Email Address)", "ann@example.com");
             phone.Do("type", "(Re-enter Email)", "anne@example.com");

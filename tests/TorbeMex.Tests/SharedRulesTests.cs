@@ -3,6 +3,8 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using GALNONIX.Api.Notifications.Contracts;
+using GALNONIX.Api.Providers.Contracts;
 using GALNONIX.Mobile.Shared;
 using GALNONIX.Mobile.Shared.Config;
 using GALNONIX.Mobile.Shared.Helpers;
@@ -36,6 +38,20 @@ namespace TorbeMex.Tests
 
             var unmapped = await Assert.ThrowsAsync<Exception>(() => rest.GetAsync<object>("409", false));
             Assert.Equal("Conflict", unmapped.Message);
+
+            var offline = await new RestService(new Uri($"http://127.0.0.1:{ApiServer.FreePort()}/")).GetAsync<object>("members", false);
+            Assert.StartsWith("The service was unavailable; please check your internet connection", offline.UserFriendlyError);
+        }
+
+        [Fact]
+        public void QueriesNameEachValueByItsOwnNameAndCarryTheSessionsToken()
+        {
+            Assert.Equal("Id=7&IdType=EaN", new MessageId { Id = 7, IdType = IdType.EaN }.ToQueryString());
+            Assert.Contains("ParticipationType=Unset", new SearchRequestV2 { ParticipationType = ParticipationType.Unset }.ToQueryString());
+
+            DependencyService.Register<ISession, FakeSession>();
+            DependencyService.Get<ISession>().AccessToken = "t0k3n";
+            Assert.Equal("claims?token=t0k3n&year=2026", new QueryBuilder("claims").AddParameter("year", "2026").ToString());
         }
 
         [Fact]
@@ -95,6 +111,14 @@ namespace TorbeMex.Tests
             public string GetOperatingSystemSdkVersion() => "1";
             public string GetOperatingSystemType() => Os;
             public bool IsIPad() => false;
+        }
+
+        public class FakeSession : ISession
+        {
+            public int? ActiveUserId { get; set; }
+            public string AccessToken { get; set; }
+            public string CurrentEmail { get; set; }
+            public void Clear() => AccessToken = null;
         }
 
         public class FakeApp : IAppInfo

@@ -100,7 +100,7 @@ namespace TorbeMex.Tests
             }
             phone.Do("tap", "[ Later ]");
             Assert.Contains("== Error ==", phone.Text);
-            Assert.Contains("Information could not be found.", phone.Text);
+            Assert.Contains("The service was unavailable; please check your internet connection", phone.Text);
         }
 
         [Fact]

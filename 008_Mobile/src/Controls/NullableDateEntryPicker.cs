@@ -19,6 +19,7 @@ namespace GALNONIX.Mobile.Shared.Controls
 				if (e.PropertyName == nameof(DatePicker.Date))
 					NullableDate = picker.Date;
 			};
+			picker.Unfocused += (s, e) => NullableDate = picker.Date;
 			Content = new StackLayout { Spacing = 0, Children = { picker, hint } };
 		}
 

@@ -34,7 +34,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 
                 case ResponseErrorType.Exception:
                     if (exception.IsNetworkException())
-                        RestService.PopulateError(new ServiceCallException(HttpStatusCode.NotFound), obj);
+                        RestService.PopulateError(new ServiceCallException(HttpStatusCode.ServiceUnavailable), obj);
                     else RestService.PopulateError(new ServiceCallException(HttpStatusCode.ServiceUnavailable), obj);
                     break;
 

@@ -23,6 +23,7 @@ namespace GALNONIX.Mobile.Shared
 		readonly string function;
 
 		public QueryBuilder(string function)
+			: this()
 		{
 			if (string.IsNullOrWhiteSpace(function))
 			{

@@ -42,7 +42,10 @@ namespace GALNONIX.Mobile.Shared
             var assembly = GetAssembly();
             var resourceName = GetResourceName(filename);
 
-            return assembly.GetManifestResourceStream(resourceName).ToByteArray();
+            using (var stream = assembly.GetManifestResourceStream(resourceName))
+            {
+                return stream.ToByteArray();
+            }
         }
 
         /// <exception cref="Exception">Could not get resource name</exception>

@@ -205,7 +205,7 @@ namespace GALNONIX.Mobile.Shared.Helpers
         public virtual void Flush()
         {
             var json = JsonConvert.SerializeObject(cache);
-            file.WriteAllTextAsync(json);
+            file.WriteAllTextAsync(json).Wait();
         }
 
         private T Deserialize<T>(string name) where T: new()

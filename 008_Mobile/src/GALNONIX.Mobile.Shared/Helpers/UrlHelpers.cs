@@ -36,7 +36,7 @@ namespace GALNONIX.Mobile.Shared.Helpers
                 Type valueElemType = valueType.IsConstructedGenericType
                                         ? valueType.GenericTypeArguments[0]
                                         : valueType.GetElementType();
-                if (valueElemType.GetTypeInfo().IsPrimitive || valueElemType == typeof(string))
+                if (valueElemType != null && (valueElemType.GetTypeInfo().IsPrimitive || valueElemType == typeof(string)))
                 {
                     var enumerable = d2[key] as IEnumerable;
                     d2[key] = string.Join(separator, enumerable.Cast<object>());
@@ -57,7 +57,7 @@ namespace GALNONIX.Mobile.Shared.Helpers
                 d2.Remove(key);
             }
             list.Add(string.Join("&", d2.Select(x => prefix + Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value.ToString()))));
-            return string.Join("&", list);
+            return string.Join("&", list.Where(x => x.Length > 0));
         }
     }
 }

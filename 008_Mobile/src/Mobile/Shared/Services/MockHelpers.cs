@@ -17,7 +17,7 @@ namespace GALNONIX.Mobile.Shared.Services
                                                            double networkErrorPercentChance = .01,
                                                            double genericExceptionPercentChance = 0) where T : class, new()
         {
-            var delay = maximumDelayInSeconds == null ? minimumDelayInSeconds : new Random().Next(minimumDelayInSeconds, maximumDelayInSeconds.Value);
+            var delay = maximumDelayInSeconds == null ? minimumDelayInSeconds : new Random().Next(minimumDelayInSeconds, maximumDelayInSeconds.Value + 1);
             
             var randomGenerator = new Random();
             var isServiceError = randomGenerator.NextDouble() < serviceErrorPercentChance;

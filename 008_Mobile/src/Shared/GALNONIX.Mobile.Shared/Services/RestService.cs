@@ -156,7 +156,7 @@ namespace GALNONIX.Mobile.Shared.Services
             {
                 if (e.IsNetworkException())
                 {
-                    return getErrorable(new ServiceCallException(HttpStatusCode.NotFound));
+                    return getErrorable(new ServiceCallException(HttpStatusCode.ServiceUnavailable));
                 }
 
                 throw;
