@@ -150,6 +150,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
             var mobileMemberErrorableTask = memberDetailsService.GetMobileMemberAsync(session.AccessToken, session.ActiveMemberNumber);
             
              var mobileMemberErrorable = await mobileMemberErrorableTask;
+            if (!Validate(mobileMemberErrorable))
+            {
+                return false;
+            }
             var member = mobileMemberErrorable.Model;
             HasBilling = member.HasOnlineBillPay;
             // Determine which theme to use
