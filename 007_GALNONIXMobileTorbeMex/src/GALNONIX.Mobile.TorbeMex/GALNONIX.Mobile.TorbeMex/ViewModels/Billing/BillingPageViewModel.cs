@@ -153,6 +153,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Billing
 
             await Task.WhenAll(premiumTask);
             var premiumResult = premiumTask.Result;
+            if (!Validate(premiumResult))
+            {
+                return;
+            }
 
             var bds = premiumResult.Model;
             var bd = bds.Any() ? bds.Aggregate(new PremiumBillingDetail(), (acc, item) => acc + item) : null;
