@@ -262,6 +262,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 				return;
 			}
 
+			IsInactivePlan = false;
 			PopulatePlanInfo();
 		}
 
@@ -270,7 +271,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			MemberName = $"{mobileMember.FirstName?.ToLower().ToTitleCase()} {mobileMember.LastName?.ToLower().ToTitleCase()}";
 			MemberNumber = $"Member ID: {mobileMember.Number}";
 			Group = $"Group: {mobileMember.Group?.Id}";
-			PlanName = mobileMember.Plan.Description;
+			PlanName = mobileMember.Plan?.Description;
 
 			OnFormularyClicked = new Command(() => launcher.Browse($"https://www.member-portal.example/{formularyLink.Url}"));
 			OnWellnessClicked = new Command(async () => await NavigateToFile("Wellness", () => memberDetailsService.GetWellnessPdf(accessToken, mobileMember.Number, mobileMember.Plan?.Id, mobileMember.Group?.Id)));
@@ -287,7 +288,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			IsDentalPlan = benefits.IsDental();
 			IsMedicalPlan = !IsDentalPlan;
 
-			PlanName = IsMedicalPlan ? benefits.Name : mobileMember.Plan.Description;
+			PlanName = IsMedicalPlan ? benefits.Name : mobileMember.Plan?.Description;
 			PlanCoverageText = $"Covered {benefits.StartDate:M/d/yyyy} - {(benefits.CoveredUntil != null ? ((DateTime)benefits.CoveredUntil).ToString("M/d/yyyy") : "")}";
 			HasSummaryOfBenefitsAndCoverage = benefits.IsSbcAvailable;
 			SummaryOfBenefitsAndCoverageWidth = HasSummaryOfBenefitsAndCoverage ? starGridLength : noStarGridLength;
