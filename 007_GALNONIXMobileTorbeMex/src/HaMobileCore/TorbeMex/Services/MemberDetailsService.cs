@@ -170,7 +170,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         public virtual async Task<Errorable<RevoAuth>> GetRevoAuthorizationAsync(string accessToken, string memberNumber, string email, bool isSytato)
         {
             this.restService.AccessToken = accessToken;
-            return await this.restService.GetAsync<RevoAuth>($"members/{memberNumber}/BillPay?email={email}&isSytato={isSytato}");
+            return await this.restService.GetAsync<RevoAuth>($"members/{memberNumber}/BillPay?email={Uri.EscapeDataString(email ?? string.Empty)}&isSytato={isSytato}");
         }
 
         public virtual async Task<Errorable<List<CareGap>>> GetCareGaps(string accessToken, string memberNumber, bool useCache)
