@@ -3,6 +3,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Globalization;
     using System.Threading.Tasks;
     using Api.Letters.Contracts;
     using Api.Members.Contracts;
@@ -363,14 +364,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                         Phones = new List<string> { "217-555-1234", "217-555-4321" },
                         Providers = new List<Provider> { new Provider { Name = "Not Required" } },
                         IsOutOfArea = true,
-                        DateOfBirth = DateTime.Parse("2/29/1912"),
+                        DateOfBirth = DateTime.Parse("2/29/1912", CultureInfo.InvariantCulture),
                         Gender = "Male",
                         MaritalStatus = "Married",
                         RelationshipToSubscriber = "Self",
                         PcpName = "Some Guy, MD",
                         PcpNumber = "000001",
                         IsSubscriber = true,
-                        StartingDate = DateTime.Parse("1/1/2018"),
+                        StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                         IsPcpChangeAllowed = true
                     },
                     new MobileMemberDemographics
@@ -386,14 +387,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                         Phones = new List<string> { "217-555-1234", "217-555-4321" },
                         Providers = new List<Provider> { new Provider { Name = "Doctor Person" }, new Provider { Name = "Another Doctor" } },
                         IsOutOfArea = true,
-                        DateOfBirth = DateTime.Parse("8/7/1953"),
+                        DateOfBirth = DateTime.Parse("8/7/1953", CultureInfo.InvariantCulture),
                         Gender = "Female",
                         MaritalStatus = "Married",
                         RelationshipToSubscriber = "Spouse",
                         PcpName = "Some Guy, MD",
                         PcpNumber = "000001",
                         IsSubscriber = true,
-                        StartingDate = DateTime.Parse("1/1/2018"),
+                        StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                         IsPcpChangeAllowed = true
                     }
                 });
@@ -423,14 +424,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     Phones = new List<string> { "217-555-1234", "217-555-4321" },
                     Providers = new List<Provider> { new Provider { Name = "Not Required" } },
                     IsOutOfArea = true,
-                    DateOfBirth = DateTime.Parse("2/29/1912"),
+                    DateOfBirth = DateTime.Parse("2/29/1912", CultureInfo.InvariantCulture),
                     Gender = "Male",
                     MaritalStatus = "Married",
                     RelationshipToSubscriber = "Self",
                     PcpName = "Some Guy, MD",
                     PcpNumber = "000001",
                     IsSubscriber = true,
-                    StartingDate = DateTime.Parse("1/1/2018"),
+                    StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                     IsPcpChangeAllowed = true
                 },
                 new MobileMemberDemographics
@@ -446,14 +447,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     Phones = new List<string> { "217-555-1234", "217-555-4321" },
                     Providers = new List<Provider> { new Provider { Name = "Doctor Person" }, new Provider { Name = "Another Doctor" } },
                     IsOutOfArea = true,
-                    DateOfBirth = DateTime.Parse("8/7/1953"),
+                    DateOfBirth = DateTime.Parse("8/7/1953", CultureInfo.InvariantCulture),
                     Gender = "Female",
                     MaritalStatus = "Married",
                     RelationshipToSubscriber = "Spouse",
                     PcpName = "Some Guy, MD",
                     PcpNumber = "000001",
                     IsSubscriber = true,
-                    StartingDate = DateTime.Parse("1/1/2018"),
+                    StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                     IsPcpChangeAllowed = true
                 },
                 new MobileMemberDemographics
@@ -470,14 +471,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     Phones = new List<string> { "217-555-1234", "217-555-4321" },
                     Providers = new List<Provider> { new Provider { Name = "Not Required" } },
                     IsOutOfArea = true,
-                    DateOfBirth = DateTime.Parse("3/21/2015"),
+                    DateOfBirth = DateTime.Parse("3/21/2015", CultureInfo.InvariantCulture),
                     Gender = "Male",
                     MaritalStatus = "Single",
                     RelationshipToSubscriber = "Child",
                     PcpName = "Some Otherguy, MD",
                     PcpNumber = "000002",
                     IsSubscriber = true,
-                    StartingDate = DateTime.Parse("1/1/2018"),
+                    StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                     IsPcpChangeAllowed = true
                 },
                 new MobileMemberDemographics
@@ -494,14 +495,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     Phones = new List<string> { "217-555-1234", "217-555-4321" },
                     Providers = new List<Provider> { new Provider { Name = "Not Required" } },
                     IsOutOfArea = true,
-                    DateOfBirth = DateTime.Parse("3/21/2016"),
+                    DateOfBirth = DateTime.Parse("3/21/2016", CultureInfo.InvariantCulture),
                     Gender = "Male",
                     MaritalStatus = "Single",
                     RelationshipToSubscriber = "Child",
                     PcpName = "Some Otherguy, MD",
                     PcpNumber = "000002",
                     IsSubscriber = true,
-                    StartingDate = DateTime.Parse("1/1/2018"),
+                    StartingDate = DateTime.Parse("1/1/2018", CultureInfo.InvariantCulture),
                     IsPcpChangeAllowed = true
                 }
             });
@@ -610,13 +611,13 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                 },
                 AvailableBenefitPeriodDetails = new Dictionary<string, Period>
                 {
-                    { "2017S0003D55D20170102", new Period { EffectiveDate = DateTime.Parse("01/02/2017"), TermDate = DateTime.Parse("12/31/2017"), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } },
-                    { "2016S0003D55D20160102", new Period { EffectiveDate = DateTime.Parse("01/02/2016"), TermDate = DateTime.Parse("12/31/2016"), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } },
-                    { "2015S0003D55D20150102", new Period { EffectiveDate = DateTime.Parse("01/02/2015"), TermDate = DateTime.Parse("12/31/2015"), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } }
+                    { "2017S0003D55D20170102", new Period { EffectiveDate = DateTime.Parse("01/02/2017", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2017", CultureInfo.InvariantCulture), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } },
+                    { "2016S0003D55D20160102", new Period { EffectiveDate = DateTime.Parse("01/02/2016", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2016", CultureInfo.InvariantCulture), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } },
+                    { "2015S0003D55D20150102", new Period { EffectiveDate = DateTime.Parse("01/02/2015", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2015", CultureInfo.InvariantCulture), PlanId = "55Z", PlanName = "RIVERBEND MEDICAL QHDHP" } }
                 },
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/2/2017"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/2/2017", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = benefitPeriodKey ?? "2017S0003D55D20170102",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2017"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2017", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -726,22 +727,22 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 
             var availablePlanDetails = new Dictionary<string, Period>
             {
-                { "2017S0003D55D20170101", new Period { EffectiveDate = DateTime.Parse("01/01/2017"), TermDate = DateTime.Parse("12/31/2017"), PlanId = "55D", PlanName = "RIVERBEND MEDICAL QHDHP" } },
-                { "2016S0003D55D20160101", new Period { EffectiveDate = DateTime.Parse("01/01/2016"), TermDate = DateTime.Parse("12/31/2016"), PlanId = string.Empty, PlanName = string.Empty } },
-                { "2015S0003D55D20150101", new Period { EffectiveDate = DateTime.Parse("01/01/2015"), TermDate = DateTime.Parse("12/31/2015"), PlanId = string.Empty, PlanName = string.Empty } },
-                { "2014S0003D55D20140101", new Period { EffectiveDate = DateTime.Parse("01/01/2014"), TermDate = DateTime.Parse("12/31/2014"), PlanId = string.Empty, PlanName = string.Empty } },
-                { "2013S0003D55D20130101", new Period { EffectiveDate = DateTime.Parse("01/01/2013"), TermDate = DateTime.Parse("12/31/2013"), PlanId = string.Empty, PlanName = string.Empty } },
-                { "2012S0003D55D20120101", new Period { EffectiveDate = DateTime.Parse("01/01/2012"), TermDate = DateTime.Parse("12/31/2012"), PlanId = string.Empty, PlanName = string.Empty } },
-                { "2011S0003D55D20110101", new Period { EffectiveDate = DateTime.Parse("01/01/2011"), TermDate = DateTime.Parse("12/31/2011"), PlanId = string.Empty, PlanName = string.Empty } }
+                { "2017S0003D55D20170101", new Period { EffectiveDate = DateTime.Parse("01/01/2017", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2017", CultureInfo.InvariantCulture), PlanId = "55D", PlanName = "RIVERBEND MEDICAL QHDHP" } },
+                { "2016S0003D55D20160101", new Period { EffectiveDate = DateTime.Parse("01/01/2016", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2016", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } },
+                { "2015S0003D55D20150101", new Period { EffectiveDate = DateTime.Parse("01/01/2015", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2015", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } },
+                { "2014S0003D55D20140101", new Period { EffectiveDate = DateTime.Parse("01/01/2014", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2014", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } },
+                { "2013S0003D55D20130101", new Period { EffectiveDate = DateTime.Parse("01/01/2013", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2013", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } },
+                { "2012S0003D55D20120101", new Period { EffectiveDate = DateTime.Parse("01/01/2012", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2012", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } },
+                { "2011S0003D55D20110101", new Period { EffectiveDate = DateTime.Parse("01/01/2011", CultureInfo.InvariantCulture), TermDate = DateTime.Parse("12/31/2011", CultureInfo.InvariantCulture), PlanId = string.Empty, PlanName = string.Empty } }
             };
 
             var spending2017 = new GetSpendingResponse
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2017"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2017", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = benefitPeriodKey ?? "2017S0003D55D20170101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2017"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2017", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -904,9 +905,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2016"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2016", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = "2016S0003D55D20160101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2016"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2016", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -978,9 +979,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2015"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2015", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = "2015S0003D55D20150101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2015"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2015", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -1026,9 +1027,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2014"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2014", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = "2014S0003D55D20140101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2014"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2014", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -1074,9 +1075,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2013"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2013", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = "2013S0003D55D20130101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2013"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2013", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -1121,9 +1122,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2012"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2012", CultureInfo.InvariantCulture),
                 BenefitPeriodKey = benefitPeriodKey ?? "2012S0003D55D20120101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2012"),
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2012", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -1359,9 +1360,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 AvailableBenefitPeriods = availablePlans,
                 AvailableBenefitPeriodDetails = availablePlanDetails,
-                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2012"),
-                BenefitPeriodKey = benefitPeriodKey ?? "2012S0003D55D20120101",
-                BenefitPeriodTermDate = DateTime.Parse("12/31/2012"),
+                BenefitPeriodEffectiveDate = DateTime.Parse("1/1/2011", CultureInfo.InvariantCulture),
+                BenefitPeriodKey = benefitPeriodKey ?? "2011S0003D55D20110101",
+                BenefitPeriodTermDate = DateTime.Parse("12/31/2011", CultureInfo.InvariantCulture),
                 Error = null,
                 Exclusions = new List<string>(),
                 GroupId = "S0003D",
@@ -1532,14 +1533,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             {
                 new PremiumBillingDetail
                 {
-                    InvoiceDate = DateTime.Parse("2/1/2020"),
-                    PaidThruDate1 = DateTime.Parse("2/14/2020"),
+                    InvoiceDate = DateTime.Parse("2/1/2020", CultureInfo.InvariantCulture),
+                    PaidThruDate1 = DateTime.Parse("2/14/2020", CultureInfo.InvariantCulture),
                     CurrentBalance = 100m
                 },
                 new PremiumBillingDetail
                 {
-                    InvoiceDate = DateTime.Parse("3/1/2020"),
-                    PaidThruDate1 = DateTime.Parse("2/14/2020"),
+                    InvoiceDate = DateTime.Parse("3/1/2020", CultureInfo.InvariantCulture),
+                    PaidThruDate1 = DateTime.Parse("2/14/2020", CultureInfo.InvariantCulture),
                     CurrentBalance = 50m
                 }
             };
