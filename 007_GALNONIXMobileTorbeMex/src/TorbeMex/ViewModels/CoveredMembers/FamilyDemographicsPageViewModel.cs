@@ -215,7 +215,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.CoveredMembers
                 City = demographicsData.City?.ToUpper(),
                 State = demographicsData.State?.ToUpper(),
                 Zip = demographicsData.Zip,
-                County = demographicsData.County?.ToUpper() + " COUNTY",
+                County = string.IsNullOrEmpty(demographicsData.County) ? null : demographicsData.County.ToUpper() + " COUNTY",
                 HorizontalAlignment = LayoutAlignment.Start
             };
             this.DateOfBirth = demographicsData.DateOfBirth.HasValue ? demographicsData.DateOfBirth.Value.ToString("d") : string.Empty;
