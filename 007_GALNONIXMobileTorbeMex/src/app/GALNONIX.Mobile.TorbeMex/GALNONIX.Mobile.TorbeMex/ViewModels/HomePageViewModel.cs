@@ -213,6 +213,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             List<CareGap> careGaps = (careGapsResult.Model?.Where(g=> g!=null)?.ToList() ?? new List<CareGap>());
 
             this.HasCareGaps = careGaps.Any();
+            this.highlightedCareGapView = null;
 
             if (this.hasCareGaps)
             {
