@@ -34,6 +34,9 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     });
                 }
 
+                if (cachedFileExpirations.Remove(fileName))
+                    unsecurePersistentCache.CachedFileExpirations = cachedFileExpirations;
+
                 var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
 
                 using (var stream = await file.OpenAsync(FileAccess.ReadAndWrite))
