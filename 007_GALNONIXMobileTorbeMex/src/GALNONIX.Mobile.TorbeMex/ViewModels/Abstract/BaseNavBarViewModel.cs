@@ -149,7 +149,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             {
                 BackButtonNavigatesHome = false;
                 DependencyService.Get<Session>().ActiveBottomNav = BottomNavType.Home;
-                await Navigation?.AsyncPopAllTo(new HomePage());
+                await (Navigation?.AsyncPopAllTo(new HomePage()) ?? Task.CompletedTask);
             }
             else
             {
@@ -494,7 +494,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 
             if (!Validate(mobileMemberErrorable))
             {
-                return new AccountSwitcherModel();
+                return null;
             }
 
             var mobileMember = mobileMemberErrorable.Model;
