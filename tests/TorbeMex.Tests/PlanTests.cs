@@ -97,6 +97,7 @@ namespace TorbeMex.Tests
             phone.Do("tap", "Plan Benefits What");
             phone.Do("pick", "Picker Medical", "Dental - RIVERBEND DENTAL");
             Assert.Contains("Your plan is not yet active.", phone.Text);
+            Assert.DoesNotContain("(Doctor Visits)", phone.Text);
 
             phone.Do("pick", "Picker Dental", "Medical - RIVERBEND MEDICAL HEALTH");
             Assert.DoesNotContain("Your plan is not yet active.", phone.Text);

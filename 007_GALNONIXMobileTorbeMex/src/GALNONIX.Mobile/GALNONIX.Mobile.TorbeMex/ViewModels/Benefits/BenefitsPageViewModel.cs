@@ -259,6 +259,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			if (Error.IsError(errorableMemberBenefits) || benefits == null)
 			{
 				IsInactivePlan = true;
+				HasBenefits = HasDeductibles = HasFormulary = HasWellness = IsDentalPlan = false;
 				return;
 			}
 
