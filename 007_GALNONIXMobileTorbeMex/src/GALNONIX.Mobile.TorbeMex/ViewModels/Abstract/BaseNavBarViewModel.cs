@@ -502,8 +502,8 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             return new AccountSwitcherModel
             {
                 MemberNumber = mobileMember.Number,
-                PlanName = ((Item)mobileMember.Plan).Description,
-                PlanType = mobileMember.Plan.TypeShortDescription
+                PlanName = ((Item)mobileMember.Plan)?.Description,
+                PlanType = mobileMember.Plan?.TypeShortDescription
             };
             
         }
