@@ -149,7 +149,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             {
                 BackButtonNavigatesHome = false;
                 DependencyService.Get<Session>().ActiveBottomNav = BottomNavType.Home;
-                await Navigation?.AsyncPopAllTo(new HomePage());
+                await (Navigation?.AsyncPopAllTo(new HomePage()) ?? Task.CompletedTask);
             }
             else
             {
@@ -494,7 +494,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 
             if (!Validate(mobileMemberErrorable))
             {
-                return new AccountSwitcherModel();
+                return null;
             }
 
             var mobileMember = mobileMemberErrorable.Model;
@@ -502,8 +502,8 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             return new AccountSwitcherModel
             {
                 MemberNumber = mobileMember.Number,
-                PlanName = ((Item)mobileMember.Plan).Description,
-                PlanType = mobileMember.Plan.TypeShortDescription
+                PlanName = ((Item)mobileMember.Plan)?.Description,
+                PlanType = mobileMember.Plan?.TypeShortDescription
             };
             
         }

@@ -259,9 +259,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			if (Error.IsError(errorableMemberBenefits) || benefits == null)
 			{
 				IsInactivePlan = true;
+				HasBenefits = HasDeductibles = HasFormulary = HasWellness = IsDentalPlan = false;
 				return;
 			}
 
+			IsInactivePlan = false;
 			PopulatePlanInfo();
 		}
 
@@ -270,7 +272,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			MemberName = $"{mobileMember.FirstName?.ToLower().ToTitleCase()} {mobileMember.LastName?.ToLower().ToTitleCase()}";
 			MemberNumber = $"Member ID: {mobileMember.Number}";
 			Group = $"Group: {mobileMember.Group?.Id}";
-			PlanName = mobileMember.Plan.Description;
+			PlanName = mobileMember.Plan?.Description;
 
 			OnFormularyClicked = new Command(() => launcher.Browse($"https://www.member-portal.example/{formularyLink.Url}"));
 			OnWellnessClicked = new Command(async () => await NavigateToFile("Wellness", () => memberDetailsService.GetWellnessPdf(accessToken, mobileMember.Number, mobileMember.Plan?.Id, mobileMember.Group?.Id)));
@@ -287,7 +289,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			IsDentalPlan = benefits.IsDental();
 			IsMedicalPlan = !IsDentalPlan;
 
-			PlanName = IsMedicalPlan ? benefits.Name : mobileMember.Plan.Description;
+			PlanName = IsMedicalPlan ? benefits.Name : mobileMember.Plan?.Description;
 			PlanCoverageText = $"Covered {benefits.StartDate:M/d/yyyy} - {(benefits.CoveredUntil != null ? ((DateTime)benefits.CoveredUntil).ToString("M/d/yyyy") : "")}";
 			HasSummaryOfBenefitsAndCoverage = benefits.IsSbcAvailable;
 			SummaryOfBenefitsAndCoverageWidth = HasSummaryOfBenefitsAndCoverage ? starGridLength : noStarGridLength;
