@@ -16,10 +16,22 @@ namespace TorbeMex.Tests
         readonly StringBuilder output = new StringBuilder();
 
         public ApiServer()
+            : this("")
+        {
+        }
+
+        // options: more of its command-line options; changeData: how the test changes (a copy of) its data.json
+        internal ApiServer(string options, Func<string, string> changeData = null)
         {
             var port = FreePort();
             var api = Path.Combine(AppContext.BaseDirectory.Replace("TorbeMex.Tests", "Api"), "TorbeMex.StubApi.dll");
-            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port}") { RedirectStandardOutput = true, UseShellExecute = false });
+            if (changeData != null)
+            {
+                var data = Path.Combine(Path.GetTempPath(), "torbemex-data-" + Guid.NewGuid().ToString("N") + ".json");
+                File.WriteAllText(data, changeData(File.ReadAllText(Path.Combine(Path.GetDirectoryName(api), "data.json"))));
+                options += $" --data \"{data}\"";
+            }
+            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port} {options}") { RedirectStandardOutput = true, UseShellExecute = false });
             process.OutputDataReceived += (sender, line) => { lock (output) output.AppendLine(line.Data); };
             process.BeginOutputReadLine();
             Uri = new Uri($"http://127.0.0.1:{port}/");

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
@@ -91,7 +90,7 @@ namespace TorbeMex.Tests
         [Fact]
         public void AnActivePlanShowsItsBenefitsAfterAPlanWithoutBenefits()
         {
-            using var ownApi = new OwnApi("", data => data.Replace("\"94012345679\": {\"Name\": \"RIVERBEND DENTAL\"", "\"94012345670\": {\"Name\": \"RIVERBEND DENTAL\""));
+            using var ownApi = new ApiServer("", data => data.Replace("\"94012345679\": {\"Name\": \"RIVERBEND DENTAL\"", "\"94012345670\": {\"Name\": \"RIVERBEND DENTAL\""));
             var phone = PhoneScreen.Home(ownApi.Uri, "matthew.williams@example.com");
             phone.Do("tap", "(Plan)");
             phone.Do("tap", "Plan Benefits What");
@@ -158,7 +157,7 @@ namespace TorbeMex.Tests
         [Fact]
         public void MakeAPaymentOpensBillPayForAnEmailWithAPlusSign()
         {
-            using var ownApi = new OwnApi("", data => data.Replace("matthew.williams@example.com", "matthew+plan@example.com"));
+            using var ownApi = new ApiServer("", data => data.Replace("matthew.williams@example.com", "matthew+plan@example.com"));
             var phone = PhoneScreen.Home(ownApi.Uri, "matthew+plan@example.com");
             phone.Do("tap", "(Plan)");
             phone.Do("tap", "Billing Pay");
@@ -169,19 +168,21 @@ namespace TorbeMex.Tests
         [Fact]
         public void BillingShowsTheErrorWhenThePremiumCannotBeHad()
         {
-            using var ownApi = new OwnApi("");
-            var phone = PhoneScreen.Home(ownApi.Uri, "matthew.williams@example.com");
-            phone.Do("tap", "(Plan)");
-            ownApi.Dispose();
+            PhoneScreen phone;
+            using (var ownApi = new ApiServer())
+            {
+                phone = PhoneScreen.Home(ownApi.Uri, "matthew.williams@example.com");
+                phone.Do("tap", "(Plan)");
+            }
             phone.Do("tap", "Billing Pay");
-            Assert.Contains("Information could not be found.", phone.Text);
+            Assert.Contains("The service was unavailable; please check your internet connection", phone.Text);
             Assert.Contains("[ Retry ]", phone.Text);
         }
 
         [Fact]
         public void MyPlanAsksToLogInAgainOnceTheSessionEnded()
         {
-            using var ownApi = new OwnApi("--token-lifetime 10");
+            using var ownApi = new ApiServer("--token-lifetime 10");
             var phone = PhoneScreen.Home(ownApi.Uri, "matthew.williams@example.com");
             Thread.Sleep(TimeSpan.FromSeconds(11));
             phone.Do("tap", "(Plan)");
@@ -200,34 +201,6 @@ namespace TorbeMex.Tests
             phone.Do("tap", "[ Make a Payment ]");
             Assert.Contains("Your account on our online premium bill pay tool hasn't been set up yet.", phone.Text);
 
-        }
-    }
-
-    // stubs/Api started for one test, with its command-line options and its data.json changed as the test needs
-    sealed class OwnApi : IDisposable
-    {
-        readonly Process process;
-
-        public OwnApi(string options, Func<string, string> changeData = null)
-        {
-            var api = Path.Combine(AppContext.BaseDirectory.Replace("TorbeMex.Tests", "Api"), "TorbeMex.StubApi.dll");
-            var data = Path.Combine(Path.GetTempPath(), "torbemex-data-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(data, (changeData ?? (d => d))(File.ReadAllText(Path.Combine(Path.GetDirectoryName(api), "data.json"))));
-            var port = ApiServer.FreePort();
-            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{api}\" --port {port} --data \"{data}\" {options}") { RedirectStandardOutput = true, UseShellExecute = false });
-            process.BeginOutputReadLine();
-            Uri = new Uri($"http://127.0.0.1:{port}/");
-            using var probe = new HttpClient();
-            for (var i = 0; i < 100 && !probe.GetAsync(new Uri(Uri, "version.txt")).ContinueWith(t => t.IsCompletedSuccessfully).Result; i++)
-                Thread.Sleep(100);
-        }
-
-        public Uri Uri { get; }
-
-        public void Dispose()
-        {
-            if (!process.HasExited)
-                process.Kill(true);
         }
     }
 }
