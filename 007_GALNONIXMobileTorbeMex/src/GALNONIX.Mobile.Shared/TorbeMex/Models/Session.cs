@@ -135,7 +135,7 @@ namespace GALNONIX.Mobile.TorbeMex
             persistentCache.LastKnownActiveUserId = userDetails.UserId;
             persistentCache.Flush();
 
-            Errorable<MobileMember>[] mobileMembers = await Task.WhenAll(userDetails.MemberNumbers.Select(mn => memberDetailsService.GetMobileMemberAsync(accessToken, mn)).ToList());
+            Errorable<MobileMember>[] mobileMembers = await Task.WhenAll(AvailableMembers.Keys.Select(mn => memberDetailsService.GetMobileMemberAsync(accessToken, mn)).ToList());
 
             var mobileMemberError = mobileMembers.FirstOrDefault(emm => Error.IsError(emm));
             if (mobileMemberError != null)
@@ -152,7 +152,7 @@ namespace GALNONIX.Mobile.TorbeMex
 
             AvailableFamilies = new Dictionary<string, List<MobileMemberDemographics>>();
 
-            foreach (string memberNumber in userDetails.MemberNumbers)
+            foreach (string memberNumber in AvailableMembers.Keys)
             {
                 var familyResponse = await memberDetailsService.GetFamily(accessToken, memberNumber);
                 if (Error.IsError(familyResponse))
