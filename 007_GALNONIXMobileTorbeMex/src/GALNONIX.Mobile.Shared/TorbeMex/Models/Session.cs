@@ -85,9 +85,11 @@ namespace GALNONIX.Mobile.TorbeMex
             ActiveMemberNumber = null;
             AvailableMembers = null;
             AvailableMobileMembers = null;
+            AvailableFamilies = null;
             AccessToken = null;
             AccessTokenExpiration = null;
             CurrentEmail = null;
+            PasswordExpiration = null;
             ActiveBottomNav = BottomNavType.Home;
         }
 
