@@ -133,5 +133,19 @@ namespace TorbeMex.Tests
             Assert.Contains("Pharmacy Is Rebecca covered for allergy", phone.Text);
             Assert.Contains("questionMember=94000000003", api.Output);
         }
+
+        [Fact]
+        public void AQuestionAboutOneOfTwoMembersOfTheSameNameIsAboutThatMember()
+        {
+            var phone = PhoneScreen.Home(api.Uri, "robert.hayes@example.com");
+            phone.Do("tap", "(Messages)");
+            phone.Do("tap", "[ Ask a Question ]");
+            phone.Do("pick", "Picker What can we help you with?", "Benefits");
+            phone.Do("pick", "Picker Robert Hayes", "Robert Hayes (94066600002)");
+            phone.Do("type", "Editor", "Is my son covered for physical therapy?");
+            phone.Do("tap", "[ Submit ]");
+            Assert.Contains("Thank you for your question", phone.Text);
+            Assert.Contains("questionMember=94066600002", api.Output);
+        }
     }
 }

@@ -140,11 +140,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Contact
             }
 
             FamilyMembers = familyResult.Model;
-            Family = FamilyMembers.Select(f => f.FirstName + " " + f.LastName).ToList();
+            Family = FamilyMembers.Select(f => f.FirstName + " " + f.LastName + (FamilyMembers.Count(o => o.FirstName == f.FirstName && o.LastName == f.LastName) > 1 ? " (" + f.Number + ")" : "")).ToList();
 
             var queryingMember = FamilyMembers.SingleOrDefault(f => f.Number == session.ActiveMemberNumber)
                                  ?? FamilyMembers.First();
-            QuestionMember = queryingMember.FirstName + " " + queryingMember.LastName;
+            QuestionMember = Family[FamilyMembers.IndexOf(queryingMember)];
 
             ShowFamily = FamilyMembers.Count > 1;
             OnSubmitClicked = new Command(async () =>
@@ -168,10 +168,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Contact
                     string.IsNullOrEmpty(QuestionError))
                 {
                     var memberNumber = !string.IsNullOrEmpty(QuestionMember)
-                                           ? FamilyMembers.Single(
-                                               f =>
-                                               (f.FirstName + " " + f.LastName) ==
-                                               QuestionMember).Number
+                                           ? FamilyMembers[Family.IndexOf(QuestionMember)].Number
                                            : session.ActiveMemberNumber;
 
                     IsLoading = true;
