@@ -135,6 +135,23 @@ namespace TorbeMex.Tests
         }
 
         [Fact]
+        public void AQuestionTheServerMissesIsNotThanked()
+        {
+            PhoneScreen phone;
+            using (var ownApi = new ApiServer())
+            {
+                phone = PhoneScreen.Home(ownApi.Uri, "matthew.williams@example.com");
+                phone.Do("tap", "(Messages)");
+                phone.Do("tap", "[ Ask a Question ]");
+            }
+            phone.Do("pick", "Picker What can we help you with?", "Pharmacy");
+            phone.Do("type", "Editor", "Is Rebecca covered for allergy tablets?");
+            phone.Do("tap", "[ Submit ]");
+            Assert.DoesNotContain("Thank you for your question", phone.Text);
+            Assert.Contains("== Ask a Question ==", phone.Text);
+        }
+
+        [Fact]
         public void AQuestionAboutOneOfTwoMembersOfTheSameNameIsAboutThatMember()
         {
             var phone = PhoneScreen.Home(api.Uri, "robert.hayes@example.com");

@@ -172,13 +172,19 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Contact
                                            : session.ActiveMemberNumber;
 
                     IsLoading = true;
-                    await DependencyService.Get<IQuestionService>().SubmitQuestionAsync(
+                    var response = await DependencyService.Get<IQuestionService>().SubmitQuestionAsync(
                         session.AccessToken,
                         session.ActiveMemberNumber,
                         memberNumber,
                         Category,
                         PhoneNumber,
                         Question);
+                    if (Error.IsError(response))
+                    {
+                        QuestionError = response.UserFriendlyError;
+                        IsLoading = false;
+                        return;
+                    }
 
                     await Navigation.PushAsync(new QuestionConfirmationPage());
 
