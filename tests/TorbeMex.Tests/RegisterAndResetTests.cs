@@ -88,6 +88,8 @@ namespace TorbeMex.Tests
             phone.Do("type", "(Member Number)", "94099999999");
             Assert.Contains("Member number does not match our records.", phone.Text);
             Assert.DoesNotContain("Review and Accept Privacy Policy", phone.Text);
+            phone.Do("tap", "[ Create Account ]");
+            Assert.Contains("Member number does not match our records.", phone.Text);
         }
 
         [Fact]

@@ -383,7 +383,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Register
             ValidateConfirmPassword();
             ValidateFirstName();
             ValidateLastName();
-            ValidateMemberNumber();
+            if (previousMemberNumber != MemberNumber)
+            {
+                ValidateMemberNumber();
+            }
             ValidateBirthday();
             ValidateIsTermsAccepted();
 
