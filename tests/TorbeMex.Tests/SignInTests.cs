@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GALNONIX.Mobile.Shared;
 using TorbeMex.Phone;
 using Xunit;
@@ -68,8 +69,11 @@ namespace TorbeMex.Tests
             Assert.Contains("[ Log in with Biometrics ]", phone.Text);
 
             phone.Do("tap", "[ Log in with Biometrics ]");
+            var logins = Regex.Matches(api.Output, "POST /Identity/connect/token").Count;
             phone.Do("finger pass");
             Assert.Contains("Hi, Matthew", phone.Text);
+            // the scan page of the failed scan is gone: only the open one logs in
+            Assert.Equal(logins + 1, Regex.Matches(api.Output, "POST /Identity/connect/token").Count);
         }
 
         [Theory]

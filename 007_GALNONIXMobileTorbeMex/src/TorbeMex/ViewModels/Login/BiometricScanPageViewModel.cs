@@ -30,12 +30,12 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
         {
             this.ShowHeader = false;
             this.ShowFooter = false;
-            biometrics.OnSuccess += this.OnSuccess;
-            biometrics.OnAuthFailed += this.OnAuthFailed;
-            biometrics.OnScanFailed += this.OnScanFailed;
-            biometrics.OnUserCanceled += this.OnCanceled;
-            biometrics.OnUsePassword += this.OnUsePassword;
-            biometrics.OnKeyInvalidated += this.OnKeyInvalidated;
+            biometrics.OnSuccess = this.OnSuccess;
+            biometrics.OnAuthFailed = this.OnAuthFailed;
+            biometrics.OnScanFailed = this.OnScanFailed;
+            biometrics.OnUserCanceled = this.OnCanceled;
+            biometrics.OnUsePassword = this.OnUsePassword;
+            biometrics.OnKeyInvalidated = this.OnKeyInvalidated;
             biometrics.StartScan();
         }
 
