@@ -139,11 +139,15 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
 
         public ICommand OnCancelClicked => new Command(sender =>
         {
+            this.biometrics.OnUserCanceled = null;
+            this.biometrics.CancelScan();
             Application.Current.MainPage = new NavigationPage(new LoginPage());
         });
 
         public ICommand OnUsePasswordClicked => new Command(sender =>
         {
+            this.biometrics.OnUserCanceled = null;
+            this.biometrics.CancelScan();
             var unsecureCache = DependencyService.Get<UnsecurePersistentCache>();
             unsecureCache.UseBiometrics = false;
             unsecureCache.Flush();
