@@ -171,6 +171,25 @@ namespace TorbeMex.Tests
         }
 
         [Fact]
+        public void APushSettingsSaveTheServerMissesShowsTheErrorAndLetsTheUserTryAgain()
+        {
+            PhoneScreen phone;
+            using (var ownApi = new ApiServer())
+            {
+                phone = AccountSettings(ownApi);
+                phone.Do("tap", "(Notifications)");
+                phone.Do("tap", "(Push Notifications)");
+                phone.Do("toggle", "Switch off");
+                phone.Do("tap", "[ Save ]");
+            }
+            phone.Do("toggle", "Switch off");
+            phone.Do("tap", "[ Save ]");
+            Assert.DoesNotContain("(loading...)", phone.Text);
+            Assert.DoesNotContain("(disabled)", phone.Text);
+            Assert.Contains("Information could not be found.", phone.Text);
+        }
+
+        [Fact]
         public void BiometricLoginSetUpHereIsOfferedAtTheNextStart()
         {
             var phone = AccountSettings(api);

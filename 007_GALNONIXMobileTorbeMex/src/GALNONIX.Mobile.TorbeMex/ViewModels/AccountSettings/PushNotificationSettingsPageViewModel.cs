@@ -138,6 +138,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings {
 
                 if (GALNONIX.Mobile.Shared.Models.Error.IsError(result)) {
                     this.Error = result.UserFriendlyError;
+                    this.IsLoading(false);
                     return;
                 }
             }
