@@ -169,7 +169,9 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings {
             };
             
             var result = await this.notificationService.AddBindingAsync(this.accessToken, binding);
-            isError("pushNotificationSettings", result);
+            if (!isError("pushNotificationSettings", result)) {
+                await this.SaveAsync(this, EventArgs.Empty);
+            }
         }
 
         void OnRegistrationFail(string error) {
