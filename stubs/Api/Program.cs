@@ -762,11 +762,14 @@ app.MapPost("/Identity/Account/RequestReset", async (HttpRequest r) =>
     if (error != null) return error;
     lock (store)
     {
-        var account = store.FindAccount(request.Email);
+        // a phone number instead of an email: the account whose confirmed recovery phone it is gets a text
+        string digits = new(request.Email?.Where(char.IsDigit).ToArray() ?? []);
+        var byPhone = store.Data.Accounts.FirstOrDefault(a => a.RecoveryPhone?.IsConfirmed == true && a.RecoveryPhone.PhoneNumber == digits);
+        var account = store.FindAccount(request.Email) ?? byPhone;
         if (account == null) return Bad("Email", "No account is registered with this email address.");
         string code = EightDigitCode();
         store.Data.ResetCodes[code] = account.UserId;
-        Console.WriteLine($"  (mail) password reset code {code} sent to {account.Email}");
+        Console.WriteLine(account == byPhone ? $"  (text) password reset code {code} sent to {digits}" : $"  (mail) password reset code {code} sent to {account.Email}");
         return Empty();
     }
 });

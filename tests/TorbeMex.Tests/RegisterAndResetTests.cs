@@ -152,6 +152,32 @@ namespace TorbeMex.Tests
         }
 
         [Fact]
+        public void AResetCodeIsTextedToAConfirmedRecoveryPhone()
+        {
+            var phone = PhoneScreen.Home(api.Uri, "robert.hayes@example.com");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Account Settings)");
+            phone.Do("tap", "(Change Recovery Phone)");
+            phone.Do("type", "(Enter your current password)", "Passw0rd!");
+            phone.Do("type", "(Enter your recovery phone number)", "217-555-0142");
+            phone.Do("pick", "Picker Select wireless provider", "Verizon");
+            phone.Do("tap", "[ Send Recovery Code ]");
+            phone.Do("type", "(Example: 12345678)", api.WaitFor(@"recovery code (\d{8}) sent to 2175550142"));
+            phone.Do("tap", "[ Confirm Recovery Code ]");
+            Assert.Contains("Your recovery phone is confirmed.", phone.Text);
+            phone.Do("tap", "[ Continue ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Log Out)");
+            phone.Do("tap", "[ Yes, continue logging out ]");
+
+            phone.Do("tap", "[ Forgot password? ]");
+            phone.Do("type", "(member@example.com)", "(217) 555-0142");
+            phone.Do("tap", "[ Send Verification Code ]");
+            SetNewPassword(phone, api.WaitFor(@"password reset code (\d{8}) sent to 2175550142"), "NewPass1!");
+            Assert.Contains("You've successfully reset your password.", phone.Text);
+        }
+
+        [Fact]
         public void ContactUsBeforeLoginCallsOrMailsUsAndGoesBackToLogIn()
         {
             var phone = LoginPage(EnvironmentType.Mock);

@@ -62,7 +62,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.PasswordReset
 
         private void ValidateEmailOrPhone()
         {
-            EmailOrPhoneValidationError = ValidationHelpers.GetEmailValidationError(EmailOrPhone);
+            EmailOrPhoneValidationError = ValidationHelpers.GetPhoneNumberValidationError(EmailOrPhone, true) == null ? null : ValidationHelpers.GetEmailValidationError(EmailOrPhone);
             PasswordResetMethod = PasswordResetMethod.Unknown;
         }
 
