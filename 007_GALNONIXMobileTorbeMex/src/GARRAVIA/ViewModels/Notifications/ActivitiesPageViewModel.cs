@@ -14,6 +14,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
     public class ActivitiesPageViewModel : BaseNavBarViewModel
     {
         private static int pageSize = 20;
+        private static ActivitiesPageViewModel current;
 
         private ObservableCollection<MessageActionModel> notifications;
         public ObservableCollection<MessageActionModel> Notifications
@@ -51,6 +52,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
         {
             HeaderText = "Notifications";
             ShowInboxIcon = true;
+            if (current != null)
+            {
+                MessageActionModel.DeleteCalled -= current.OnDeleteNotification;
+            }
+            current = this;
             MessageActionModel.DeleteCalled += OnDeleteNotification;
         }
 
