@@ -106,6 +106,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
             if (notification != null)
             {
                 Notifications.Remove(notification);
+                HasNotifications = notifications?.Any() == true;
             }
         }
     }
