@@ -76,6 +76,32 @@ namespace TorbeMex.Tests
             Assert.Equal(logins + 1, Regex.Matches(api.Output, "POST /Identity/connect/token").Count);
         }
 
+        [Fact]
+        public void ABiometricLoginWithAPasswordChangedSinceFallsBackToTheLoginPage()
+        {
+            using var ownApi = new ApiServer();
+            var phone = LogIn("matthew.williams@example.com", server: ownApi);
+            phone.Do("tap", "[ Yes* ]");
+            phone.Do("tap", "[ Skip ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Account Settings)");
+            phone.Do("tap", "(Change Password)");
+            phone.Do("type", "(Enter your current password)", "Passw0rd!");
+            phone.Do("type", "(Enter your new password)", "NewPass1!");
+            phone.Do("type", "(Re-enter your new password)", "NewPass1!");
+            phone.Do("tap", "[ Update Password ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Log Out)");
+            phone.Do("tap", "[ Yes, continue logging out ]");
+
+            phone.Do("tap", "[ Log in with Biometrics ]");
+            phone.Do("finger pass");
+            Assert.Contains("== Log In ==", phone.Text);
+            phone.Do("type", "(Password)", "NewPass1!");
+            phone.Do("tap", "(Log In)");
+            Assert.Contains("Activate Biometric Login", phone.Text);
+        }
+
         [Theory]
         [InlineData("sarah.lopez@example.com", "You haven't verified your email address yet!")]
         [InlineData("david.kim@example.com", "Your password has expired.")]

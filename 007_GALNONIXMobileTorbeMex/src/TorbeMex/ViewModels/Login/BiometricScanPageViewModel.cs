@@ -117,7 +117,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
 
         public void OnCanceled(string message)
         {
-            this.biometrics.CancelScan();
+            if (this.biometrics.IsScanning)
+            {
+                this.biometrics.CancelScan();
+            }
             this.Error = "Scan was cancelled.";
             Application.Current.MainPage = new NavigationPage(new LoginPage());
 
