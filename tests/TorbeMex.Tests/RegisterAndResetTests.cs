@@ -91,6 +91,8 @@ namespace TorbeMex.Tests
             phone.Do("type", "(Member Number)", "94099999999");
             Assert.Contains("Member number does not match our records.", phone.Text);
             Assert.DoesNotContain("Review and Accept Privacy Policy", phone.Text);
+            phone.Do("tap", "[ Create Account ]");
+            Assert.Contains("Member number does not match our records.", phone.Text);
         }
 
         [Fact]
@@ -150,6 +152,32 @@ namespace TorbeMex.Tests
             phone.Do("type", "(Verification Code)", "00000000");
             phone.Do("tap", "[ Set New Password ]");
             Assert.Contains("The verification code is not valid. Please request a new one.", phone.Text);
+        }
+
+        [Fact]
+        public void AResetCodeIsTextedToAConfirmedRecoveryPhone()
+        {
+            var phone = PhoneScreen.Home(api.Uri, "robert.hayes@example.com");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Account Settings)");
+            phone.Do("tap", "(Change Recovery Phone)");
+            phone.Do("type", "(Enter your current password)", "Passw0rd!");
+            phone.Do("type", "(Enter your recovery phone number)", "217-555-0142");
+            phone.Do("pick", "Picker Select wireless provider", "Verizon");
+            phone.Do("tap", "[ Send Recovery Code ]");
+            phone.Do("type", "(Example: 12345678)", api.WaitFor(@"recovery code (\d{8}) sent to 2175550142"));
+            phone.Do("tap", "[ Confirm Recovery Code ]");
+            Assert.Contains("Your recovery phone is confirmed.", phone.Text);
+            phone.Do("tap", "[ Continue ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Log Out)");
+            phone.Do("tap", "[ Yes, continue logging out ]");
+
+            phone.Do("tap", "[ Forgot password? ]");
+            phone.Do("type", "(member@example.com)", "(217) 555-0142");
+            phone.Do("tap", "[ Send Verification Code ]");
+            SetNewPassword(phone, api.WaitFor(@"password reset code (\d{8}) sent to 2175550142"), "NewPass1!");
+            Assert.Contains("You've successfully reset your password.", phone.Text);
         }
 
         [Fact]

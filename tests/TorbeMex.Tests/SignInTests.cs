@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GALNONIX.Mobile.Shared;
 using TorbeMex.Phone;
 using Xunit;
@@ -68,8 +69,37 @@ namespace TorbeMex.Tests
             Assert.Contains("[ Log in with Biometrics ]", phone.Text);
 
             phone.Do("tap", "[ Log in with Biometrics ]");
+            var logins = Regex.Matches(api.Output, "POST /Identity/connect/token").Count;
             phone.Do("finger pass");
             Assert.Contains("Hi, Matthew", phone.Text);
+            // the scan page of the failed scan is gone: only the open one logs in
+            Assert.Equal(logins + 1, Regex.Matches(api.Output, "POST /Identity/connect/token").Count);
+        }
+
+        [Fact]
+        public void ABiometricLoginWithAPasswordChangedSinceFallsBackToTheLoginPage()
+        {
+            using var ownApi = new ApiServer();
+            var phone = LogIn("matthew.williams@example.com", server: ownApi);
+            phone.Do("tap", "[ Yes* ]");
+            phone.Do("tap", "[ Skip ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Account Settings)");
+            phone.Do("tap", "(Change Password)");
+            phone.Do("type", "(Enter your current password)", "Passw0rd!");
+            phone.Do("type", "(Enter your new password)", "NewPass1!");
+            phone.Do("type", "(Re-enter your new password)", "NewPass1!");
+            phone.Do("tap", "[ Update Password ]");
+            phone.Do("tap", "(More)");
+            phone.Do("tap", "(Log Out)");
+            phone.Do("tap", "[ Yes, continue logging out ]");
+
+            phone.Do("tap", "[ Log in with Biometrics ]");
+            phone.Do("finger pass");
+            Assert.Contains("== Log In ==", phone.Text);
+            phone.Do("type", "(Password)", "NewPass1!");
+            phone.Do("tap", "(Log In)");
+            Assert.Contains("Activate Biometric Login", phone.Text);
         }
 
         [Theory]

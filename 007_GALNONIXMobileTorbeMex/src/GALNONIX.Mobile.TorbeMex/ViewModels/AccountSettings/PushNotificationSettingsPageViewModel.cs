@@ -138,6 +138,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings {
 
                 if (GALNONIX.Mobile.Shared.Models.Error.IsError(result)) {
                     this.Error = result.UserFriendlyError;
+                    this.IsLoading(false);
                     return;
                 }
             }
@@ -168,7 +169,9 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings {
             };
             
             var result = await this.notificationService.AddBindingAsync(this.accessToken, binding);
-            isError("pushNotificationSettings", result);
+            if (!isError("pushNotificationSettings", result)) {
+                await this.SaveAsync(this, EventArgs.Empty);
+            }
         }
 
         void OnRegistrationFail(string error) {

@@ -30,12 +30,12 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
         {
             this.ShowHeader = false;
             this.ShowFooter = false;
-            biometrics.OnSuccess += this.OnSuccess;
-            biometrics.OnAuthFailed += this.OnAuthFailed;
-            biometrics.OnScanFailed += this.OnScanFailed;
-            biometrics.OnUserCanceled += this.OnCanceled;
-            biometrics.OnUsePassword += this.OnUsePassword;
-            biometrics.OnKeyInvalidated += this.OnKeyInvalidated;
+            biometrics.OnSuccess = this.OnSuccess;
+            biometrics.OnAuthFailed = this.OnAuthFailed;
+            biometrics.OnScanFailed = this.OnScanFailed;
+            biometrics.OnUserCanceled = this.OnCanceled;
+            biometrics.OnUsePassword = this.OnUsePassword;
+            biometrics.OnKeyInvalidated = this.OnKeyInvalidated;
             biometrics.StartScan();
         }
 
@@ -117,7 +117,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
 
         public void OnCanceled(string message)
         {
-            this.biometrics.CancelScan();
+            if (this.biometrics.IsScanning)
+            {
+                this.biometrics.CancelScan();
+            }
             this.Error = "Scan was cancelled.";
             Application.Current.MainPage = new NavigationPage(new LoginPage());
 
@@ -139,11 +142,15 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Login
 
         public ICommand OnCancelClicked => new Command(sender =>
         {
+            this.biometrics.OnUserCanceled = null;
+            this.biometrics.CancelScan();
             Application.Current.MainPage = new NavigationPage(new LoginPage());
         });
 
         public ICommand OnUsePasswordClicked => new Command(sender =>
         {
+            this.biometrics.OnUserCanceled = null;
+            this.biometrics.CancelScan();
             var unsecureCache = DependencyService.Get<UnsecurePersistentCache>();
             unsecureCache.UseBiometrics = false;
             unsecureCache.Flush();
