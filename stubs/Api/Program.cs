@@ -37,6 +37,16 @@ app.Use(async (ctx, next) =>
     await next();
     Console.WriteLine($"{ctx.Request.Method} {ctx.Request.Path}{ctx.Request.QueryString} -> {ctx.Response.StatusCode}");
 });
+// a passing outage, for runs and tests: after POST /outage?path=P the next request whose path ends with P answers 503
+string outage = null;
+app.Use(async (ctx, next) =>
+{
+    if (outage != null && ctx.Request.Path.Value.EndsWith(outage, StringComparison.OrdinalIgnoreCase) && Interlocked.Exchange(ref outage, null) != null)
+        ctx.Response.StatusCode = 503;
+    else
+        await next();
+});
+app.MapPost("/outage", (string path) => { outage = path; return Empty(); });
 
 // ---- helpers ----
 IResult Json(object o, int status = 200) =>

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -43,6 +44,22 @@ namespace TorbeMex.Tests
             var threeYearsAgo = $"1/1/{System.DateTime.Today.Year - 3} - 12/31/{System.DateTime.Today.Year - 3}";
             phone.Do("pick", "Picker 20", threeYearsAgo);
             Assert.Contains("No results found for this search criteria.", phone.Text);
+        }
+
+        [Fact]
+        public void APageOfClaimsThatFailsIsAskedForAgainAndThoseShownStay()
+        {
+            var phone = Claims();
+            phone.Do("pick", "Picker 20", $"1/1/{System.DateTime.Today.Year - 1} - 12/31/{System.DateTime.Today.Year - 1}");
+            using (var http = new HttpClient())
+                http.PostAsync(new System.Uri(api.Uri, "outage?path=ClaimSearch"), null).Result.EnsureSuccessStatusCode();
+            phone.Do("tap", "(Load More)");
+            Assert.Contains("The service was unavailable", phone.Text);
+            phone.Do("tap", "[ Retry ]");
+            Assert.Equal(20, Rows(phone));
+            phone.Do("tap", "(Load More)");
+            Assert.Equal(21, Rows(phone));
+            Assert.Contains("PageNumber=2&", api.Output.Substring(api.Output.LastIndexOf("ClaimSearch")));
         }
 
         [Fact]

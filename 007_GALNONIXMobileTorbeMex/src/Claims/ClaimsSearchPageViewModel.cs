@@ -213,6 +213,12 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
 
             if (!Validate(searchClaimsResponse))
             {
+                if (criteria.SortInformation.PageNumber > 1)
+                {
+                    criteria.SortInformation.PageNumber = criteria.SortInformation.PageNumber - 1;
+                    return;
+                }
+
                 this.Claims = null;
                 return;
             }
