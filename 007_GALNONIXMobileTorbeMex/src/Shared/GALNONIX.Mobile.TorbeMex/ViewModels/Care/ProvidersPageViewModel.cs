@@ -70,6 +70,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             var directory = this.member?.Directory?.Id?.Trim();
             if (string.IsNullOrWhiteSpace(directory))
             {
+                this.isPushingPage = false;
                 throw new Exception($"{nameof(directory)} is null or whitespace.");
             }
 
@@ -92,8 +93,14 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                 ParticipationType = ParticipationType.PlanToEmployed,
             };
 
-            await this.Navigation.PushAsync(new SearchResultsPage(request, this.PcpChange));
-            this.isPushingPage = false;
+            try
+            {
+                await this.Navigation.PushAsync(new SearchResultsPage(request, this.PcpChange));
+            }
+            finally
+            {
+                this.isPushingPage = false;
+            }
         }
 
         protected override async Task CustomLoadAsync()
@@ -161,8 +168,14 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             }
 
             this.isPushingPage = true;
-            await this.Navigation.PushModalAsync(page);
-            this.isPushingPage = false;
+            try
+            {
+                await this.Navigation.PushModalAsync(page);
+            }
+            finally
+            {
+                this.isPushingPage = false;
+            }
         }
     }
 }
