@@ -72,6 +72,7 @@ namespace TorbeMex.Tests
         {
             var phone = FindDoctorsIn("CHAMPAIGN");
             phone.Do("tap", "(All Specialties)");
+            Assert.Contains("(Specialists)", phone.Text);
             phone.Do("tap", "(Dermatology)");
             phone.Do("tap", "[ View Results ]");
             Assert.Contains("2 Results", phone.Text);

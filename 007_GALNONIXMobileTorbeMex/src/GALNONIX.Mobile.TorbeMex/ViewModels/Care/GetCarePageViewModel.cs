@@ -244,7 +244,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
 
         this.ShowUrgentCare = criteria.ProviderTypes
           .SelectMany(p => p.Specialties)
-          .Where(s => s.Name == UrgentSpecialization && s.ShowDefault && s.ShowInDirectory)
+          .Where(s => s != null && s.Name == UrgentSpecialization && s.ShowDefault && s.ShowInDirectory)
           .Any();
 
         if (criteria.ExternalDirectory != null)

@@ -74,7 +74,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             var topProviderTypeOptions = optionsResult.Model.ProviderTypes
                 .Where(pto => includedProviderTypes.Contains(pto.Type))
                 .Where(pto => pto.Specialties != null)
-                .Where(pto => pto.Specialties.Any(s => s.ShowInDirectory))
+                .Where(pto => pto.Specialties.Any(s => s != null && s.ShowInDirectory))
                 .OrderBy(pto => pto.Name)
                 .ToList();
 
