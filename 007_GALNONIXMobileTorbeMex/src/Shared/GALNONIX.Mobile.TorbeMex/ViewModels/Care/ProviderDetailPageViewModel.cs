@@ -258,7 +258,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                 return;
 
             var provider = result.Model;
-            var specialties = provider.Offices?.SelectMany(o => o.Specialties).Distinct().ToList();
+            var specialties = provider.Offices?.SelectMany(o => o.Specialties).Distinct().ToList() ?? new List<string>();
 
             this.Locations = provider.Offices?.Select(o => new ProviderOfficeModel(o, showDistances)).ToList() ?? new List<ProviderOfficeModel>();
             this.Specialties = string.Join(", ", specialties);
