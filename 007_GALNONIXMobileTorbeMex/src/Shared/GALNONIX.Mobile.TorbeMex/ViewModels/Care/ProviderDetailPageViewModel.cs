@@ -275,7 +275,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             this.MidlevelHeightRequest = this.Midlevels.Count * 50 + 100;
 
             // Set terminationDate.
-            if (provider.TermDate <= DateTime.Today.AddDays(90))
+            if (provider.TermDate != DateTime.MinValue && provider.TermDate <= DateTime.Today.AddDays(90))
                 this.ShowTermDateText = true;
             else
                 this.ShowTermDateText = false;
