@@ -68,7 +68,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             private set => SetProperty(ref options, value);
         }
 
-        public bool IsFacilitySearch => SearchRequest.IsFacility.GetValueOrDefault();
+        public bool IsFacilitySearch => (SearchRequest?.IsFacility).GetValueOrDefault();
 
         public string ResultCountText
         {
