@@ -118,7 +118,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             {
               this.launcher.Browse("https://www.osfhealthcare.org/member");
             }
-            else if (this.member.Entity == "MFA")
+            else if (this.member?.Entity == "MFA")
             {
               this.launcher.Browse("https://member.teladoc.com/signin");
             }
