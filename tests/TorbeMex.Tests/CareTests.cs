@@ -1,6 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using GALNONIX.Mobile.Shared;
+using GALNONIX.Mobile.Shared.Models;
+using GALNONIX.Mobile.TorbeMex.ViewModels;
 using TorbeMex.Phone;
+using Xamarin.Forms;
 using Xunit;
 
 namespace TorbeMex.Tests
@@ -84,6 +92,33 @@ namespace TorbeMex.Tests
             phone.Do("tap", "(Patel, Ravi, MD)");
             phone.Do("tap", "[ View Results ]");
             Assert.Contains("1 Result", phone.Text);
+        }
+
+        // a search box whose searches answer when the test says: typing outruns them only off the phone's screen
+        sealed class SlowSearch : TextSearchPageViewModel<string>
+        {
+            public readonly Dictionary<string, TaskCompletionSource<Errorable<List<TextSearchViewModel<string>>>>> Pending = new();
+
+            public SlowSearch() : base("Search", "Type four letters.") { }
+
+            public override Task<Errorable<List<TextSearchViewModel<string>>>> SearchAsync(string text) =>
+                (Pending[text] = new TaskCompletionSource<Errorable<List<TextSearchViewModel<string>>>>()).Task;
+
+            public void Answer(string text) => Pending[text].SetResult(new Errorable<List<TextSearchViewModel<string>>>(
+                new List<TextSearchViewModel<string>> { new TextSearchViewModel<string>(text, text + " result") }));
+        }
+
+        [Fact]
+        public void ASearchThatAnswersLateDoesNotReplaceTheNewerOne()
+        {
+            new PhoneScreen(EnvironmentType.Mock);
+            SynchronizationContext.SetSynchronizationContext(null);
+            var search = new SlowSearch();
+            search.TextChangedCommand.Execute(new TextChangedEventArgs("Spr", "Spri"));
+            search.TextChangedCommand.Execute(new TextChangedEventArgs("Spri", "Sprin"));
+            search.Answer("Sprin");
+            search.Answer("Spri");
+            Assert.Equal(new[] { "Sprin result" }, search.Options.Select(o => o.Text));
         }
 
         [Fact]

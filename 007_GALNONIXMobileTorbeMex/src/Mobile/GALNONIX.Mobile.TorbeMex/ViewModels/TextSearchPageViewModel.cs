@@ -14,6 +14,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
     {
         private string instructions;
         private bool isInstructions;
+        private string searchText;
 
         public event TextSearchViewModel<T>.TextSearchFinishedEventHandler Finished;
 
@@ -96,6 +97,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
 
         public ICommand TextChangedCommand => new Command<TextChangedEventArgs>(async args =>
        {
+           searchText = args.NewTextValue;
            var cannotSearchReason = GetCannotSearchReason(args);
 
            if (cannotSearchReason != null)
@@ -108,7 +110,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
            }
 
            var searchResult = await SearchAsync(args.NewTextValue);
-           if (searchResult.IsError())
+           if (searchResult.IsError() || searchText != args.NewTextValue)
            {
                return;
            }
