@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace TorbeMex.Tests
@@ -104,6 +105,10 @@ namespace TorbeMex.Tests
             phone.Do("back");
             phone.Do("back");
             Assert.Contains("== Get Care ==", phone.Text);
+
+            // with no page of its own left, Live Well closes itself and says so, so the system closes nothing more
+            phone.Do("tap", "Live Well");
+            Assert.True(phone.Phone.App.MainPage.Navigation.NavigationStack.Last().SendBackButtonPressed());
         }
     }
 }

@@ -32,7 +32,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
             }
 
             Navigation.PopAsync();
-            return false;
+            return true;
         }
     }
 }
