@@ -83,7 +83,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         {
             restService.AccessToken = accessToken;
 
-            var endpoint = "providers/textsearch?zipCityState=" + zipCityState;
+            var endpoint = "providers/textsearch?zipCityState=" + Uri.EscapeDataString(zipCityState);
 
             return restService.GetAsync<System.Collections.Generic.List<ZipCityState>>(endpoint);
         }
