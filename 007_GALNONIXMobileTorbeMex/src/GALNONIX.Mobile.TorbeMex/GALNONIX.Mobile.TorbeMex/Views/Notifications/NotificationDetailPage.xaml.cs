@@ -26,7 +26,10 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
             detailWebView.Navigating += (s, e) =>
             {
                 if (e.Url.StartsWith($"{appConfig.HaOrgUri}SwitchTo"))
+                {
+                    e.Cancel = true;
                     Device.OpenUri(new Uri(e.Url));
+                }
             };
         }
     }
