@@ -415,7 +415,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 			}
 
 			var providerSearchResults = new List<ProviderSearchResultV2>();
-			for (int index = 1; index < 100; index += 3)
+			for (int index = 1; index < 100; index += 4)
 			{
 				providerSearchResults.AddRange(new[]
 				{
