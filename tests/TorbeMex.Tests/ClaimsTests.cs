@@ -51,8 +51,8 @@ namespace TorbeMex.Tests
         {
             var phone = Claims();
             phone.Do("pick", "Picker 20", $"1/1/{System.DateTime.Today.Year - 1} - 12/31/{System.DateTime.Today.Year - 1}");
-            using (var http = new HttpClient())
-                http.PostAsync(new System.Uri(api.Uri, "outage?path=ClaimSearch"), null).Result.EnsureSuccessStatusCode();
+            using var http = new HttpClient();
+            http.PostAsync(new System.Uri(api.Uri, "outage?path=ClaimSearch"), null).Result.EnsureSuccessStatusCode();
             phone.Do("tap", "(Load More)");
             Assert.Contains("The service was unavailable", phone.Text);
             phone.Do("tap", "[ Retry ]");
@@ -60,6 +60,14 @@ namespace TorbeMex.Tests
             phone.Do("tap", "(Load More)");
             Assert.Equal(21, Rows(phone));
             Assert.Contains("PageNumber=2&", api.Output.Substring(api.Output.LastIndexOf("ClaimSearch")));
+
+            phone.Do("pick", "Picker 20", $"1/1/{System.DateTime.Today.Year} - 12/31/{System.DateTime.Today.Year}");
+            phone.Do("pick", "Picker 20", $"1/1/{System.DateTime.Today.Year - 1} - 12/31/{System.DateTime.Today.Year - 1}");
+            Assert.Contains("(Load More)", phone.Text);
+            http.PostAsync(new System.Uri(api.Uri, "outage?path=ClaimSearch"), null).Result.EnsureSuccessStatusCode();
+            phone.Do("pick", "Picker Matthew", "Rebecca Williams - Medical");
+            Assert.Contains("The service was unavailable", phone.Text);
+            Assert.DoesNotContain("(Load More)", phone.Text);
         }
 
         [Fact]

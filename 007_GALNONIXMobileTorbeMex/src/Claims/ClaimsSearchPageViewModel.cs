@@ -219,6 +219,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
                     return;
                 }
 
+                ShowLoadMoreButton = false;
                 this.Claims = null;
                 return;
             }
