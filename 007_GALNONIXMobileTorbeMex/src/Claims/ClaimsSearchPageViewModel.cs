@@ -213,6 +213,13 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Claims
 
             if (!Validate(searchClaimsResponse))
             {
+                if (criteria.SortInformation.PageNumber > 1)
+                {
+                    criteria.SortInformation.PageNumber = criteria.SortInformation.PageNumber - 1;
+                    return;
+                }
+
+                ShowLoadMoreButton = false;
                 this.Claims = null;
                 return;
             }

@@ -118,7 +118,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             {
               this.launcher.Browse("https://www.osfhealthcare.org/member");
             }
-            else if (this.member.Entity == "MFA")
+            else if (this.member?.Entity == "MFA")
             {
               this.launcher.Browse("https://member.teladoc.com/signin");
             }
@@ -244,7 +244,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
 
         this.ShowUrgentCare = criteria.ProviderTypes
           .SelectMany(p => p.Specialties)
-          .Where(s => s.Name == UrgentSpecialization && s.ShowDefault && s.ShowInDirectory)
+          .Where(s => s != null && s.Name == UrgentSpecialization && s.ShowDefault && s.ShowInDirectory)
           .Any();
 
         if (criteria.ExternalDirectory != null)

@@ -258,7 +258,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                 return;
 
             var provider = result.Model;
-            var specialties = provider.Offices?.SelectMany(o => o.Specialties).Distinct().ToList();
+            var specialties = provider.Offices?.SelectMany(o => o.Specialties).Distinct().ToList() ?? new List<string>();
 
             this.Locations = provider.Offices?.Select(o => new ProviderOfficeModel(o, showDistances)).ToList() ?? new List<ProviderOfficeModel>();
             this.Specialties = string.Join(", ", specialties);
@@ -275,7 +275,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             this.MidlevelHeightRequest = this.Midlevels.Count * 50 + 100;
 
             // Set terminationDate.
-            if (provider.TermDate <= DateTime.Today.AddDays(90))
+            if (provider.TermDate != DateTime.MinValue && provider.TermDate <= DateTime.Today.AddDays(90))
                 this.ShowTermDateText = true;
             else
                 this.ShowTermDateText = false;
