@@ -186,7 +186,7 @@ namespace TorbeMex.Tests
             phone.Do("tap", "[ Save ]");
             Assert.DoesNotContain("(loading...)", phone.Text);
             Assert.DoesNotContain("(disabled)", phone.Text);
-            Assert.Contains("Information could not be found.", phone.Text);
+            Assert.Contains("The service was unavailable; please check your internet connection", phone.Text);
         }
 
         [Fact]
