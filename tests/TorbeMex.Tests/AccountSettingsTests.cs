@@ -20,7 +20,7 @@ namespace TorbeMex.Tests
             return OpenAccountSettings(PhoneScreen.Home(server.Uri, email));
         }
 
-        static PhoneScreen OpenAccountSettings(PhoneScreen phone)
+        internal static PhoneScreen OpenAccountSettings(PhoneScreen phone)
         {
             phone.Do("tap", "(More)");
             phone.Do("tap", "(Account Settings)");
@@ -55,7 +55,7 @@ namespace TorbeMex.Tests
             phone.Do("tap", "[ Change Email ]");
         }
 
-        static void ChangePassword(PhoneScreen phone, string current, string password)
+        internal static void ChangePassword(PhoneScreen phone, string current, string password)
         {
             phone.Do("tap", "(Change Password)");
             phone.Do("type", "(Enter your current password)", current);

@@ -83,13 +83,7 @@ namespace TorbeMex.Tests
             var phone = LogIn("matthew.williams@example.com", server: ownApi);
             phone.Do("tap", "[ Yes* ]");
             phone.Do("tap", "[ Skip ]");
-            phone.Do("tap", "(More)");
-            phone.Do("tap", "(Account Settings)");
-            phone.Do("tap", "(Change Password)");
-            phone.Do("type", "(Enter your current password)", "Passw0rd!");
-            phone.Do("type", "(Enter your new password)", "NewPass1!");
-            phone.Do("type", "(Re-enter your new password)", "NewPass1!");
-            phone.Do("tap", "[ Update Password ]");
+            AccountSettingsTests.ChangePassword(AccountSettingsTests.OpenAccountSettings(phone), "Passw0rd!", "NewPass1!");
             phone.Do("tap", "(More)");
             phone.Do("tap", "(Log Out)");
             phone.Do("tap", "[ Yes, continue logging out ]");

@@ -39,7 +39,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                 var id = questions.Keys.Max() + 1;
                 questions[id] = new List<QuestionMessage>
                 {
-                    new QuestionMessage { Id = questions.Values.SelectMany(q => q).Max(m => m.Id) + 1, UserId = MemberUserId, UserName = questionMember, Category = category, Department = "Customer Service", Team = category, Date = DateTime.Now, Message = question, IsRead = true }
+                    new QuestionMessage { Id = NextMessageId(), UserId = MemberUserId, UserName = questionMember, Category = category, Department = "Customer Service", Team = category, Date = DateTime.Now, Message = question, IsRead = true }
                 };
             }
 
@@ -112,11 +112,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                 if (questions.TryGetValue(questionId, out var question))
                 {
                     var first = question.First();
-                    question.Add(new QuestionMessage { Id = questions.Values.SelectMany(q => q).Max(m => m.Id) + 1, UserId = MemberUserId, UserName = first.UserName, Category = first.Category, Department = first.Department, Team = first.Team, Date = DateTime.Now, Message = message, IsRead = true });
+                    question.Add(new QuestionMessage { Id = NextMessageId(), UserId = MemberUserId, UserName = first.UserName, Category = first.Category, Department = first.Department, Team = first.Team, Date = DateTime.Now, Message = message, IsRead = true });
                 }
             }
 
             return await MockHelpers.MockTask(new Errorable<object>(new object()), new Errorable<object>(new object()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
+
+        // message ids are unique across all conversations: marking one read marks no other
+        private static int NextMessageId() => questions.Values.SelectMany(q => q).Max(m => m.Id) + 1;
     }
 }
