@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AppUpdateRequiredPage : MelneRel
+    public partial class AppUpdateRequiredPage : BaseContentPage
     {
         public AppUpdateRequiredPage()
         {

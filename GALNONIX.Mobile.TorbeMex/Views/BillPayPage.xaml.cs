@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {	
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class BillPayPage : MelneRel
+	public partial class BillPayPage : BaseContentPage
 	{
 		public BillPayPage()
 		{

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ErrorPage : MelneRel
+    public partial class ErrorPage : BaseContentPage
     {
         public ErrorPage()
             : this(null, null)

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HelpPage : MelneRel
+    public partial class HelpPage : BaseContentPage
     {
         private const string PageTitle = "Key Terms";
 

@@ -8,7 +8,7 @@ using GALNONIX.Mobile.TorbeMex.Controls;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HomePage : MelneRel
+    public partial class HomePage : BaseContentPage
     {
         public HomePage()
         {

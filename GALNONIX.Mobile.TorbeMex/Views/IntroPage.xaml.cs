@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
 	[XamlCompilation (XamlCompilationOptions.Compile)]
-	public partial class IntroPage : MelneRel
+	public partial class IntroPage : BaseContentPage
 	{
 		public IntroPage ()
 		{

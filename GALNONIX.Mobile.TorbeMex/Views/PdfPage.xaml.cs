@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace GALNONIX.Mobile.TorbeMex.Views {
 	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class PdfPage : global::GALNONIX.Mobile.TorbeMex.Views.MelneRel {
+	public partial class PdfPage : global::GALNONIX.Mobile.TorbeMex.Views.BaseContentPage {
 		
 		public PdfPage (string pageTitle, global::System.Func<global::System.Threading.Tasks.Task<GALNONIX.Mobile.Shared.Models.Errorable<GALNONIX.Mobile.Shared.Models.DownloadFileResult>>> getDownloadTask) {
 			this.Initialize (pageTitle, getDownloadTask);

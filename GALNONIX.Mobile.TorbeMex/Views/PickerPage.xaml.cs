@@ -7,7 +7,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views
 	/// A modal list to pick one option from; the page that derives from it sets a PickerPageViewModel as its BindingContext.
 	/// </summary>
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class PickerPage : MelneRel
+	public partial class PickerPage : BaseContentPage
 	{
 		public PickerPage()
 		{

@@ -7,7 +7,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RedirectPage : MelneRel
+    public partial class RedirectPage : BaseContentPage
     {
         public RedirectPage()
         {

@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class TextSearchPage : MelneRel
+	public partial class TextSearchPage : BaseContentPage
 	{
 		public TextSearchPage()
 		{

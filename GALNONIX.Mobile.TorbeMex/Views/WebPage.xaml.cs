@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class WebPage : MelneRel
+	public partial class WebPage : BaseContentPage
 	{
 		public WebPage(string url, string message = null, string title = null)
 		{

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.About
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AboutPage : MelneRel
+    public partial class AboutPage : BaseContentPage
     {
         public AboutPage()
         {

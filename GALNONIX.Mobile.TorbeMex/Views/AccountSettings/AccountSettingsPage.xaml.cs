@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AccountSettingsPage : MelneRel
+    public partial class AccountSettingsPage : BaseContentPage
     {
         public AccountSettingsPage()
         {

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AddRecoveryPhonePage : MelneRel
+    public partial class AddRecoveryPhonePage : BaseContentPage
 	{
         public AddRecoveryPhonePage ()
 		{

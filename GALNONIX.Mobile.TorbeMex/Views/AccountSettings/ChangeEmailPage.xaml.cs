@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangeEmailPage : MelneRel
+    public partial class ChangeEmailPage : BaseContentPage
     {
         public ChangeEmailPage()
         {

@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangeEmailSuccessPage : MelneRel
+    public partial class ChangeEmailSuccessPage : BaseContentPage
     {
         public ChangeEmailSuccessPage()
         {

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class ChangePasswordPage : MelneRel
+	public partial class ChangePasswordPage : BaseContentPage
 	{
 		public ChangePasswordPage()
 		{

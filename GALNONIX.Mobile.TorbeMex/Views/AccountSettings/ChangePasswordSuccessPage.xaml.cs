@@ -7,7 +7,7 @@ using GALNONIX.Mobile.TorbeMex.Helpers;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangePasswordSuccessPage : MelneRel
+    public partial class ChangePasswordSuccessPage : BaseContentPage
     {
         public ChangePasswordSuccessPage()
         {

@@ -7,7 +7,7 @@ using GALNONIX.Mobile.TorbeMex.Helpers;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ConfirmRecoveryPhonePage : MelneRel
+    public partial class ConfirmRecoveryPhonePage : BaseContentPage
     {
         public ConfirmRecoveryPhonePage(string lastFourDigitsOfPhone)
         {

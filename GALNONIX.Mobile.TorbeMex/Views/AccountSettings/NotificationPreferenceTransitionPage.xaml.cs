@@ -9,7 +9,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class NotificationPreferenceTransitionPage : MelneRel
+	public partial class NotificationPreferenceTransitionPage : BaseContentPage
 	{
 		public NotificationPreferenceTransitionPage()
 		{

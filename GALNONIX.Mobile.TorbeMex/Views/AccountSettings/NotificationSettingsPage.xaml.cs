@@ -9,7 +9,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class NotificationSettingsPage : MelneRel
+	public partial class NotificationSettingsPage : BaseContentPage
 	{
 		public NotificationSettingsPage()
 		{

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PushNotificationRegistrationPage : MelneRel
+    public partial class PushNotificationRegistrationPage : BaseContentPage
     {
         public PushNotificationRegistrationPage()
         {

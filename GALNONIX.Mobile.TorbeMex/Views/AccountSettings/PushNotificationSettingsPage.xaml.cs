@@ -7,7 +7,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.AccountSettings;
 namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class PushNotificationSettingsPage : MelneRel
+	public partial class PushNotificationSettingsPage : BaseContentPage
 	{
 		public PushNotificationSettingsPage()
 		{

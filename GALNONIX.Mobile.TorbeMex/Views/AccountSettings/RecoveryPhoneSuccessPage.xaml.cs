@@ -8,7 +8,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.AccountSettings
 {
 	/// <summary>Shown as the new root page once the recovery phone is confirmed; Continue goes on as after logging in.</summary>
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class RecoveryPhoneSuccessPage : MelneRel
+	public partial class RecoveryPhoneSuccessPage : BaseContentPage
 	{
 		public RecoveryPhoneSuccessPage()
 		{

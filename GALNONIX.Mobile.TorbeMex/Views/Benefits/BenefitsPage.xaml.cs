@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace GALNONIX.Mobile.TorbeMex.Views.Benefits
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class BenefitsPage : MelneRel
+	public partial class BenefitsPage : BaseContentPage
 	{
 		public BenefitsPage()
 		{

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Billing
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class BillingPage : MelneRel
+    public partial class BillingPage : BaseContentPage
     {
         public BillingPage()
         {

@@ -9,7 +9,7 @@ using GALNONIX.Mobile.Shared.Controls;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangePcpConfirmationPage : MelneRel
+    public partial class ChangePcpConfirmationPage : BaseContentPage
     {
 	    public ChangePcpConfirmationPage(string pcpName, string effectiveDate)
 		{

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangePcpPage : MelneRel
+    public partial class ChangePcpPage : BaseContentPage
     {
         public ChangePcpPage(string memberNumber, string pcpNumber, string pcpName)
         {

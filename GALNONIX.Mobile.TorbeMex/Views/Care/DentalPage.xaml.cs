@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
 	[XamlCompilation (XamlCompilationOptions.Compile)]
-	public partial class DentalPage : MelneRel
+	public partial class DentalPage : BaseContentPage
 	{
 		public DentalPage ()
 		{

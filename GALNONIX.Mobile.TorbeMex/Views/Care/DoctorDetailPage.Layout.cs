@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
-	public partial class DoctorDetailPage : MelneRel
+	public partial class DoctorDetailPage : BaseContentPage
 	{
 		private ProviderDetailPageViewModel viewModel;
 		private ListView MidlevelList;

@@ -12,7 +12,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Care;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Care 
 {
-	public partial class DoctorDetailPage : MelneRel 
+	public partial class DoctorDetailPage : BaseContentPage 
 	{
 		public DoctorDetailPage()
 		{

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace GALNONIX.Mobile.TorbeMex.Views.Care {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DoctorDetailPage : MelneRel {
+    public partial class DoctorDetailPage : BaseContentPage {
         
         public DoctorDetailPage(GetProviderByAddressRequest request, PcpChangeModel pcpChange = null) {
             this.InitializeComponent ();

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DoctorsPage : MelneRel
+    public partial class DoctorsPage : BaseContentPage
     {
         public DoctorsPage(PcpChangeModel pcpChange = null)
         {

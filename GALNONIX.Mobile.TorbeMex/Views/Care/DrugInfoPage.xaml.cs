@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DrugInfoPage : MelneRel
+    public partial class DrugInfoPage : BaseContentPage
     {
         public DrugInfoPage(string drugSearchName, int drugFormularyId)
         {

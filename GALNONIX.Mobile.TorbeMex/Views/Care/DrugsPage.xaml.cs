@@ -12,7 +12,7 @@ using GALNONIX.Mobile.TorbeMex.Views.Care;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DrugsPage : MelneRel
+    public partial class DrugsPage : BaseContentPage
     {
         public DrugsPage()
         {

@@ -9,7 +9,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class FilterPage : MelneRel
+    public partial class FilterPage : BaseContentPage
     {
         public event FilterPageViewModel.FilterFinishedEventHandler Finished;
 

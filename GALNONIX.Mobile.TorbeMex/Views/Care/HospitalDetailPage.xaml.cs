@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class HospitalDetailPage : MelneRel
+	public partial class HospitalDetailPage : BaseContentPage
     {
         public HospitalDetailPage (GetProviderByAddressRequest request)
         {

@@ -3,7 +3,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 	using Xamarin.Forms.Xaml;
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class HospitalsPage : MelneRel
+	public partial class HospitalsPage : BaseContentPage
 	{
 		public HospitalsPage()
 		{

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class LiveWellPage : MelneRel
+    public partial class LiveWellPage : BaseContentPage
     {
         public LiveWellPage()
         {

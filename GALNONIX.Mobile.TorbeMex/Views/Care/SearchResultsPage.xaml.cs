@@ -10,7 +10,7 @@ using GALNONIX.Api.Providers.Contracts;
 namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SearchResultsPage : MelneRel
+    public partial class SearchResultsPage : BaseContentPage
     {
         public SearchResultsPage() : this(null)
         {

@@ -9,7 +9,7 @@ using GALNONIX.Mobile.TorbeMex.Views;
 namespace GALNONIX.Mobile.TorbeMex.Views.Claims
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ClaimDetailPage : MelneRel
+    public partial class ClaimDetailPage : BaseContentPage
     {
         public ClaimDetailPage(ClaimHeaderModel claim)
         {

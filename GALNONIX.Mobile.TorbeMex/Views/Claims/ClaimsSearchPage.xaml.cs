@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Claims
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ClaimsSearchPage : MelneRel
+    public partial class ClaimsSearchPage : BaseContentPage
     {
         public ClaimsSearchPage()
         {

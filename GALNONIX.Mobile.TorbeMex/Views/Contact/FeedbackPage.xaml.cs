@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Contact
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class FeedbackPage : MelneRel
+    public partial class FeedbackPage : BaseContentPage
     {
         public FeedbackPage()
         {

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Contact
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PostLoginContactPage : MelneRel
+    public partial class PostLoginContactPage : BaseContentPage
     {
         public PostLoginContactPage()
         {

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Contact
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class QuestionConfirmationPage : MelneRel
+	public partial class QuestionConfirmationPage : BaseContentPage
 	{
 		public QuestionConfirmationPage()
 		{

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Contact
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TechSupportPage : MelneRel
+    public partial class TechSupportPage : BaseContentPage
     {
         public TechSupportPage()
         {

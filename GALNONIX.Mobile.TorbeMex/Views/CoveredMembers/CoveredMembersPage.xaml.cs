@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.CoveredMembers
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CoveredMembersPage : MelneRel
+    public partial class CoveredMembersPage : BaseContentPage
     {
         public CoveredMembersPage()
         {

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.CoveredMembers
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class FamilyDemographicsPage : MelneRel
+    public partial class FamilyDemographicsPage : BaseContentPage
     {
         public FamilyDemographicsPage(string memberNumber)
         {

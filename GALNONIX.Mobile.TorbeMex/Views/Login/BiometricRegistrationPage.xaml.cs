@@ -8,7 +8,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Login;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class BiometricRegistrationPage : MelneRel
+	public partial class BiometricRegistrationPage : BaseContentPage
 	{
 		public BiometricRegistrationPage()
 		{

@@ -8,7 +8,7 @@ using GALNONIX.Mobile.Shared.Controls;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class BiometricScanPage : MelneRel
+    public partial class BiometricScanPage : BaseContentPage
     {
         public BiometricScanPage()
 		{

@@ -6,7 +6,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Login;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class EmailConfirmationPage : MelneRel
+    public partial class EmailConfirmationPage : BaseContentPage
     {
         public EmailConfirmationPage()
         {

@@ -10,7 +10,7 @@ using GALNONIX.Mobile.Shared.Helpers;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class LoginPage : MelneRel
+	public partial class LoginPage : BaseContentPage
 	{
         private readonly UnsecurePersistentCache persistentBlobCache = DependencyService.Get<UnsecurePersistentCache>(DependencyFetchTarget.GlobalInstance);
 

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class LogoutPage : MelneRel
+    public partial class LogoutPage : BaseContentPage
     {
         public LogoutPage()
         {

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MissingMemberPage : MelneRel
+    public partial class MissingMemberPage : BaseContentPage
     {
         public MissingMemberPage()
         {

@@ -6,7 +6,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Login;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation (XamlCompilationOptions.Compile)]
-    public partial class PasswordExpiredPage : MelneRel
+    public partial class PasswordExpiredPage : BaseContentPage
     {
         public PasswordExpiredPage ()
         {

@@ -6,7 +6,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Login;
 namespace GALNONIX.Mobile.TorbeMex.Views.Login
 {
     [XamlCompilation (XamlCompilationOptions.Compile)]
-    public partial class UnsupportPlanTypePage : MelneRel
+    public partial class UnsupportPlanTypePage : BaseContentPage
     {
         public UnsupportPlanTypePage ()
         {

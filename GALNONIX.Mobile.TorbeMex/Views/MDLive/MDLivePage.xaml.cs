@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.MDLive
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class MDLivePage : MelneRel
+	public partial class MDLivePage : BaseContentPage
 	{
 	    public MDLivePage()
 		{

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.More
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MorePage : MelneRel
+    public partial class MorePage : BaseContentPage
     {
         public MorePage()
         {

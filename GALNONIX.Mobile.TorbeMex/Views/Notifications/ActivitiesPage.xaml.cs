@@ -6,7 +6,7 @@ using System;
 namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ActivitiesPage : MelneRel
+    public partial class ActivitiesPage : BaseContentPage
     {
         public ActivitiesPage()
         {

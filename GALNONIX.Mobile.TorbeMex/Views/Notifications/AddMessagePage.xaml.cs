@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class AddMessagePage : MelneRel
+	public partial class AddMessagePage : BaseContentPage
 	{
 	    public AddMessagePage(int questionId, string to)
 	    {

@@ -7,7 +7,7 @@ using GALNONIX.Mobile.Shared.Controls;
 namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class InboxPage : MelneRel
+    public partial class InboxPage : BaseContentPage
     {
         public InboxPage()
         {

@@ -7,7 +7,7 @@ using GALNONIX.Mobile.TorbeMex.ViewModels.Notifications;
 namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class MessageDetailPage : MelneRel
+	public partial class MessageDetailPage : BaseContentPage
 	{
 		public MessageDetailPage(int questionId)
 		{

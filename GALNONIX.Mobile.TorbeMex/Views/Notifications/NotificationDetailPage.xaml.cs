@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Notifications
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class NotificationDetailPage : MelneRel
+    public partial class NotificationDetailPage : BaseContentPage
     {
         private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();
 

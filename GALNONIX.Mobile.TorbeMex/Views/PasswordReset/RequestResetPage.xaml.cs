@@ -2,7 +2,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.PasswordReset {
     
     
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class RequestResetPage : MelneRel {
+    public partial class RequestResetPage : BaseContentPage {
         
         public RequestResetPage() {
             this.InitializeComponent();

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.PasswordReset
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ResetPage : MelneRel
+    public partial class ResetPage : BaseContentPage
     {
         public ResetPage()
         {

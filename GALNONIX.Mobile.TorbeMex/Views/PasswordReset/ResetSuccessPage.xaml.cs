@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.PasswordReset
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ResetSuccessPage : MelneRel
+    public partial class ResetSuccessPage : BaseContentPage
     {
         public ResetSuccessPage()
         {

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Plan
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CardPage : MelneRel
+    public partial class CardPage : BaseContentPage
     {
         public CardPage()
             : this(null)

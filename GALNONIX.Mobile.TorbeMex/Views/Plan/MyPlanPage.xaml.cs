@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Plan
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MyPlanPage : MelneRel
+    public partial class MyPlanPage : BaseContentPage
     {
         public MyPlanPage()
         {

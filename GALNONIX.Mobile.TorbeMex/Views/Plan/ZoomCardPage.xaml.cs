@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace GALNONIX.Mobile.TorbeMex.Views.Plan
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ZoomCardPage : MelneRel
+    public partial class ZoomCardPage : BaseContentPage
     {
         public ZoomCardPage(int imageIndex, string memberNumber)
         {

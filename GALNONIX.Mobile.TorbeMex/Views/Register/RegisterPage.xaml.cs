@@ -16,7 +16,7 @@ using GALNONIX.Api.Letters.Contracts;
 namespace GALNONIX.Mobile.TorbeMex.Views.Register
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RegisterPage : MelneRel
+    public partial class RegisterPage : BaseContentPage
     {
         private readonly IRegistrationService registrationService = DependencyService.Get<IRegistrationService>();
         private readonly LegalAgreementPage legalAgreementPage = new LegalAgreementPage();

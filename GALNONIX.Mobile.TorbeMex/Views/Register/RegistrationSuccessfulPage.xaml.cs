@@ -7,7 +7,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Register
 {
     /// <summary>Where a successful registration lands (the only page on the stack); Log In goes back to LoginPage.</summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RegistrationSuccessfulPage : MelneRel
+    public partial class RegistrationSuccessfulPage : BaseContentPage
     {
         public RegistrationSuccessfulPage()
         {

@@ -7,7 +7,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Register
 {
     /// <summary>The Sytato brand's privacy policy that registration asks to accept; shown modally, it tells RegisterPage the answer.</summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SytatoLegalAgreementPage : MelneRel
+    public partial class SytatoLegalAgreementPage : BaseContentPage
     {
         public SytatoLegalAgreementPage()
         {

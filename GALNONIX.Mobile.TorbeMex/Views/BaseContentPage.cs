@@ -6,7 +6,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace GALNONIX.Mobile.TorbeMex.Views
 {
-    public class MelneRel : ContentPage
+    public class BaseContentPage : ContentPage
     {
         public bool HasAppearedBefore { get; private set; }
 
@@ -14,7 +14,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views
 
         protected readonly UserAnalytics userAnalytics = DependencyService.Get<UserAnalytics>();
 
-        public MelneRel()
+        public BaseContentPage()
         {
             this.On<iOS>().SetUseSafeArea(true);
             this.HasNavigationBar = false;
