@@ -281,7 +281,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                 this.ShowTermDateText = false;
 
             // Must subtract a day from termination date.
-            this.TermDate = provider.TermDate == DateTime.MinValue ? (string)null :
+            this.TermDate = provider.TermDate == DateTime.MinValue ? null :
                 "Participating through " + provider.TermDate.AddDays(-1).ToString("d");
 
             this.TelehealthServices = provider.HasTelehealth ? "Yes" : "No";

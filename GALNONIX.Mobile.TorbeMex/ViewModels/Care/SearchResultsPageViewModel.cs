@@ -194,7 +194,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             }
 
             var firstPage = pageNumber == FirstPageNumber;
-            SearchRequest.Skip = pageNumber * 20;
+            SearchRequest.Skip = pageNumber * SearchRequestV2.Take;
 
             var session = dependencyService.Get<Session>();
             var searchService = dependencyService.Get<IProviderSearchService>();
@@ -302,7 +302,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
             }
 
             pageNumber++;
-            canLoadMore = firstPage || providerCount >= 20;
+            canLoadMore = firstPage || providerCount >= SearchRequestV2.Take;
 
             return (true, hasSearchCoords, criteriaOptions.ShowTierOneOption, languages);
         }
@@ -322,8 +322,8 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
         {
             if (office == null) return null;
 
-            var address = office?.Phone?.Trim();
-            return string.IsNullOrWhiteSpace(address) ? null : address;
+            var phone = office?.Phone?.Trim();
+            return string.IsNullOrWhiteSpace(phone) ? null : phone;
         }
     }
 }
