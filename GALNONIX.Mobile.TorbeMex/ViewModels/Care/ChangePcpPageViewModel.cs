@@ -113,7 +113,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                     var member = this.session.AvailableMobileMembers
                         .FirstOrDefault(f => f.Value.Number == activeMemberNumber).Value;
                 
-                    var submitNewPlanResponse = await memberDetailsService.ChangePcpAsync(accessToken, new MobilePcpChangeRequest
+                    var changePcpResponse = await memberDetailsService.ChangePcpAsync(accessToken, new MobilePcpChangeRequest
                     {
                         EffectiveDate = EffectiveDate,
                         Email = currentEmail,
@@ -124,10 +124,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
                         ProviderNumber = PcpNumber,
                     });
 
-                    this.Error = submitNewPlanResponse.UserFriendlyError;
-                    if (GALNONIX.Mobile.Shared.Models.Error.IsError(submitNewPlanResponse))
+                    this.Error = changePcpResponse.UserFriendlyError;
+                    if (GALNONIX.Mobile.Shared.Models.Error.IsError(changePcpResponse))
                     {
-                        userAnalytics.Track(AnalyticsEvent.PcpChangeFailure, ("error", submitNewPlanResponse.UserFriendlyError));
+                        userAnalytics.Track(AnalyticsEvent.PcpChangeFailure, ("error", changePcpResponse.UserFriendlyError));
                     }
                     else
                     {

@@ -101,10 +101,10 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
 			if (!Validate(drugDetailResult, memberBenefitsResult))
 				return;
 
-			var drugDetailSearchReponse = drugDetailResult.Model;
+			var drugDetailSearchResponse = drugDetailResult.Model;
 			var memberBenefits = memberBenefitsResult.Model;
 
-			Drugs = drugDetailSearchReponse.Drugs?.Select(d => new DrugModel(d)).ToList() ?? new List<DrugModel>();
+			Drugs = drugDetailSearchResponse.Drugs?.Select(d => new DrugModel(d)).ToList() ?? new List<DrugModel>();
 			SelectedDrug = Drugs?.FirstOrDefault();
 
 			const string findAPharmacy = "find-a-pharmacy";

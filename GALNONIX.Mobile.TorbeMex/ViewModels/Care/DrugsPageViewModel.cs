@@ -60,7 +60,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
 			get {
 				return new Command(async () => {
 					var drugSearchPg = new DrugSearchPage(drugFormularyId);
-					drugSearchPg.Finished += async (object sender, string selectedText, Name selectedZipCityState) => {
+					drugSearchPg.Finished += async (object sender, string selectedText, Name drugName) => {
 						DrugNameText = selectedText;
 
 						if (!string.IsNullOrEmpty(selectedText))

@@ -113,8 +113,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
       public virtual ICommand OnBookAVirtualVisitClicked => new Command<object>(
           sender =>
           {
-            MobileMember mobileMember = this.member;
-            if (mobileMember?.Entity == "M2S" || this.member?.Entity == "MOH" || this.member?.Entity == "MOS")
+            if (this.member?.Entity == "M2S" || this.member?.Entity == "MOH" || this.member?.Entity == "MOS")
             {
               this.launcher.Browse("https://www.osfhealthcare.org/member");
             }
@@ -257,11 +256,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Care
         if (this.ShowMyPcp)
         {
           var family = this.session.AvailableFamilies.FirstOrDefault(f => f.Value.Any(l => l.Number == this.session.ActiveMemberNumber)).Value;
-          var lob = family?.FirstOrDefault(f => f.Number == this.session.ActiveMemberNumber);
-          if (lob == null)
+          var activeMember = family?.FirstOrDefault(f => f.Number == this.session.ActiveMemberNumber);
+          if (activeMember == null)
             return;
 
-          var isPcpEditingAllowed = lob.CanChangePcp(lob) && !string.IsNullOrEmpty(lob.PcpName);
+          var isPcpEditingAllowed = activeMember.CanChangePcp(activeMember) && !string.IsNullOrEmpty(activeMember.PcpName);
           this.PcpChangeModel = new PcpChangeModel(this.session.ActiveMemberNumber, isPcpEditingAllowed, false, true);
         }
       }
