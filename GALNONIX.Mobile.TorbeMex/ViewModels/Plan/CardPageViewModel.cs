@@ -149,8 +149,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
                     await Task.WhenAll(getCard);
 
                     var cardResponseErrorable = getCard.Result;
-                    var valid = Validate(cardResponseErrorable);
-                    if (!valid)
+                    if (!Validate(cardResponseErrorable))
                     {
                         return;
                     }

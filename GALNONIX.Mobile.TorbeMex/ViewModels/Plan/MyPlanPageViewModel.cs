@@ -147,9 +147,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
             var session = DependencyService.Get<Session>();
 
             // Get member details
-            var mobileMemberErrorableTask = memberDetailsService.GetMobileMemberAsync(session.AccessToken, session.ActiveMemberNumber);
-            
-             var mobileMemberErrorable = await mobileMemberErrorableTask;
+            var mobileMemberErrorable = await memberDetailsService.GetMobileMemberAsync(session.AccessToken, session.ActiveMemberNumber);
             if (!Validate(mobileMemberErrorable))
             {
                 return false;
@@ -157,8 +155,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
             var member = mobileMemberErrorable.Model;
             HasBilling = member.HasOnlineBillPay;
             // Determine which theme to use
-            var requestedThemType = mobileMemberErrorable.Model.GetThemeType();
-            themer.CurrentThemeType = requestedThemType;
+            themer.CurrentThemeType = mobileMemberErrorable.Model.GetThemeType();
 
             // Get Logo Image
             var logoImageSource = themer.GetImageSource("logo.png");

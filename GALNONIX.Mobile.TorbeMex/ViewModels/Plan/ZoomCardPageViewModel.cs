@@ -13,7 +13,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
     {
         #region Commands
 
-	    enum PageOrientation { Portait, Landscape}
+	    enum PageOrientation { Portrait, Landscape}
 	    private PageOrientation? orientation;
 	    private bool hasSetImageSizeChangeEvent;
 
@@ -46,7 +46,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
 	            contentPage.Height <= 0)
                 return;
 
-            var newOrientation = contentPage.Width > contentPage.Height ? PageOrientation.Landscape : PageOrientation.Portait;
+            var newOrientation = contentPage.Width > contentPage.Height ? PageOrientation.Landscape : PageOrientation.Portrait;
             if (!orientation.HasValue || orientation.Value != newOrientation)
 	        {
 	            orientation = newOrientation;
@@ -119,7 +119,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Plan
                 return;
             }
 
-            var portrait = orientation.Value == PageOrientation.Portait;
+            var portrait = orientation.Value == PageOrientation.Portrait;
 
 		    Image.Rotation = portrait ? 90: 0;
 
