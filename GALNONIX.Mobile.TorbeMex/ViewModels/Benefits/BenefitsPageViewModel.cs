@@ -297,7 +297,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Benefits
 			HasFormulary = formularyLink?.IncludesPrescriptionBenefits ?? false;
 			HasWellness = benefits.AreWellnessBenefitsAvailable;
 			HasDentalBenefit = benefits.HasDentalBenefit;
-			HasVisionBenefit = benefits.HasVisionBenefit || ((int)benefits.PlanType & 8) > 0;
+			HasVisionBenefit = benefits.HasVisionBenefit || ((int)benefits.PlanType & (int)ComputedPlanType.Vision) > 0;
 
 			ShowLegend = IsMedicalPlan;
 
