@@ -502,7 +502,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
             return new AccountSwitcherModel
             {
                 MemberNumber = mobileMember.Number,
-                PlanName = ((Item)mobileMember.Plan)?.Description,
+                PlanName = mobileMember.Plan?.Description,
                 PlanType = mobileMember.Plan?.TypeShortDescription
             };
             

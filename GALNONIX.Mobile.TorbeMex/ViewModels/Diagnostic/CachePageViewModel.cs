@@ -25,7 +25,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Diagnostic
         public async Task LoadAsync(ICache cache, string title)
         {
             this.Title = title;
-            var rawItems = await Task.Run(() => (Dictionary<string, object>)cache.GetAllCacheItems());
+            var rawItems = await Task.Run(() => cache.GetAllCacheItems());
             this.CacheItems = rawItems?.ToDictionary(k => k.Key, k => k.Value?.ToString());
         }
     }
