@@ -220,11 +220,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
                 this.CareGapStackLayout.Children.Clear();
                 careGaps.ForEach(g =>
                 {
-                    bool yourSalesforceIdIsThis = g.Id == this.CareGapSalesforceId;
+                    bool isHighlightedCareGap = g.Id == this.CareGapSalesforceId;
                     CareGapView careGapView = new CareGapView(g, member);
 
 
-                    if (yourSalesforceIdIsThis)
+                    if (isHighlightedCareGap)
                     {
                         this.highlightedCareGapView = careGapView;
                     }

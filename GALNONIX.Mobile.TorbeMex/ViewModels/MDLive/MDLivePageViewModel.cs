@@ -16,11 +16,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.MDLive
         private readonly IAppConfig appConfig = DependencyService.Get<IAppConfig>();
         private readonly string accessToken = DependencyService.Get<Session>()?.AccessToken;
 		private readonly string memberNumber = DependencyService.Get<Session>()?.ActiveMemberNumber;
-		private readonly int? userName = DependencyService.Get<Session>()?.ActiveUserId;
+		private readonly int? userId = DependencyService.Get<Session>()?.ActiveUserId;
 
 		public MDLivePageViewModel()
 		{
-			var querystring = $@"?accessToken={accessToken}&memberNumber={memberNumber}&userName={userName}";
+			var querystring = $@"?accessToken={accessToken}&memberNumber={memberNumber}&userName={userId}";
 
             ssoUrl = $@"{appConfig.HaOrgUri}Members/MDLive/Mobile{querystring}";
         }

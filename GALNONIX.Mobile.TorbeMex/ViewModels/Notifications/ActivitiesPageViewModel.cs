@@ -60,11 +60,11 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
             MessageActionModel.DeleteCalled += OnDeleteNotification;
         }
 
-        private ICommand LoadMoreNotificationsProperty;
+        private ICommand loadMoreNotifications;
         public ICommand LoadMoreNotifications
         {
-            get { return LoadMoreNotificationsProperty; }
-            private set { SetProperty(ref LoadMoreNotificationsProperty, value); }
+            get { return loadMoreNotifications; }
+            private set { SetProperty(ref loadMoreNotifications, value); }
         }
 
         protected override async Task CustomLoadAsync()

@@ -139,12 +139,12 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.PasswordReset
                         return;
                     }
 
-                    Errorable<EmptyResponse> errorableLoginResponse = await authenticationService.PasswordResetAsync(Code, Password, ConfirmPassword);
-                    Error = errorableLoginResponse.UserFriendlyError;
+                    Errorable<EmptyResponse> errorableResetResponse = await authenticationService.PasswordResetAsync(Code, Password, ConfirmPassword);
+                    Error = errorableResetResponse.UserFriendlyError;
 
-                    if (errorableLoginResponse.IsError())
+                    if (errorableResetResponse.IsError())
                     {
-                        userAnalytics.Track(AnalyticsEvent.PasswordResetCompleteError, ("error", errorableLoginResponse.UserFriendlyError));
+                        userAnalytics.Track(AnalyticsEvent.PasswordResetCompleteError, ("error", errorableResetResponse.UserFriendlyError));
                     }
                     else
                     {
