@@ -78,7 +78,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
 
         protected override async Task CustomLoadAsync()
         {
-            pageNumber = 1;
+            pageNumber = FirstPageNumber;
             var questionsResult = await GetErrorableQuestionsSummaries(pageNumber);
             if (!Validate(questionsResult))
             {
