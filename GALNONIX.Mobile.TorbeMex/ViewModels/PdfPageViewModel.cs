@@ -26,8 +26,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels
                 return;
             }
 
-            var webView = new PdfWebView {Uri = response.Model.FilePath};
-            SetChildView(webView);
+            SetChildView(new PdfWebView {Uri = response.Model.FilePath});
         }
     }
 }

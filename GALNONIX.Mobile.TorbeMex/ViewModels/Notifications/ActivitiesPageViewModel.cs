@@ -69,8 +69,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
 
         protected override async Task CustomLoadAsync()
         {
-            var notificationsTask = LoadNotifications();
-            await Task.WhenAll(notificationsTask);
+            await Task.WhenAll(LoadNotifications());
             LoadMoreNotifications = new Command(async () => await LoadNotifications());
         }
 

@@ -94,8 +94,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.PasswordReset
                         return;
                     }
 
-                    var email = EmailOrPhone.Trim();
-                    Errorable<EmptyResponse> response = await authenticationService.RequestPasswordResetAsync(email, PasswordResetMethod);
+                    Errorable<EmptyResponse> response = await authenticationService.RequestPasswordResetAsync(EmailOrPhone.Trim(), PasswordResetMethod);
 
                     Error = response.UserFriendlyError;
 
