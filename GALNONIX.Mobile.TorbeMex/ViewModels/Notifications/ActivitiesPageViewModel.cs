@@ -60,17 +60,16 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
             MessageActionModel.DeleteCalled += OnDeleteNotification;
         }
 
-        private ICommand LoadMoreNotificationsProperty;
+        private ICommand loadMoreNotifications;
         public ICommand LoadMoreNotifications
         {
-            get { return LoadMoreNotificationsProperty; }
-            private set { SetProperty(ref LoadMoreNotificationsProperty, value); }
+            get { return loadMoreNotifications; }
+            private set { SetProperty(ref loadMoreNotifications, value); }
         }
 
         protected override async Task CustomLoadAsync()
         {
-            var notificationsTask = LoadNotifications();
-            await Task.WhenAll(notificationsTask);
+            await Task.WhenAll(LoadNotifications());
             LoadMoreNotifications = new Command(async () => await LoadNotifications());
         }
 
