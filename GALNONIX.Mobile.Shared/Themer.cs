@@ -54,9 +54,7 @@ namespace GALNONIX.Mobile.Shared
             string sourceType = filename.GetSourceDataType();
             string sourceData = Convert.ToBase64String(GetByteArray(filename));
 
-            var sourceString = sourceType + sourceData;
-
-            return sourceString;
+            return sourceType + sourceData;
         }
 
         /// <exception cref="Exception">Failed to load stylesheet. Did you forget to set the 'Build Action' to 'EmbeddedResource'?</exception>

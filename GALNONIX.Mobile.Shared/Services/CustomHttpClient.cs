@@ -22,8 +22,7 @@ namespace GALNONIX.Mobile.Shared.Services
         {
             if (Connectivity.NetworkAccess == NetworkAccess.None)
             {
-                var result = new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
-                return Task.FromResult(result);
+                return Task.FromResult(new HttpResponseMessage(HttpStatusCode.ServiceUnavailable));
             }
 
             async Task<HttpResponseMessage> Function(CancellationToken token)
@@ -38,8 +37,7 @@ namespace GALNONIX.Mobile.Shared.Services
         {
             if (Connectivity.NetworkAccess == NetworkAccess.None)
             {
-                var result = new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
-                return Task.FromResult(result);
+                return Task.FromResult(new HttpResponseMessage(HttpStatusCode.ServiceUnavailable));
             }
 
             async Task<HttpResponseMessage> Function(CancellationToken token)
@@ -54,8 +52,7 @@ namespace GALNONIX.Mobile.Shared.Services
         {
             if (Connectivity.NetworkAccess == NetworkAccess.None)
             {
-                var result = new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
-                return Task.FromResult(result);
+                return Task.FromResult(new HttpResponseMessage(HttpStatusCode.ServiceUnavailable));
             }
 
 
@@ -84,8 +81,7 @@ namespace GALNONIX.Mobile.Shared.Services
                 }
                 catch (OperationCanceledException) when (!token.IsCancellationRequested)
                 {
-                    var result = new HttpResponseMessage(HttpStatusCode.RequestTimeout);
-                    return result;
+                    return new HttpResponseMessage(HttpStatusCode.RequestTimeout);
                 }
                 catch (Exception e)
                 {
@@ -95,8 +91,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
                         // if you don't handle the exception, XF can miss it even if the async method is within a try-catch
                         // https://forums.xamarin.com/discussion/81209/empty-catch-in-main-thread
-                        var result = new HttpResponseMessage(HttpStatusCode.RequestTimeout);
-                        return result;
+                        return new HttpResponseMessage(HttpStatusCode.RequestTimeout);
                     }
 
                     throw;

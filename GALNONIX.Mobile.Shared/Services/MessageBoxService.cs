@@ -15,9 +15,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
         public async Task<string> ShowActionSheet(string title, string cancel, string destruction = null, string[] buttons = null)
         {
-            string[] theButtons = buttons ?? new string[] {};
-
-            return await CurrentMainPage.DisplayActionSheet(title, cancel, destruction, theButtons);
+            return await CurrentMainPage.DisplayActionSheet(title, cancel, destruction, buttons ?? new string[] {});
         }
     }
 }

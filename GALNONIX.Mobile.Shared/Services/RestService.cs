@@ -34,7 +34,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
         public virtual async Task<Errorable<T>> GetAsync<T>(string pathAndQuery, bool useCache, TimeSpan? cacheTimeout = null) where T : class, new()
         {
-            var result = await PopulateErrorable(async () =>
+            return await PopulateErrorable(async () =>
             {
                 string url = GetUrl(pathAndQuery);
 
@@ -56,8 +56,6 @@ namespace GALNONIX.Mobile.Shared.Services
 
                 return asT;
             });
-
-            return result;
         }
 
         public Task<Errorable<T>> PostJsonAsync<T>(string pathAndQuery, object data) where T : class, new()
@@ -165,7 +163,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
         private async Task<Errorable<T>> DoErrorableAsync<T>(string pathAndQuery, HttpMethod httpMethod, object data) where T : class, new()
         {
-            var result = await PopulateErrorable(async () =>
+            return await PopulateErrorable(async () =>
             {
                 string url = GetUrl(pathAndQuery);
 
@@ -173,12 +171,8 @@ namespace GALNONIX.Mobile.Shared.Services
 
                 string jsonString = await DoHttpRequest(httpMethod, url, json);
 
-                var asT = JsonConvert.DeserializeObject<T>(jsonString);
-
-                return asT;
+                return JsonConvert.DeserializeObject<T>(jsonString);
             });
-
-            return result;
         }
 
         /// <summary>
