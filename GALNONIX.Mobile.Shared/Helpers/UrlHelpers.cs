@@ -17,14 +17,14 @@ namespace GALNONIX.Mobile.Shared.Helpers
                 throw new ArgumentNullException("request");
 
             // Get all properties on the object
-            Dictionary<string,object> d2 = request.GetType()
+            Dictionary<string,object> properties = request.GetType()
                                 .GetRuntimeProperties()
                                 .Where(x => x.CanRead)
                                 .Where(x => x.GetValue(request, null) != null)
                                 .ToDictionary(x => x.Name, x => x.GetValue(request, null));
            
             // Get names for all IEnumerable properties (excl. string)
-            var propertyNames = d2
+            var propertyNames = properties
                 .Where(x => !(x.Value is string) && x.Value is IEnumerable)
                 .Select(x => x.Key)
                 .ToList();
@@ -32,19 +32,19 @@ namespace GALNONIX.Mobile.Shared.Helpers
             // Concat all IEnumerable properties into a comma separated string
             foreach (var key in propertyNames)
             {
-                Type valueType = d2[key].GetType();
+                Type valueType = properties[key].GetType();
                 Type valueElemType = valueType.IsConstructedGenericType
                                         ? valueType.GenericTypeArguments[0]
                                         : valueType.GetElementType();
                 if (valueElemType != null && (valueElemType.GetTypeInfo().IsPrimitive || valueElemType == typeof(string)))
                 {
-                    var enumerable = d2[key] as IEnumerable;
-                    d2[key] = string.Join(separator, enumerable.Cast<object>());
+                    var enumerable = properties[key] as IEnumerable;
+                    properties[key] = string.Join(separator, enumerable.Cast<object>());
                 }
             }           
             
             // Get names for all nested object properties
-            propertyNames = d2
+            propertyNames = properties
                 .Where(x => !propertyNames.Contains(x.Key) && !(x.Value is string) && !x.Value.GetType().GetTypeInfo().IsValueType && !x.Value.GetType().GetTypeInfo().IsPrimitive)
                 .Select(x => x.Key)
                 .ToList();
@@ -53,10 +53,10 @@ namespace GALNONIX.Mobile.Shared.Helpers
             List<string> list = new List<string>();
             foreach (var key in propertyNames)
             {
-                list.Add(d2[key].ToQueryString(prefix + key + ".", separator));
-                d2.Remove(key);
+                list.Add(properties[key].ToQueryString(prefix + key + ".", separator));
+                properties.Remove(key);
             }
-            list.Add(string.Join("&", d2.Select(x => prefix + Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value.ToString()))));
+            list.Add(string.Join("&", properties.Select(x => prefix + Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value.ToString()))));
             return string.Join("&", list.Where(x => x.Length > 0));
         }
     }
