@@ -33,12 +33,12 @@ namespace GALNONIX.Mobile.Shared.Helpers
 			cache[key] = Tuple.Create(value, DateTime.UtcNow.Add(expiresIn));
 		}
 
-		public T GetRestResponseAsync<T>(string url)
+		public T GetRestResponse<T>(string url)
 		{
 			return Get<T>(url);
 		}
 
-		public void SetRestResponseAsync<T>(string url, T value, TimeSpan timeout)
+		public void SetRestResponse<T>(string url, T value, TimeSpan timeout)
 		{
 			Add(url, value, timeout);
 		}

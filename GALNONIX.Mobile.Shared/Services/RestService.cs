@@ -40,7 +40,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
                 if (useCache)
                 {
-                    T fromCache = cache.GetRestResponseAsync<T>(url);
+                    T fromCache = cache.GetRestResponse<T>(url);
                     if (fromCache != null)
                     {
                         return fromCache;
@@ -52,7 +52,7 @@ namespace GALNONIX.Mobile.Shared.Services
 
                 var validCacheTimeout = cacheTimeout ?? defaultCacheTimeout;
 
-                cache.SetRestResponseAsync<T>(url, asT, validCacheTimeout);
+                cache.SetRestResponse<T>(url, asT, validCacheTimeout);
 
                 return asT;
             });
