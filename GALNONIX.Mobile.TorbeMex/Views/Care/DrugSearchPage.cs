@@ -9,8 +9,8 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 {
     public class DrugSearchPage : TextSearchPage
     {
-        public delegate void LocationSearchFinishedEventHandler(object sender, string selectedText, Name drugName);
-        public event LocationSearchFinishedEventHandler Finished;
+        public delegate void DrugSearchFinishedEventHandler(object sender, string selectedText, Name drugName);
+        public event DrugSearchFinishedEventHandler Finished;
 
         public DrugSearchPage(int drugFormularyId)
         {

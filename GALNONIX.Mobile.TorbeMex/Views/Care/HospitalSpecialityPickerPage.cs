@@ -9,9 +9,9 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 
 	public class HospitalSpecialityPickerPage : PickerPage
 	{
-		public event DoctorSpecialityFinishedEventHandler Finished;
+		public event HospitalSpecialityFinishedEventHandler Finished;
 
-		public delegate void DoctorSpecialityFinishedEventHandler(object sender, string selectedText, (ProviderTypeOption ProviderTypeOption, Specialty Specialty)? selectedValue);
+		public delegate void HospitalSpecialityFinishedEventHandler(object sender, string selectedText, (ProviderTypeOption ProviderTypeOption, Specialty Specialty)? selectedValue);
 
 		public HospitalSpecialityPickerPage()
 		{
