@@ -30,10 +30,10 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Login
               {
                 if (string.IsNullOrWhiteSpace(viewModel.Login))
                 {
-                  var cache = persistentBlobCache.LoginEmail;
-                  if (!string.IsNullOrWhiteSpace(cache))
+                  var cachedLoginEmail = persistentBlobCache.LoginEmail;
+                  if (!string.IsNullOrWhiteSpace(cachedLoginEmail))
                   {
-                    viewModel.Login = cache;
+                    viewModel.Login = cachedLoginEmail;
                   }
                 }
                 await viewModel.LoadAsync();
