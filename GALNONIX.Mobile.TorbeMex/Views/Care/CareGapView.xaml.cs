@@ -42,7 +42,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
                 DependencyService.Get<Launcher>().Call(careGap.Phone);
             // Show doctors
             else if (mobileMember.HasPcp())
-                Navigation.PushAsync(new DoctorDetailPage(mobileMember.GetPcpRequest(), (PcpChangeModel)null));
+                Navigation.PushAsync(new DoctorDetailPage(mobileMember.GetPcpRequest(), null));
             else Navigation.PushAsync(new DoctorsPage(null));
         }
 	}

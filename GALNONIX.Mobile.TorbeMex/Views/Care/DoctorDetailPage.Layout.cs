@@ -413,7 +413,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 		private static Color ThemeColor()
 		{
 			var extension = new ThemeBorderColorResourceExtension { BorderColor = "theme-primaryColor.txt" };
-			return (Color)((IMarkupExtension)extension).ProvideValue(null);
+			return extension.ProvideValue(null);
 		}
 	}
 }

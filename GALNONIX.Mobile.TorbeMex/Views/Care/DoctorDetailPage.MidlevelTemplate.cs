@@ -33,7 +33,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 				};
 				nameLabel.SetBinding(Label.TextProperty, ".");
 
-				var cell = new ViewCell()
+				return new ViewCell()
 				{
 					View = new StackLayout()
 					{
@@ -49,7 +49,6 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
 						}
 					}
 				};
-				return cell;
 			});
 		}
 	}

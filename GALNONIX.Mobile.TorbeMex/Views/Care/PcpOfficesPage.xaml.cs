@@ -25,8 +25,7 @@ namespace GALNONIX.Mobile.TorbeMex.Views.Care
             this.viewModel.PcpOfficeAddresses = resultOffices;
             this.PcpOfficesList.ItemSelected += (sender, e) =>
                 {
-                    var lv = (ListView)sender;
-                    lv.SelectedItem = null;
+                    ((ListView)sender).SelectedItem = null;
                 };
 
             this.Appearing += async (s, e) =>
