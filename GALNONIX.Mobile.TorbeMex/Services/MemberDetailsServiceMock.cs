@@ -166,8 +166,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             var formatDollars = new Func<double, string>(
                 val =>
                 {
-                    var round = Math.Round(val);
-                    return round.ToString("C0");
+                    return Math.Round(val).ToString("C0");
                 });
 
             var getRandomTierBenefit = new Func<double, BenefitTier>(
@@ -221,13 +220,11 @@ namespace GALNONIX.Mobile.TorbeMex.Services
         {
             return Task.Run(() =>
                 {
-                    var errorable = new Errorable<RevoAuth>(
+                    return new Errorable<RevoAuth>(
                         new RevoAuth
                         {
                             ErrorCode = "ZX103"
                         });
-
-                    return errorable;
                 });
         }
 

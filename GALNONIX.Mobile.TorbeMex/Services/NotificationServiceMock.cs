@@ -28,14 +28,12 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 
             Errorable<SearchResponse> response = new Errorable<SearchResponse>(new SearchResponse { Notifications = notifications, RecordCount = notifications.Count });
 
-            var errorable = await MockHelpers.MockTask(response, new Errorable<SearchResponse>(new SearchResponse()) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(response, new Errorable<SearchResponse>(new SearchResponse()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
 
         public virtual async Task<Errorable<Notification>> GetNotification(string accessToken, MessageId messageId, bool markAsRead)
         {
-            var errorable = await MockHelpers.MockTask(new Errorable<Notification>(new Notification()), new Errorable<Notification>(new Notification()) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(new Errorable<Notification>(new Notification()), new Errorable<Notification>(new Notification()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
 
         public Task<Errorable<EmptyResponse>> DeleteNotification(string accessToken, MessageId messageId)
@@ -50,8 +48,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 
         public virtual async Task<Errorable<UserPushNotificationSettings>> GetSettings(string accessToken)
         {
-            var errorable = await MockHelpers.MockTask(new Errorable<UserPushNotificationSettings>(new UserPushNotificationSettings()), new Errorable<UserPushNotificationSettings>(new UserPushNotificationSettings()) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(new Errorable<UserPushNotificationSettings>(new UserPushNotificationSettings()), new Errorable<UserPushNotificationSettings>(new UserPushNotificationSettings()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
 
         public Task<Errorable<EmptyResponse>> SetSettings(string accessToken, UserPushNotificationSettings settings)

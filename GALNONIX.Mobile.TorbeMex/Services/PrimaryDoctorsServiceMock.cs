@@ -27,8 +27,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                 }
                 );
 
-            var errorable = await MockHelpers.MockTask(doctors, new Errorable<ObservableCollection<GALNONIX.Api.Providers.Contracts.Provider>>(new ObservableCollection<GALNONIX.Api.Providers.Contracts.Provider> { }) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(doctors, new Errorable<ObservableCollection<GALNONIX.Api.Providers.Contracts.Provider>>(new ObservableCollection<GALNONIX.Api.Providers.Contracts.Provider> { }) { UserFriendlyError = "There was a mock service error. Please try again." });
 
         }
     }

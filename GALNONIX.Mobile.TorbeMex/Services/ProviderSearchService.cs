@@ -41,9 +41,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 
             var endpoint = "providers/SearchV2?" + requestString;
 
-            Errorable<SearchResponseV2> responseContent = await restService.GetAsync<SearchResponseV2>(endpoint);
-
-            return responseContent;
+            return await restService.GetAsync<SearchResponseV2>(endpoint);
         }
 
         public Task<Errorable<Provider>> GetByAddress(string accessToken, GetProviderByAddressRequest request)

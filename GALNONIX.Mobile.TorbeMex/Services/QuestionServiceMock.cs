@@ -71,8 +71,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     .ToList();
             }
 
-            var errorable = await MockHelpers.MockTask(new Errorable<List<QuestionSummary>>(summaries), new Errorable<List<QuestionSummary>>(new List<QuestionSummary>()) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(new Errorable<List<QuestionSummary>>(summaries), new Errorable<List<QuestionSummary>>(new List<QuestionSummary>()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
 
         public virtual async Task<Errorable<List<QuestionMessage>>> GetQuestion(string accessToken, string memberNumber, int id, bool useCache = false)
@@ -88,8 +87,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                 return new Errorable<List<QuestionMessage>>(new List<QuestionMessage>()) { UserFriendlyError = $"Question {id} was not found." };
             }
 
-            var errorable = await MockHelpers.MockTask(new Errorable<List<QuestionMessage>>(messages), new Errorable<List<QuestionMessage>>(new List<QuestionMessage>()) { UserFriendlyError = "There was a mock service error. Please try again." });
-            return errorable;
+            return await MockHelpers.MockTask(new Errorable<List<QuestionMessage>>(messages), new Errorable<List<QuestionMessage>>(new List<QuestionMessage>()) { UserFriendlyError = "There was a mock service error. Please try again." });
         }
 
         public virtual Task<Errorable<EmptyResponse>> MarkMessageAsRead(string accessToken, string memberNumber, int messageId)
