@@ -26,7 +26,7 @@ namespace GALNONIX.Mobile.TorbeMex.Controls
 
         static BindableProperty ToBindableProperty<T>(string propertyName, object defaultValue, Action<MemberPicker, ICommand> propertyChanged)
         {
-            return BindableProperty.Create(propertyName, typeof(T), typeof(MemberPicker), defaultValue, BindingMode.TwoWay, (BindableProperty.ValidateValueDelegate)null, (BindableObject, oldValue, newValue) => propertyChanged(BindableObject as MemberPicker, newValue as ICommand));
+            return BindableProperty.Create(propertyName, typeof(T), typeof(MemberPicker), defaultValue, BindingMode.TwoWay, null, (BindableObject, oldValue, newValue) => propertyChanged(BindableObject as MemberPicker, newValue as ICommand));
         }
 
         public MemberPicker()
