@@ -21,14 +21,14 @@ namespace GALNONIX.Mobile.TorbeMex.Services {
             return result;
         }
 
-        public static void SetError(Errorable<Assets> assests) {
-            if (assests.Model == null || assests.Model.BenefitsIdCardImagesList == null || !assests.Model.BenefitsIdCardImagesList.Any()) {
-                assests.UserFriendlyError = "Card images were not found.";
+        public static void SetError(Errorable<Assets> assets) {
+            if (assets.Model == null || assets.Model.BenefitsIdCardImagesList == null || !assets.Model.BenefitsIdCardImagesList.Any()) {
+                assets.UserFriendlyError = "Card images were not found.";
                 return;
             }
 
-            if (assests.Model.BenefitsIdCardImagesList[0] == null || assests.Model.BenefitsIdCardImagesList[0].Length == 0) {
-                assests.UserFriendlyError = "Front side card image was not found.";
+            if (assets.Model.BenefitsIdCardImagesList[0] == null || assets.Model.BenefitsIdCardImagesList[0].Length == 0) {
+                assets.UserFriendlyError = "Front side card image was not found.";
             }
         }
     }

@@ -221,8 +221,8 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             var queryString = request.ToQueryString("", ",");
             var requestUri = new Uri($"{this.appConfig.ApiUri}members/{memberNumber}/pdfs/Letter?{queryString}");
             var fileName = $"{request.LetterRequestId}.pdf";
-            var expirationExpiration = DateTime.Now.AddDays(1);
-            return this.fileService.DownloadFileAsync(requestUri, fileName, expirationExpiration, accessToken);
+            var expiration = DateTime.Now.AddDays(1);
+            return this.fileService.DownloadFileAsync(requestUri, fileName, expiration, accessToken);
         }
 
         public virtual async Task<Errorable<FeatureAvailability>> GetNurseContactAvailability(string accessToken, string memberNumber, string groupId, string planCode)
@@ -243,8 +243,8 @@ namespace GALNONIX.Mobile.TorbeMex.Services
             var requestUri = new Uri($"{this.appConfig.ApiUri}members/{memberNumber}/pdfs/{fileDescriptor}{((planId != null || groupId != null) ? $"?plan={planId}&group={groupId}" : null)}");
             var caesarMemberNumber = memberNumber.ToCaesarCipher();
             var fileName = $"{fileDescriptor}-{caesarMemberNumber}.pdf";
-            var expirationExpiration = DateTime.Now.AddDays(1);
-            return this.fileService.DownloadFileAsync(requestUri, fileName, expirationExpiration, accessToken);
+            var expiration = DateTime.Now.AddDays(1);
+            return this.fileService.DownloadFileAsync(requestUri, fileName, expiration, accessToken);
         }
 
         private async Task<Errorable<UserInfo>> GetErrorableUserInfo(string accessToken)
