@@ -481,7 +481,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
 				SearchCoordinates = DateTime.Now.Second % 2 == 0 ? new Coordinates(10, -10) : null,
 				Providers = new Paged<ProviderSearchResultV2>
 				{
-					Records = providerSearchResults.Skip(request.Skip).Take(20),
+					Records = providerSearchResults.Skip(request.Skip).Take(SearchRequestV2.Take),
 					TotalRecords = providerSearchResults.Count()
 				}
 			};
