@@ -80,10 +80,10 @@ namespace GALNONIX.Mobile.TorbeMex.Helpers
 					if (hasKey) return this.GetBookletNewPageAsync(actionKey);
 					break;
 				case SbcNew:
-					if (hasKey) return this.GetGetSbcNewPageAsync(actionKey);
+					if (hasKey) return this.GetSbcNewPageAsync(actionKey);
 					break;
 				case LetterNewSfw:
-					if (hasKey) return this.GetGetLetterNewSfwPageAsync(actionKey);
+					if (hasKey) return this.GetLetterNewSfwPageAsync(actionKey);
 					break;
 				case LetterNew400:
 					if (hasKey) return this.GetLetterNew400PageAsync(actionKey);
@@ -167,12 +167,12 @@ namespace GALNONIX.Mobile.TorbeMex.Helpers
 			return this.GetPdfPageAsync("DOC", () => this.memberDetailsService.GetDocPdf(accessToken, actionKey));
 		}
 
-		public virtual Task<Errorable<Page>> GetGetSbcNewPageAsync(string actionKey)
+		public virtual Task<Errorable<Page>> GetSbcNewPageAsync(string actionKey)
 		{
 			return this.GetPdfPageAsync("SBC", () => this.memberDetailsService.GetSbcPdf(this.accessToken, actionKey));
 		}
 
-		public virtual Task<Errorable<Page>> GetGetLetterNewSfwPageAsync(string actionKey)
+		public virtual Task<Errorable<Page>> GetLetterNewSfwPageAsync(string actionKey)
 		{
 			return this.GetLetterPageAsync(actionKey, "SFW");
 		}
