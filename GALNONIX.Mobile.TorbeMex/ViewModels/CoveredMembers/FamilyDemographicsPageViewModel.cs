@@ -57,8 +57,8 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.CoveredMembers
             {
                 return new Command(async sender =>
                 {
-                    var cvm = sender as FamilyDemographicsPageViewModel;
-                    await Navigation.PushAsync(new Views.Plan.CardPage(cvm.MemberNumber));
+                    var familyDemographics = sender as FamilyDemographicsPageViewModel;
+                    await Navigation.PushAsync(new Views.Plan.CardPage(familyDemographics.MemberNumber));
                 });
             }
         }
