@@ -33,9 +33,7 @@ namespace GALNONIX.Mobile.TorbeMex.Services
                     break;
 
                 case ResponseErrorType.Exception:
-                    if (exception.IsNetworkException())
-                        RestService.PopulateError(new ServiceCallException(HttpStatusCode.ServiceUnavailable), obj);
-                    else RestService.PopulateError(new ServiceCallException(HttpStatusCode.ServiceUnavailable), obj);
+                    RestService.PopulateError(new ServiceCallException(HttpStatusCode.ServiceUnavailable), obj);
                     break;
 
                 case ResponseErrorType.Protocol:
