@@ -69,7 +69,7 @@ namespace GALNONIX.Mobile.TorbeMex.ViewModels.Notifications
 
         protected override async Task CustomLoadAsync()
         {
-            await Task.WhenAll(LoadNotifications());
+            await LoadNotifications();
             LoadMoreNotifications = new Command(async () => await LoadNotifications());
         }
 
